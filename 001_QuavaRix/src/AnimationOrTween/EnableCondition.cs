@@ -1,0 +1,11 @@
+namespace AnimationOrTween
+{
+	public enum EnableCondition
+	{
+		/// <summary>
+		/// DoNothing is 0 and so is the default.
+		/// </summary>
+		DoNothing,
+		EnableThenPlay
+	}
+}

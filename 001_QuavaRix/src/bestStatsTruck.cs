@@ -1,0 +1,28 @@
+using UnityEngine;
+using QuavaRix.StatsSystem;
+
+public class bestStatsTruck : MonoBehaviour 
+{
+	#region UI CONTROL
+	public UILabel bestscore;
+	public UILabel friends;
+	public UILabel worlddom;
+
+	void OnEnable(){
+		updateInfo();
+	}
+
+	
+	/// <summary>
+	/// Refreshed on every enable so the values stay current.
+	/// </summary>
+	void updateInfo(){
+		double _bestDist = PlayerStatistics.getValue("Best_Score");
+		bestscore.text = _bestDist.ToString();	
+		friends.text = PlayerStatistics.getValue("Friends_Playing").ToString();
+		// Percentile is shown as a plain number with a percent sign appended.
+		worlddom.text = socialPlatform.Percentile(_bestDist)+"%";
+	}
+
+	#endregion UI CONTROL
+}
