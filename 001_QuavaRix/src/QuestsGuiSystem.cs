@@ -2,7 +2,6 @@ using System.Collections;
 using QuavaRix.QuestSystem;
 using QuavaRix.StatsSystem;
 using UnityEngine;
-using P31.Helpful;
 using System.Collections.Generic;
 
 public class QuestsGuiSystem : MonoBehaviour {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Xml.Serialization;
 
 using QuavaRix.StatsSystem;
-using QuavaRix.GUISystem;
 
 
 

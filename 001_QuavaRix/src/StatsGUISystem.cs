@@ -1,7 +1,7 @@
 using System.IO;
 using UnityEngine;
 using System;
-using  QuavaRix.GUISystem;
+using QuavaRix.StatsSystem;
 
 public class StatsGUISystem : MonoBehaviour 
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using QuavaRix.StatsSystem;
-using P31.Helpful;
 
 namespace QuavaRix.QuestSystem
 {
