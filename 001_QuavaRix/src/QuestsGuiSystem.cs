@@ -122,7 +122,7 @@ public class QuestsGuiSystem : MonoBehaviour {
         NGUITools.SetActive(hiders[challengeIndex], true);
 
         // challenge "skipped_challenges"
-        float currentSkipCost = (PlayerStatistics.updateValue("Skipped_Challenges") + 1) * 1000;
+        float currentSkipCost = (PlayerStatistics.updateValue("Skipped_Challenges", true) + 1) * 1000;
         
         for (int j = 0; j < costs.Length; j++)
         {

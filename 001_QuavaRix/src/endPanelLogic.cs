@@ -813,11 +813,11 @@ public class endPanelLogic : MonoBehaviour {
 
 	IEnumerator playRandomAnimation(){
 		yield return new WaitForSeconds(3);
-		GhostControler.goUp(dampen:true);
+		GhostControler.goUp(halfForce:true);
 		yield return new WaitForSeconds(4f);
 		GhostControler.goDown();
 		yield return new WaitForSeconds(4.5f);
-		GhostControler.goUp(dampen:true);
+		GhostControler.goUp(halfForce:true);
 		yield return new WaitForSeconds(3.5f);
 		GhostControler.goDown();
 

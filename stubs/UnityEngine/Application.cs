@@ -159,6 +159,11 @@ namespace UnityEngine
 		}
 
 		public string text { get { return _text; } }
+
+		public override string ToString()
+		{
+			return _text;
+		}
 	}
 
 	public static class PlayerPrefs
@@ -197,7 +202,7 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
-			task = Post(url, form);
+			task = Post(url.Contains("://") ? url : "http://" + url, form);
 		}
 
 		async System.Threading.Tasks.Task Post(string url, WWWForm form)

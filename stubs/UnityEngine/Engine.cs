@@ -208,7 +208,8 @@ namespace UnityEngine
 		public static float timeScale = 1;
 		public static float deltaTime { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
-		internal static float unscaledDeltaTime;
+		/// <summary>The frame's step before the time scale.</summary>
+		public static float unscaledDeltaTime { get; internal set; }
 	}
 
 	public sealed class Coroutine

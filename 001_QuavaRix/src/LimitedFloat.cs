@@ -1,0 +1,19 @@
+/// <summary>
+/// A value kept between a minimum and a maximum.
+/// </summary>
+public class LimitedFloat {
+
+	private float current;
+	private float min;
+	private float max;
+
+	public LimitedFloat (float current, float min, float max) {
+		this.min = min;
+		this.max = max;
+		this.current = current < min ? min : current > max ? max : current;
+	}
+
+	public float Current {
+		get { return current; }
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// AudioSystem's sound channels.
+/// </summary>
+public enum SoundChannels {
+	Sound1 = 0
+}

@@ -1,0 +1,40 @@
+using System;
+using QuavaRix.StatsSystem;
+
+/// <summary>
+/// Gas cans: a run costs one (none with IAP_No_Gas); one comes back every RefillSeconds up to Game_GasMax.
+/// </summary>
+public class TimedReward {
+
+	public static double RefillSeconds = 600;
+
+	public static bool CanUserPlay () {
+		if (PlayerStatistics.getValue("IAP_No_Gas") > 0) return true;
+		if (PlayerStatistics.getValue("User_GasCans") < 1) return false;
+
+		PlayerStatistics.updateValue("User_GasCans", -1, true);
+		PlayerStatistics.updateValue("Total_GasCanisterUsed", false, 1, true);
+		return true;
+	}
+
+	public static void UpdateFromStats () {
+		double now = (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+		double last = PlayerStatistics.getDoubleValue("Game_LastTimestamp");
+		double left = PlayerStatistics.getDoubleValue("Game_RewardSeconds");
+		float cans = PlayerStatistics.getValue("User_GasCans");
+		float max = PlayerStatistics.getValue("Game_GasMax");
+
+		if (last <= 0 || left <= 0) left = RefillSeconds;
+		if (last > 0) left -= now - last;
+		while (left <= 0 && cans < max)
+		{
+			cans++;
+			left += RefillSeconds;
+		}
+		if (cans >= max) left = RefillSeconds;
+
+		PlayerStatistics.updateValue("User_GasCans", cans);
+		PlayerStatistics.setDoubleValue("Game_RewardSeconds", left);
+		PlayerStatistics.setDoubleValue("Game_LastTimestamp", now);
+	}
+}

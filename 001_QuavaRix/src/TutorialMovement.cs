@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves the tutorial's world toward the rider while SetMove is true.
+/// </summary>
+public class TutorialMovement : MonoBehaviour {
+
+	public static bool SetMove;
+
+	public float speed = 10;
+
+	void Update () {
+		if (!SetMove) return;
+		transform.position = transform.position - new Vector3(0, 0, speed * Time.deltaTime);
+	}
+}

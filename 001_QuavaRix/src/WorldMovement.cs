@@ -1,0 +1,60 @@
+using UnityEngine;
+using QuavaRix.StatsSystem;
+
+/// <summary>
+/// Moves the world root toward -z while the run is on and keeps the run's distance and score.
+/// Distance is in score units (metres times the user level); Run_Distance is in metres.
+/// </summary>
+public class WorldMovement : MonoBehaviour {
+
+	public static float StartSpeed = 20;
+	public static float Speed = 20;
+	public static float timeStopped = 1;
+	public static float startTime;
+	public static float Distance;
+	public static int userLevel = 1;
+	public static int AddedScore;
+	public static bool DoNotSpeedUp;
+
+	public Transform Character;
+	public float MaxSpeed = 35;
+	public float SpeedUpPerSecond = 0.1f;
+
+	private Vector3 startPosition;
+	private float metresNotCounted;
+
+	void Awake () {
+		startPosition = transform.position;
+	}
+
+	void Update () {
+		if (timeStopped != 0) return;
+
+		float metres = Speed * Time.deltaTime;
+		transform.position = transform.position - new Vector3(0, 0, metres);
+		Distance += metres * userLevel;
+
+		if (!DoNotSpeedUp && Speed < MaxSpeed)
+		{
+			Speed = Mathf.Lerp(Speed, MaxSpeed, SpeedUpPerSecond * Time.deltaTime / (MaxSpeed - Speed));
+		}
+
+		metresNotCounted += metres;
+		int wholeMetres = Mathf.FloorToInt(metresNotCounted);
+		if (wholeMetres > 0)
+		{
+			metresNotCounted -= wholeMetres;
+			PlayerStatistics.updateValue("Run_Distance", true, wholeMetres, true);
+		}
+		PlayerStatistics.updateValue("Run_Score", (float)(int)(Distance + AddedScore));
+	}
+
+	public void reset () {
+		Speed = StartSpeed;
+		Distance = 0;
+		AddedScore = 0;
+		metresNotCounted = 0;
+		timeStopped = 1;
+		transform.position = startPosition;
+	}
+}
