@@ -330,9 +330,9 @@ namespace QuavaRix.QuestSystem
             JsonData _deserializedJSON = JsonMapper.ToObject(json);
 
             questID = (int)_deserializedJSON["open_quest_id"];
-            // Loads saved state and does not recompute isCompleted, so it stays at its current
-            // value after loading.
+            // Loads saved state, then recomputes isCompleted from the loaded challenges.
             loadChallengesFromFile(_deserializedJSON["open_challenges"]);
+            isCompleted = checkCompleteness();
         }
     }
 }
