@@ -23,8 +23,7 @@ public class ChallengesGuiTruck : MonoBehaviour
     public void updateQuestInfo()
     {
         int count = 0;
-        // Shows the zero-based quest id as it stands.
-        title.text = "Quest " + QuavaRix.QuestSystem.OpenQuest.questID;
+        title.text = "Quest " + (QuavaRix.QuestSystem.OpenQuest.questID + 1);
         foreach (QuavaRix.QuestSystem.ChallengeItem chItem in QuavaRix.QuestSystem.QuestManager.quests[QuavaRix.QuestSystem.OpenQuest.questID].challenges)
         {
             //Progress

@@ -254,7 +254,7 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
 		// starts.
 		specialBike = Player.specialBike;			
 		
-		float upp = PlayerStatistics.getValue("Collectible_GhostTimer_Level");
+		float upp = PlayerStatistics.getValue("Collectible_Ghosting_Level");
 		// The upgrade level sets the starting fill as 0.5 + level/12. Level 0 gives 0.5, and level
 		// 6 gives a full ring of 1.0.
 		GhostTimer.fillAmount = 0.5f + upp * 0.0833333333f;

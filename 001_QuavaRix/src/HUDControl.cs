@@ -387,7 +387,7 @@ public class HUDControl : MonoBehaviour{
 	public void setLevel()
 	{
 
-		int level = (int)QuavaRix.StatsSystem.PlayerStatistics.getValue("User_level");
+		int level = (int)QuavaRix.StatsSystem.PlayerStatistics.getValue("User_Level");
 		setLevel(level);
 	}
 

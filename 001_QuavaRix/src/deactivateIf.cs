@@ -14,8 +14,10 @@ public class deactivateIf : MonoBehaviour {
 	public platform SocialPlatformIs;
 
 	/// <summary>
-	/// Awake does nothing, so the chosen platform has no effect.
+	/// Deactivates the object when the chosen platform is the build platform; Ignore never does.
 	/// </summary>
 	void Awake () {
+		if (SocialPlatformIs != platform.Ignore && SocialPlatformIs.ToString() == AdsSystem.Instance.BuildPlatform.ToString())
+			gameObject.SetActive(false);
 	}
 }

@@ -634,8 +634,7 @@ public class endPanelLogic : MonoBehaviour {
 		PlayerStatistics.updateValue("User_SP", 0f, false);
 		award("HeadStart");
 		giftLabel.text = "+3 HeadStarts";
-		// The label says 3 but 5 are added; change both together if the reward changes.
-		PlayerStatistics.updateValue("User_Headstarts", 5f, true);
+		PlayerStatistics.updateValue("User_Headstarts", 3f, true);
 	}
 	public void giftGasClick(){
 		closeAllGifts();
