@@ -112,6 +112,7 @@ namespace UnityEngine
 		internal void Halt()
 		{
 			playing = false;
+			enabled = false;
 			time = 0;
 		}
 	}

@@ -255,7 +255,18 @@ namespace UnityEngine
 			while (!done && stack.Count > 0)
 			{
 				IEnumerator top = stack.Peek();
-				if (!top.MoveNext())
+				bool more;
+				try
+				{
+					more = top.MoveNext();
+				}
+				catch (Exception e)
+				{
+					Debug.LogError(e.GetType().Name + " in coroutine of " + owner.GetType().Name + ": " + e.Message + " " + Messages.Where(e));
+					Stop();
+					return;
+				}
+				if (!more)
 				{
 					stack.Pop();
 					continue;

@@ -36,6 +36,30 @@ namespace UnityEngine
 			return !ReferenceEquals(o, null) && !o.destroyed;
 		}
 
+		/// <summary>As in Unity, a destroyed object equals null.</summary>
+		public static bool operator ==(Object a, Object b)
+		{
+			bool aNull = ReferenceEquals(a, null) || a.destroyed;
+			bool bNull = ReferenceEquals(b, null) || b.destroyed;
+			if (aNull || bNull) return aNull && bNull;
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b)
+		{
+			return !(a == b);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Object ? this == (Object)other : ReferenceEquals(this, other);
+		}
+
+		public override int GetHashCode()
+		{
+			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+		}
+
 		public static Object Instantiate(Object original)
 		{
 			if (original is GameObject)
@@ -444,8 +468,9 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-				throw;
+				// As in Unity, an exception in a message is logged and the frame goes on.
+				Debug.LogError(e.InnerException.GetType().Name + " in " + mb.GetType().Name + "." + name + ": " + e.InnerException.Message + " " + Where(e.InnerException));
+				return null;
 			}
 			IEnumerator routine = result as IEnumerator;
 			if (routine != null && name != null && m.ReturnType == typeof(IEnumerator) && IsMessage(name))
@@ -454,6 +479,13 @@ namespace UnityEngine
 				return null;
 			}
 			return result;
+		}
+
+		internal static string Where(Exception e)
+		{
+			string trace = e.StackTrace ?? "";
+			string first = trace.Split('\n').FirstOrDefault(l => l.Contains(" in ")) ?? trace.Split('\n')[0];
+			return first.Trim();
 		}
 
 		static bool IsMessage(string name)

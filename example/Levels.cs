@@ -1,0 +1,320 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Builds the game's levels in code, as the scenes would: "loader" (GameCoreLogic with autoload) and
+/// "main" (camera, world, course, rider, HUD, menu, panels, store, audio). The objects each script's
+/// inspector fields name are made and wired; fields no level sets get a plain object of their type.
+/// </summary>
+public static class Levels
+{
+	public static readonly List<string> Names = new List<string> { "loader", "main" };
+
+	/// <summary>Fields the level leaves empty: without a RoadLabel the countdown floats up as HUD text.</summary>
+	static readonly HashSet<string> Unset = new HashSet<string> { "RoadLabel" };
+
+	static Dictionary<Type, Component> made;
+	static List<GameObject> roots;
+
+	/// <summary>Hands the level list and the builder to the engine.</summary>
+	public static void Install()
+	{
+		Engine.Levels = new List<string>(Names);
+		Engine.LevelBuilder = Build;
+	}
+
+	public static void Build(string name)
+	{
+		made = new Dictionary<Type, Component>();
+		roots = new List<GameObject>();
+		if (name == "loader") Loader();
+		else MainLevel();
+		Wire();
+		foreach (GameObject root in roots) root.SetActive(true);
+	}
+
+	static GameObject Root(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		roots.Add(go);
+		return go;
+	}
+
+	static GameObject Child(string name, GameObject parent, bool active = true)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.SetActive(active);
+		return go;
+	}
+
+	static T Add<T>(GameObject go) where T : Component
+	{
+		T c = go.AddComponent<T>();
+		if (!made.ContainsKey(typeof(T))) made[typeof(T)] = c;
+		return c;
+	}
+
+	static T Box<T>(GameObject go, Vector3 size, Vector3 center, bool trigger = false) where T : Collider
+	{
+		T box = go.AddComponent<T>();
+		box.size = size;
+		box.center = center;
+		box.isTrigger = trigger;
+		return box;
+	}
+
+	static void Button(string name, GameObject parent, MonoBehaviour target, string method)
+	{
+		UIButton button = Child(name, parent).AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(target, method));
+	}
+
+	static void Loader()
+	{
+		GameObject core = Root("GameCore");
+		GameCoreLogic logic = Add<GameCoreLogic>(core);
+		logic.autoload = true;
+		logic.loaderText = Add<UILabel>(Child("LoaderText", core));
+		logic.loaderBar = Add<UISprite>(Child("LoaderBar", core));
+	}
+
+	static void MainLevel()
+	{
+		// Camera, with the audio listener
+		GameObject cameraHolder = Root("CameraHolder");
+		GameObject cam = Child("Main Camera", cameraHolder);
+		cam.tag = "MainCamera";
+		cam.transform.localPosition = new Vector3(0, 3, -4.5f);
+		Add<Camera>(cam);
+		Add<AudioListener>(cam);
+		cam.AddComponent<AudioSource>();
+		SmoothCameraAdvanced follow = Add<SmoothCameraAdvanced>(cam);
+
+		// Audio: AudioSystem indexes its clips by the 51 names of its Start list
+		GameObject audio = Root("AudioSystem");
+		AudioSystem sound = Add<AudioSystem>(audio);
+		sound.AudioClips = Enumerable.Range(0, 51).Select(i => new AudioClip("clip" + i)).ToArray();
+		foreach (string source in new[] { "musicAudioSource", "ambientAudioSource", "bikeAudioSource", "sirenAudioSource", "sirenBackAudioSource", "nitroAudioSource" })
+			typeof(AudioSystem).GetField(source).SetValue(sound, Child(source, audio).AddComponent<AudioSource>());
+
+		// The ground the rider rides on, on the ground layer
+		GameObject ground = Root("Ground");
+		ground.layer = 13;
+		ground.transform.position = new Vector3(0, -0.5f, 0);
+		Box<Collider>(ground, new Vector3(20, 1, 2000), Vector3.zero);
+
+		// The moving world with the course and the start set
+		GameObject world = Root("World");
+		WorldMovement worldMove = Add<WorldMovement>(world);
+		worldMove.enabled = false;
+		GameObject course = Child("Course", world);
+		BlocksSpawner spawner = Add<BlocksSpawner>(course);
+		spawner.blockNames = new[] { "block1", "block2" };
+		GameObject startSet = Child("DesertStartSet", world);
+		startRepool startRepool = Add<startRepool>(startSet);
+		startRepool.spawnmanager = spawner;
+		startRepool.startSetLength = 40;
+		spawner.startSets = new[] { startRepool };
+		GameObject movingObjects = Child("MovingObjects", world);
+
+		// The pool: blocks of the course and what they hold
+		GameObject poolObject = Root("PoolManager");
+		PoolManager pool = Add<PoolManager>(poolObject);
+		pool.prefabs = new[] { Block("block1", spawner), Block("block2", spawner), Coin(), Obstacle() };
+
+		// The HUD, with the labels the scripts find by tag
+		GameObject hudObject = Root("HUD");
+		hudObject.tag = "hud";
+		HUDControl hud = Add<HUDControl>(hudObject);
+		GameObject multi = Child("ScoreMulti", hudObject);
+		multi.tag = "score_multi";
+		multi.AddComponent<UILabel>();
+		hud.Elements = Enumerable.Range(0, 4).Select(i => Child("Element" + i, hudObject)).ToArray();
+		hud.startPos = new Vector3[4];
+		HUDText text = Add<HUDText>(Child("HUDText", hudObject));
+		hud.hdtext = text;
+		hud.GhostHUDPop = text;
+		foreach (string panel in new[] { "Panel_Stats", "Panel_Continue", "Panel_Pause", "Panel_Options", "Panel_Credits", "Panel_InfoPop", "Panel_OrientationPop", "Panel_InfoOffersPopup", "Panel_HQ", "Panel_Friends", "Panel_NoConnection", "Panel_VRChallenges" })
+			typeof(HUDControl).GetField(panel).SetValue(hud, Child(panel, hudObject, false));
+		hud.Panel_Menu = Child("Panel_Menu", hudObject);
+		hud.Panel_GameHUD = Child("Panel_GameHUD", hudObject, false);
+
+		// The rider: a parent that slides between the lanes, the rider with its controller, the crash tester
+		GameObject riderHolder = Root("RiderHolder");
+		riderHolder.transform.position = new Vector3(0, 0, 0);
+		GameObject ghost = Child("Ghost", riderHolder);
+		CharacterController controller = Box<CharacterController>(ghost, new Vector3(1, 2, 1), new Vector3(0, 1, 0));
+		ghost.AddComponent<AudioSource>();
+		ghostControler rider = Add<ghostControler>(ghost);
+		rider.lanes = new[] { -2.5f, 0f, 2.5f };
+		rider.vertLanes = new[] { 0f, 3f, 6f };
+		rider.ActiveLane = 1;
+		rider.CharacterAnimation = Add<Animation>(Child("Body", ghost));
+		rider.actorBody = rider.CharacterAnimation.gameObject;
+		rider.actorBody.AddComponent<SkinnedMeshRenderer>();
+		GameObject tester = Child("CrashTester", ghost);
+		tester.transform.localPosition = new Vector3(-8.18f, 3.5f, 0.36f);
+		Box<Collider>(tester, new Vector3(1, 1, 1), new Vector3(8.18f, -2.5f, 0.5f), true);
+		Add<vehicleCheck>(tester);
+		rider.crashTester = tester.transform;
+		rider.coinImgs = Enumerable.Range(0, 4).Select(i =>
+		{
+			GameObject img = Child("coinImg" + i, riderHolder, false);
+			Child("coinMesh", img).AddComponent<MeshRenderer>();
+			iTweenPath path = img.AddComponent<iTweenPath>();
+			path.pathName = i == 0 ? "coinDrop" : "";
+			path.nodes = new List<Vector3> { Vector3.zero, Vector3.one, Vector3.one, Vector3.one };
+			return img;
+		}).ToArray();
+		worldMove.Character = ghost.transform;
+		follow.target = ghost.transform;
+
+		// The scripts that run the game, and the menu's buttons
+		GameObject logic = Root("GameLogic");
+		startGameScript starter = Add<startGameScript>(logic);
+		starter.worldMove = worldMove;
+		starter.blockSpawner = spawner;
+		starter.actor = riderHolder;
+		starter.MovingObjects = movingObjects.transform;
+		starter.movingWorld = world.transform;
+		starter.desertStartSet = startSet;
+		starter.wingsLeft = Meshes(8);
+		starter.wingsRight = Meshes(8);
+		starter.rockets = Meshes(8);
+		foreach (string holder in new[] { "wingHolderLeft", "wingHolderRight", "rocketHolder" })
+		{
+			GameObject go = Child(holder, logic);
+			go.AddComponent<MeshFilter>();
+			typeof(startGameScript).GetField(holder).SetValue(starter, go);
+		}
+		GameObject smoke = Child("startSmoke", logic);
+		smoke.AddComponent<ParticleSystem>();
+		starter.startSmoke = smoke;
+		characterSelection selection = Add<characterSelection>(logic);
+		selection.CharacterBody = Child("CharacterBody", logic);
+		selection.CharacterBody.AddComponent<SkinnedMeshRenderer>();
+		selection.BikeBody = Child("BikeBody", logic);
+		selection.BikeBody.AddComponent<MeshFilter>();
+		selection.BikeBody.AddComponent<MeshRenderer>();
+		selection.characters = Meshes(16);
+		selection.bikes = Meshes(16);
+		Add<ClickableCollectiblesLogic>(logic);
+		Add<MarkersSystem>(logic);
+		Add<CurvedControls>(logic);
+		Add<NotificationSystem>(logic).label = Add<UILabel>(Child("Notification", logic, false));
+		Add<TutorialSystem>(logic).label = Add<UILabel>(Child("Tutorial", logic, false));
+		GameObject dialogPanel = Child("Dialog", logic, false);
+		DialogSystem dialog = Add<DialogSystem>(logic);
+		dialog.panel = dialogPanel;
+		dialog.label = Add<UILabel>(Child("DialogText", dialogPanel));
+		dialog.button1 = Add<UILabel>(Child("DialogButton1", dialogPanel));
+		dialog.button2 = Add<UILabel>(Child("DialogButton2", dialogPanel));
+		Button("Select1", dialogPanel, dialog, "Select1");
+		Button("Select2", dialogPanel, dialog, "Select2");
+		Add<AdsSystem>(logic);
+
+		GameObject menu = hud.Panel_Menu;
+		Button("Play", menu, starter, "startGame");
+		Button("FastPlay", menu, starter, "startFastGame");
+		Button("HQ", menu, hud, "openHeadQuarters");
+		Button("Pause", hud.Panel_GameHUD, hud, "openPausePopup");
+		Button("Resume", hud.Panel_Pause, hud, "closePausePopup");
+		Button("Continue", hud.Panel_Continue, rider, "Continue");
+		starter.endPanelHome = Child("Home", hud.Panel_Stats).AddComponent<UIButton>();
+		starter.endPanelHome.onClick.Add(new EventDelegate(starter, "resetGame"));
+		starter.endPanelHome.onClick.Add(new EventDelegate(hud, "OpenMenu_GUI"));
+	}
+
+	static Mesh[] Meshes(int count)
+	{
+		return Enumerable.Range(0, count).Select(i => new Mesh()).ToArray();
+	}
+
+	/// <summary>A course block: 30 long, its placements read from Resources/blocksData/&lt;name&gt;.</summary>
+	static GameObject Block(string name, BlocksSpawner spawner)
+	{
+		GameObject block = GameObject.Prefab(name);
+		Box<Collider>(block, new Vector3(10, 0.1f, 30), new Vector3(0, -1, 15), true).enabled = false;
+		block.AddComponent<rePool>().spawnmanager = spawner;
+		SerializedObjectsSpawner objects = block.AddComponent<SerializedObjectsSpawner>();
+		objects.filename = name;
+		objects.Parents = new[] { block.transform };
+		return block;
+	}
+
+	/// <summary>A coin: a box on the coins layer with the coin's renderer as its first child.</summary>
+	static GameObject Coin()
+	{
+		GameObject coin = GameObject.Prefab("coin");
+		coin.layer = 12;
+		Box<Collider>(coin, new Vector3(0.5f, 0.5f, 0.5f), new Vector3(0, 0.5f, 0), true);
+		GameObject mesh = new GameObject("coinMesh");
+		mesh.transform.parent = coin.transform;
+		mesh.transform.localPosition = new Vector3(0, 0.5f, 0);
+		mesh.AddComponent<MeshRenderer>();
+		mesh.AddComponent<coinFlip>();
+		return coin;
+	}
+
+	/// <summary>An obstacle on the obstacles layer.</summary>
+	static GameObject Obstacle()
+	{
+		GameObject obstacle = GameObject.Prefab("obstacle");
+		obstacle.layer = 8;
+		Box<Collider>(obstacle, new Vector3(2, 2, 1), new Vector3(0, 1, 0));
+		return obstacle;
+	}
+
+	/// <summary>
+	/// Gives every null inspector field of the game's scripts an object: the level's own instance of
+	/// that script where there is one, else a plain child object named after the field.
+	/// </summary>
+	static void Wire()
+	{
+		Queue<MonoBehaviour> todo = new Queue<MonoBehaviour>();
+		foreach (GameObject root in roots)
+			foreach (MonoBehaviour mb in root.transform.GetComponentsInChildren<MonoBehaviour>(true))
+				todo.Enqueue(mb);
+		Assembly game = typeof(ghostControler).Assembly;
+		while (todo.Count > 0)
+		{
+			MonoBehaviour mb = todo.Dequeue();
+			if (mb.GetType().Assembly != game) continue;
+			foreach (FieldInfo f in mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				if (Unset.Contains(f.Name)) continue;
+				if (f.GetValue(mb) != null && !(f.GetValue(mb) is UnityEngine.Object && !(UnityEngine.Object)f.GetValue(mb))) continue;
+				object value = Make(f.FieldType, f.Name, mb.gameObject, todo);
+				if (value != null) f.SetValue(mb, value);
+			}
+		}
+	}
+
+	static object Make(Type type, string name, GameObject owner, Queue<MonoBehaviour> todo)
+	{
+		if (type == typeof(GameObject)) return Child(name, owner);
+		if (type == typeof(Transform)) return Child(name, owner).transform;
+		if (type.IsArray && (typeof(Component).IsAssignableFrom(type.GetElementType()) || type.GetElementType() == typeof(GameObject)))
+		{
+			Array array = Array.CreateInstance(type.GetElementType(), 4);
+			for (int i = 0; i < 4; i++) array.SetValue(Make(type.GetElementType(), name + i, owner, todo), i);
+			return array;
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			return Activator.CreateInstance(type);
+		if (type == typeof(UITweener)) type = typeof(TweenAlpha);
+		if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+		Component existing;
+		if (type.Assembly == typeof(ghostControler).Assembly && made.TryGetValue(type, out existing)) return existing;
+		Component c = Child(name, owner).AddComponent(type);
+		if (type.Assembly == typeof(ghostControler).Assembly) made[type] = c;
+		if (c is MonoBehaviour) todo.Enqueue((MonoBehaviour)c);
+		return c;
+	}
+}
