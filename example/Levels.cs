@@ -72,6 +72,7 @@ public static class Levels
 	static void Button(string name, GameObject parent, MonoBehaviour target, string method)
 	{
 		UIButton button = Child(name, parent).AddComponent<UIButton>();
+		button.gameObject.AddComponent<Collider>();
 		button.onClick.Add(new EventDelegate(target, method));
 	}
 
@@ -131,6 +132,7 @@ public static class Levels
 		// The HUD, with the labels the scripts find by tag
 		GameObject hudObject = Root("HUD");
 		hudObject.tag = "hud";
+		hudObject.transform.position = new Vector3(0, 1000, 0);
 		HUDControl hud = Add<HUDControl>(hudObject);
 		GameObject multi = Child("ScoreMulti", hudObject);
 		multi.tag = "score_multi";
@@ -146,11 +148,12 @@ public static class Levels
 		hud.Panel_GameHUD = Child("Panel_GameHUD", hudObject, false);
 
 		// The rider: a parent that slides between the lanes, the rider with its controller, the crash tester
-		GameObject riderHolder = Root("RiderHolder");
-		riderHolder.transform.position = new Vector3(0, 0, 0);
+		GameObject player = Root("Player");
+		GameObject riderHolder = Child("RiderHolder", player);
 		GameObject ghost = Child("Ghost", riderHolder);
 		CharacterController controller = Box<CharacterController>(ghost, new Vector3(1, 2, 1), new Vector3(0, 1, 0));
 		ghost.AddComponent<AudioSource>();
+		ghost.AddComponent<Animation>();
 		ghostControler rider = Add<ghostControler>(ghost);
 		rider.lanes = new[] { -2.5f, 0f, 2.5f };
 		rider.vertLanes = new[] { 0f, 3f, 6f };
@@ -177,6 +180,7 @@ public static class Levels
 
 		// The scripts that run the game, and the menu's buttons
 		GameObject logic = Root("GameLogic");
+		logic.transform.position = new Vector3(0, 2000, 0);
 		startGameScript starter = Add<startGameScript>(logic);
 		starter.worldMove = worldMove;
 		starter.blockSpawner = spawner;
@@ -298,7 +302,16 @@ public static class Levels
 
 	static object Make(Type type, string name, GameObject owner, Queue<MonoBehaviour> todo)
 	{
-		if (type == typeof(GameObject)) return Child(name, owner);
+		if (type == typeof(GameObject))
+		{
+			// A plain object carries the widgets scripts look for on it
+			GameObject go = Child(name, owner);
+			go.AddComponent<UISprite>();
+			go.AddComponent<UILabel>();
+			return go;
+		}
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+			return Activator.CreateInstance(type, true);
 		if (type == typeof(Transform)) return Child(name, owner).transform;
 		if (type.IsArray && (typeof(Component).IsAssignableFrom(type.GetElementType()) || type.GetElementType() == typeof(GameObject)))
 		{
@@ -313,6 +326,7 @@ public static class Levels
 		Component existing;
 		if (type.Assembly == typeof(ghostControler).Assembly && made.TryGetValue(type, out existing)) return existing;
 		Component c = Child(name, owner).AddComponent(type);
+		if (c is UIButton) c.gameObject.AddComponent<Collider>();
 		if (type.Assembly == typeof(ghostControler).Assembly) made[type] = c;
 		if (c is MonoBehaviour) todo.Enqueue((MonoBehaviour)c);
 		return c;

@@ -41,6 +41,7 @@ namespace UnityEngine
 		/// <summary>Forgets every object and every static state of the stand-in: a new start.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in all.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
 			foreach (GameObject go in all) go.destroyed = true;
 			all.Clear();
 			destroyQueue.Clear();

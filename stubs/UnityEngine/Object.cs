@@ -440,24 +440,25 @@ namespace UnityEngine
 	{
 		static Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
 
-		internal static MethodInfo Find(Type type, string name)
+		/// <summary>The method of that name; with an argument the one-parameter form first, else the one without.</summary>
+		internal static MethodInfo Find(Type type, string name, bool withArg)
 		{
 			MethodInfo m;
-			if (cache.TryGetValue((type, name), out m)) return m;
+			if (cache.TryGetValue((type, name + withArg), out m)) return m;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 					.Where(x => x.Name == name && x.GetParameters().Length <= 1)
-					.OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
+					.OrderBy(x => x.GetParameters().Length == (withArg ? 1 : 0) ? 0 : 1).FirstOrDefault();
 				if (m != null) break;
 			}
-			cache[(type, name)] = m;
+			cache[(type, name + withArg)] = m;
 			return m;
 		}
 
 		internal static object Call(MonoBehaviour mb, string name, object arg = null)
 		{
-			MethodInfo m = Find(mb.GetType(), name);
+			MethodInfo m = Find(mb.GetType(), name, arg != null);
 			if (m == null) return null;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = ps.Length == 0 ? null : new object[] { arg != null || !ps[0].ParameterType.IsValueType ? arg : Activator.CreateInstance(ps[0].ParameterType) };

@@ -25,11 +25,55 @@ static class Game
 		WorldMovement.Distance = 0;
 		WorldMovement.AddedScore = 0;
 		WorldMovement.timeStopped = 1;
+		WorldMovement.userLevel = 1;
+		ghostControler.death = 0;
+		Time.timeScale = 1;
 		log = new StringWriter();
 		Console.SetOut(log);
 	}
 
 	public static string Log { get { return log.ToString(); } }
+
+	/// <summary>The example's main level, built and settled.</summary>
+	public static void MainLevel()
+	{
+		Fresh();
+		Levels.Install();
+		Application.LoadLevel("main");
+		Engine.Run(1.5f);
+	}
+
+	/// <summary>The main level with a run started by the fast start, the world moving.</summary>
+	public static ghostControler Run()
+	{
+		MainLevel();
+		Click("FastPlay");
+		Engine.Run(2);
+		return Find<ghostControler>();
+	}
+
+	public static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>Clicks the object of that name (it gets the OnClick message) and runs a frame.</summary>
+	public static void Click(string name)
+	{
+		GameObject target = GameObject.Find(name);
+		Assert.True(target != null, "no object " + name);
+		target.SendMessage("OnClick");
+		Engine.Frame(Program.Step);
+	}
+
+	/// <summary>A pooled object placed in the moving world, the given metres ahead of the rider, in a lane's x.</summary>
+	public static GameObject Ahead(string pooled, float x, float metres)
+	{
+		GameObject go = PoolManager.Spawn(pooled);
+		go.transform.parent = Find<WorldMovement>().transform;
+		go.transform.position = new Vector3(x, 0, Find<ghostControler>().transform.position.z + metres);
+		return go;
+	}
 
 	public static float Stat(string key)
 	{
