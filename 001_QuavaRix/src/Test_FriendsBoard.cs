@@ -30,6 +30,7 @@ public class Test_FriendsBoard : MonoBehaviour
 		if (Input.GetMouseButtonDown(0))
 		{
             bestScoreSoFar += Random.Range(1, 10);
+            gameBoard.Execute(myfriends, bestScoreSoFar);
 		}
 		
 	}
