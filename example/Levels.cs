@@ -14,8 +14,11 @@ public static class Levels
 {
 	public static readonly List<string> Names = new List<string> { "loader", "main" };
 
-	/// <summary>Fields the level leaves empty: without a RoadLabel the countdown floats up as HUD text.</summary>
-	static readonly HashSet<string> Unset = new HashSet<string> { "RoadLabel" };
+	/// <summary>
+	/// Fields the level leaves empty: without a RoadLabel the countdown floats up as HUD text; without a
+	/// ContinueAnimation (whose clip event would go on) the run ends straight to the stats panel.
+	/// </summary>
+	static readonly HashSet<string> Unset = new HashSet<string> { "RoadLabel", "ContinueAnimation" };
 
 	static Dictionary<Type, Component> made;
 	static List<GameObject> roots;
@@ -209,6 +212,12 @@ public static class Levels
 		selection.characters = Meshes(16);
 		selection.bikes = Meshes(16);
 		Add<ClickableCollectiblesLogic>(logic);
+		ArmorScript armor = Add<ArmorScript>(logic);
+		armor.Armor = Child("Armor", ghost);
+		armor.Armor.AddComponent<Animation>();
+		foreach (string piece in new[] { "Armor1", "Armor2", "ArmorL", "ArmorR" })
+			Child(piece, armor.Armor, false);
+		rider.GameLogic = logic;
 		Add<MarkersSystem>(logic);
 		Add<CurvedControls>(logic);
 		Add<NotificationSystem>(logic).label = Add<UILabel>(Child("Notification", logic, false));

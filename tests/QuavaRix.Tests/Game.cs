@@ -66,6 +66,27 @@ static class Game
 		Engine.Frame(Program.Step);
 	}
 
+	/// <summary>A power-up pick-up of that name in the moving world ahead of the rider, in its lane: the item on the
+	/// collectibles layer with its mesh as first child, beside the holder's "Light".</summary>
+	public static GameObject PickUp(string name, float metres)
+	{
+		GameObject holder = new GameObject("PickUp");
+		holder.transform.parent = Find<WorldMovement>().transform;
+		holder.transform.position = new Vector3(Find<ghostControler>().transform.position.x, 0, Find<ghostControler>().transform.position.z + metres);
+		new GameObject("Light").transform.parent = holder.transform;
+		GameObject item = new GameObject(name);
+		item.layer = 9;
+		item.transform.parent = holder.transform;
+		item.transform.localPosition = Vector3.zero;
+		Collider box = item.AddComponent<Collider>();
+		box.isTrigger = true;
+		box.center = new Vector3(0, 1, 0);
+		GameObject mesh = new GameObject("mesh");
+		mesh.transform.parent = item.transform;
+		mesh.AddComponent<MeshRenderer>();
+		return item;
+	}
+
 	/// <summary>A pooled object placed in the moving world, the given metres ahead of the rider, in a lane's x.</summary>
 	public static GameObject Ahead(string pooled, float x, float metres)
 	{
