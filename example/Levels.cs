@@ -37,7 +37,21 @@ public static class Levels
 		if (name == "loader") Loader();
 		else MainLevel();
 		Wire();
+		if (name != "loader") Settle();
 		foreach (GameObject root in roots) root.SetActive(true);
+	}
+
+	/// <summary>
+	/// A screen the main level does not build (a panel of its own): an inactive object with the script, its
+	/// fields wired like the level's, joined to the level's own scripts where they are up. Activate it to start it.
+	/// </summary>
+	public static T Screen<T>(string name) where T : MonoBehaviour
+	{
+		made = new Dictionary<Type, Component>();
+		roots = new List<GameObject>();
+		T screen = Add<T>(Root(name));
+		Wire();
+		return screen;
 	}
 
 	static GameObject Root(string name)
@@ -244,6 +258,15 @@ public static class Levels
 		starter.endPanelHome.onClick.Add(new EventDelegate(hud, "OpenMenu_GUI"));
 	}
 
+	/// <summary>What the scene's inspector holds beyond the objects: the end panel counts its gift points from
+	/// "0" and starts with its heroic badges, its totals panel hidden.</summary>
+	static void Settle()
+	{
+		endPanelLogic endPanel = (endPanelLogic)made[typeof(endPanelLogic)];
+		endPanel.totalGiftPoints.text = "0";
+		endPanel.badgeTotalPanel.SetActive(false);
+	}
+
 	static Mesh[] Meshes(int count)
 	{
 		return Enumerable.Range(0, count).Select(i => new Mesh()).ToArray();
@@ -333,7 +356,12 @@ public static class Levels
 		if (type == typeof(UITweener)) type = typeof(TweenAlpha);
 		if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
 		Component existing;
-		if (type.Assembly == typeof(ghostControler).Assembly && made.TryGetValue(type, out existing)) return existing;
+		if (type.Assembly == typeof(ghostControler).Assembly)
+		{
+			if (made.TryGetValue(type, out existing)) return existing;
+			existing = (Component)UnityEngine.Object.FindObjectOfType(type);
+			if (existing != null) return existing;
+		}
 		Component c = Child(name, owner).AddComponent(type);
 		if (c is UIButton) c.gameObject.AddComponent<Collider>();
 		if (type.Assembly == typeof(ghostControler).Assembly) made[type] = c;
