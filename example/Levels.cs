@@ -86,11 +86,12 @@ public static class Levels
 		return box;
 	}
 
-	static void Button(string name, GameObject parent, MonoBehaviour target, string method)
+	static UIButton Button(string name, GameObject parent, MonoBehaviour target, string method)
 	{
 		UIButton button = Child(name, parent).AddComponent<UIButton>();
 		button.gameObject.AddComponent<Collider>();
 		button.onClick.Add(new EventDelegate(target, method));
+		return button;
 	}
 
 	static void Loader()
@@ -249,7 +250,9 @@ public static class Levels
 		GameObject menu = hud.Panel_Menu;
 		Button("Play", menu, starter, "startGame");
 		Button("FastPlay", menu, starter, "startFastGame");
-		Button("HQ", menu, hud, "openHeadQuarters");
+		HQSystem store = Add<HQSystem>(hud.Panel_HQ);
+		Button("HQ", menu, hud, "openHeadQuarters").onClick.Add(new EventDelegate(store, "checkButtonStates"));
+		Button("CloseHQ", hud.Panel_HQ, hud, "closeHeadQuarters");
 		Button("Pause", hud.Panel_GameHUD, hud, "openPausePopup");
 		Button("Resume", hud.Panel_Pause, hud, "closePausePopup");
 		Button("Continue", hud.Panel_Continue, rider, "Continue");
@@ -265,6 +268,17 @@ public static class Levels
 		endPanelLogic endPanel = (endPanelLogic)made[typeof(endPanelLogic)];
 		endPanel.totalGiftPoints.text = "0";
 		endPanel.badgeTotalPanel.SetActive(false);
+
+		// The store's prices, and the labels of its level-locked buttons
+		HQSystem store = (HQSystem)made[typeof(HQSystem)];
+		store.cost_Ghosting = 1000;
+		store.cost_Rockets = 1500;
+		store.cost_Canisters = 1000;
+		store.cost_Eggs = 2500;
+		store.cost_Hs = 2000;
+		store.upgradesCosts = new[] { 1000, 2500, 5000, 10000, 20000, 40000 };
+		foreach (UIButton locked in new[] { store.DoubleCoins, store.NoGas })
+			Child("Label", locked.gameObject).AddComponent<UILocalize>();
 	}
 
 	static Mesh[] Meshes(int count)

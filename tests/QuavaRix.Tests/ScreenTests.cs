@@ -1,0 +1,146 @@
+using QuavaRix.QuestSystem;
+using QuavaRix.StatsSystem;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The screens: quests, challenges, store, eggs, selection, stats, menus and sound.</summary>
+public class ScreenTests
+{
+	static QuestsGuiSystem QuestsPanel()
+	{
+		QuestsGuiSystem panel = Levels.Screen<QuestsGuiSystem>("QuestsPanel");
+		for (int i = 0; i < 3; i++)
+		{
+			foreach (string part in new[] { "Progress", "Title", "Info" })
+			{
+				GameObject label = new GameObject(part);
+				label.transform.parent = panel.challengeboxes[i].transform;
+				label.AddComponent<UILabel>();
+			}
+			GameObject skip = new GameObject(i.ToString());
+			skip.transform.parent = panel.transform;
+			skip.AddComponent<UIButton>().onClick.Add(new EventDelegate(panel, "skipChallenge"));
+		}
+		panel.questAwardPlayed = new bool[3];
+		return panel;
+	}
+
+	[Fact]
+	public void QuestsPanelShowsTheQuestAndSkipsChallengesForRisingCoins()
+	{
+		Game.MainLevel();
+		PlayerStatistics.updateValue("Run_Coins", true, 120, true);
+		QuestsGuiSystem panel = QuestsPanel();
+		panel.openQuestsPanel();
+		Assert.Equal("Quest 1", panel.questID.text);
+		Assert.Equal("Coins", panel.challengeboxes[0].transform.FindChild("Title").GetComponent<UILabel>().text);
+		Assert.Equal("Collect 500 coins in total", panel.challengeboxes[0].transform.FindChild("Info").GetComponent<UILabel>().text);
+		Assert.Equal("120/500", panel.challengeboxes[0].transform.FindChild("Progress").GetComponent<UILabel>().text);
+		Assert.Equal("1,000", panel.costs[0].text);
+
+		PlayerStatistics.updateValue("User_Coins", 6500);
+		Game.Click("0");
+		Assert.Equal(5500, Game.Stat("User_Coins"));
+		Assert.Equal("2,000", panel.costs[0].text);
+		Assert.True(panel.hiders[0].activeSelf);
+		Game.Click("1");
+		Game.Click("2");
+		Assert.Equal(500, Game.Stat("User_Coins"));
+		Assert.True(OpenQuest.isCompleted);
+		Engine.Run(2.5f);
+		Assert.Equal(1, OpenQuest.questID);
+		Assert.Equal("Quest 2", panel.questID.text);
+		Assert.Equal(2, Game.Stat("User_Level"));
+		Assert.Equal("1,000", panel.costs[0].text);
+
+		Game.Click("0");
+		Assert.Equal(500, Game.Stat("User_Coins"));
+		Assert.False(OpenQuest._challenges[0].completed);
+	}
+
+	[Fact]
+	public void ChallengesShowDuringTheRunAndTheSummariesShowTheQuestAndBestStats()
+	{
+		Game.MainLevel();
+		ChallengesGuiSystem challenges = Levels.Screen<ChallengesGuiSystem>("Challenges");
+		challenges.gameObject.SetActive(true);
+		Game.Click("FastPlay");
+		Assert.Equal("0/ 500", challenges.infos[0].text);
+		PlayerStatistics.updateValue("Run_Coins", true, 200, true);
+		Assert.Equal("200/ 500", challenges.infos[0].text);
+		Assert.Equal("Collect 500 coins in total(200/500)", challenges.fullInfos[0].text);
+		PlayerStatistics.updateValue("Total_Score", 1000);
+		Assert.False(challenges.challengeboxes[1].activeSelf);
+
+		PlayerStatistics.updateValue("Best_Score", 4321);
+		bestStatsTruck best = Levels.Screen<bestStatsTruck>("BestStats");
+		best.gameObject.SetActive(true);
+		Assert.Equal("4321", best.bestscore.text);
+		Assert.Equal("-1%", best.worlddom.text);
+	}
+}
+
+public class StoreTests
+{
+	[Fact]
+	public void StoreSellsForCoinsLocksByLevelUpgradesToMaxAndAnswersLivePurchasesUnpaid()
+	{
+		Game.MainLevel();
+		PlayerStatistics.updateValue("User_Coins", 1200);
+		Game.Click("HQ");
+		HQSystem store = Game.Find<HQSystem>();
+		Assert.Equal("1,200", store.userCoins.text);
+		Assert.Equal("Level: 1", store.userLevel.text);
+		Assert.Equal("needlevel", store.DoubleCoins.GetComponentsInChildren<UILocalize>(true)[0].key);
+		Assert.False(store.DoubleCoins.collider.enabled);
+
+		store.buy_ghosting();
+		Assert.Equal(200, Game.Stat("User_Coins"));
+		Assert.Equal(11, Game.Stat("User_Ghostings"));
+		store.buy_rockets();
+		Assert.Equal(200, Game.Stat("User_Coins"));
+		Assert.Equal(0, Game.Stat("User_Rockets"));
+
+		PlayerStatistics.updateValue("User_Level", 2);
+		PlayerStatistics.updateValue("Glide_Level", 5);
+		PlayerStatistics.updateValue("User_Coins", 40000);
+		store.upgrade_glide();
+		Assert.Equal(6, Game.Stat("Glide_Level"));
+		Assert.Equal(1, Game.Stat("Total_Maxed_Upgrades"));
+		Assert.Equal("MAX", store.buy_upg_glide.text);
+		Assert.Equal("getit", store.DoubleCoins.GetComponentsInChildren<UILocalize>(true)[0].key);
+		store.upgrade_glide();
+		Assert.Equal(0, Game.Stat("User_Coins"));
+		Engine.Run(3);
+		Assert.Contains("Notification: Info: Power at its maximum", Game.Log);
+
+		store.doubleCoins();
+		store.purchaseCoinsTier3();
+		store.RestoreTransactions();
+		Assert.Contains("Billing: com.obveno.quavarix.doublecoins not paid", Game.Log);
+		Assert.Equal(1, Game.Stat("IAP_Double_Coins"));
+		Assert.Equal(0, Game.Stat("User_Coins"));
+	}
+
+	[Fact]
+	public void StoreRules_VideoRewardOnlyForAWatchedVideo_EggsOpenOrAnAdIsAsked()
+	{
+		Game.MainLevel();
+		Game.Click("HQ");
+		HQSystem store = Game.Find<HQSystem>();
+		store.playVideoAd();
+		Assert.Equal(0, Game.Stat("User_Coins"));
+		AdColony.GiveVideo("rewardedVideo");
+		store.checkButtonStates();
+		Assert.Equal("Video available", store.ADlabel.text);
+		store.playVideoAd();
+		Assert.Equal(300, Game.Stat("User_Coins"));
+
+		store.eggSurprise.SetActive(false);
+		store.openEgg();
+		Assert.False(store.eggSurprise.activeSelf);
+		PlayerStatistics.updateValue("User_Eggs", 2);
+		store.openEgg();
+		Assert.True(store.eggSurprise.activeSelf);
+	}
+}
