@@ -336,9 +336,9 @@ public class characterSelection : MonoBehaviour
 			// The previously selected character is demoted to owned before the new one is marked
 			// selected. Its key is rebuilt from the numeric User_Cur_Char, which relies on key
 			// suffixes matching the ids.
-			QuavaRix.StatsSystem.PlayerStatistics.updateValue("Character_c"+QuavaRix.StatsSystem.PlayerStatistics.getValue("User_Cur_Char"),false, 1.0f);
-			QuavaRix.StatsSystem.PlayerStatistics.updateValue("Character_"+charId, false, 2.0f);
-			QuavaRix.StatsSystem.PlayerStatistics.updateValue("User_Cur_Char", false, Characters[charId].id);
+			QuavaRix.StatsSystem.PlayerStatistics.updateValue("Character_c"+QuavaRix.StatsSystem.PlayerStatistics.getValue("User_Cur_Char"),false, 1.0f, false);
+			QuavaRix.StatsSystem.PlayerStatistics.updateValue("Character_"+charId, false, 2.0f, false);
+			QuavaRix.StatsSystem.PlayerStatistics.updateValue("User_Cur_Char", false, Characters[charId].id, false);
 			CharactersList.CenterOn(CharactersList.centeredObject.transform);
 			Char_Price.text = Localization.Get("selected");
 			updateCharacter();
@@ -456,9 +456,9 @@ public class characterSelection : MonoBehaviour
 			NotificationSystem.addNotificationToQueue(6, NotificationSystem.Notification.type.warning, Localization.Get("warning"), Localization.Get("alreadysel"));
 		}
 		else if(ch_status == 1){
-			QuavaRix.StatsSystem.PlayerStatistics.updateValue("Bike_b"+QuavaRix.StatsSystem.PlayerStatistics.getValue("User_Cur_Bike"),false, 1.0f);
-			QuavaRix.StatsSystem.PlayerStatistics.updateValue("Bike_"+bikeId, false, 2.0f);
-			QuavaRix.StatsSystem.PlayerStatistics.updateValue("User_Cur_Bike", false, Bikes[bikeId].id);
+			QuavaRix.StatsSystem.PlayerStatistics.updateValue("Bike_b"+QuavaRix.StatsSystem.PlayerStatistics.getValue("User_Cur_Bike"),false, 1.0f, false);
+			QuavaRix.StatsSystem.PlayerStatistics.updateValue("Bike_"+bikeId, false, 2.0f, false);
+			QuavaRix.StatsSystem.PlayerStatistics.updateValue("User_Cur_Bike", false, Bikes[bikeId].id, false);
 			BikesList.CenterOn(BikesList.centeredObject.transform);
 			// The special flag and crash collider are updated here before updateBike, which also
 			// writes specialBike.

@@ -144,3 +144,94 @@ public class StoreTests
 		Assert.True(store.eggSurprise.activeSelf);
 	}
 }
+
+public class EggAndSelectionTests
+{
+	[Fact]
+	public void EachEggSpendsOneAndPaysItsPrizeThenThePanelCloses()
+	{
+		Game.MainLevel();
+		PlayerStatistics.updateValue("User_Eggs", 2);
+		eggSurpriseLogic eggs = Levels.Screen<eggSurpriseLogic>("EggSurprise");
+		eggs.figures = new[] { GameObject.Prefab("c11"), GameObject.Prefab("c16") };
+		eggs.chances = new[] { 100, 0 };
+		eggs.gameObject.SetActive(true);
+		eggs.eggsToOpen = 2;
+		eggs.recountEggs();
+		Assert.Equal("2", eggs.eggCount.text);
+
+		eggs.clickOpenEgg();
+		Assert.Equal(1, Game.Stat("User_Eggs"));
+		Assert.Equal(1000, Game.Stat("User_Coins"));
+		Assert.Equal("+1000 Coins", eggs.collectName.text);
+		Assert.Equal(1, eggs.figureHolder.transform.childCount);
+		Engine.Run(1.5f);
+		eggs.chances = new[] { 0, 100 };
+		eggs.clickOpenEgg();
+		Assert.Equal(0, Game.Stat("User_Eggs"));
+		Assert.Equal(8, Game.Stat("User_Hearts"));
+		Assert.Equal(2, Game.Stat("Total_EggsOpen"));
+		Engine.Run(6.5f);
+		Assert.False(eggs.gameObject.activeSelf);
+	}
+
+	static characterSelection Centre(UICenterOnChild list, string id)
+	{
+		GameObject item = new GameObject(id);
+		item.transform.parent = list.transform;
+		list.CenterOn(item.transform);
+		Engine.Run(0.5f);
+		return Game.Find<characterSelection>();
+	}
+
+	[Fact]
+	public void CentredItemsShowTheirDetailsAndClicksBuySelectOrWarn()
+	{
+		Game.MainLevel();
+		characterSelection selection = Game.Find<characterSelection>();
+		Centre(selection.CharactersList, "c3");
+		Assert.Equal("Veil", selection.Char_Title.text);
+		Assert.Equal("Veiled and fast", selection.Char_Info.text);
+		Assert.Equal("0/2", selection.Char_Condition2.text);
+		Assert.Equal("5,000", selection.Char_Price.text);
+
+		selection.clickCenteredCharacter();
+		Engine.Run(0.1f);
+		Assert.Contains("Notification: Warning: Requirements not met", Game.Log);
+		PlayerStatistics.updateValue("Total_VeilCollects", 2);
+		selection.clickCenteredCharacter();
+		Assert.Equal(0, Game.Stat("Character_c3"));
+		PlayerStatistics.updateValue("User_Coins", 5000);
+		selection.clickCenteredCharacter();
+		Assert.Equal(1, Game.Stat("Character_c3"));
+		Assert.Equal(0, Game.Stat("User_Coins"));
+		selection.clickCenteredCharacter();
+		Assert.Equal(2, Game.Stat("Character_c3"));
+		Assert.Equal(1, Game.Stat("Character_c1"));
+		Assert.Equal(3, Game.Stat("User_Cur_Char"));
+
+		PlayerStatistics.updateValue("User_Coins", 500);
+		Centre(selection.BikesList, "b6");
+		selection.clickCenteredBike();
+		selection.clickCenteredBike();
+		Assert.Equal(2, Game.Stat("Bike_b6"));
+		Assert.Equal(1, Game.Stat("Bike_b1"));
+		Assert.Equal(2, Game.Find<ghostControler>().animType);
+	}
+
+	[Fact]
+	public void GhostModeSlowsTheWorldAndUnGhostRestoresIt()
+	{
+		ghostControler rider = Game.Run();
+		characterSelection selection = Game.Find<characterSelection>();
+		WorldMovement.Speed = 25;
+		selection.GoGhost();
+		Assert.Equal(1, rider.is_Ghost);
+		Assert.Equal(20, WorldMovement.Speed);
+		Assert.Equal(2, WorldMovement.userLevel);
+		selection.unGhost();
+		Assert.Equal(0, rider.is_Ghost);
+		Assert.Equal(25, WorldMovement.Speed);
+		Assert.Equal(1, WorldMovement.userLevel);
+	}
+}
