@@ -356,7 +356,7 @@ public static class Levels
 			go.AddComponent<UILabel>();
 			return go;
 		}
-		if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(TextAsset))
 			return Activator.CreateInstance(type, true);
 		if (type == typeof(Transform)) return Child(name, owner).transform;
 		if (type.IsArray && (typeof(Component).IsAssignableFrom(type.GetElementType()) || type.GetElementType() == typeof(GameObject)))

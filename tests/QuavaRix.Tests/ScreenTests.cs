@@ -235,3 +235,140 @@ public class EggAndSelectionTests
 		Assert.Equal(1, WorldMovement.userLevel);
 	}
 }
+
+public class StatsMenuSoundTests
+{
+	static GameObject Row(string name)
+	{
+		GameObject row = GameObject.Prefab(name);
+		GameObject inner = new GameObject("Row");
+		inner.transform.parent = row.transform;
+		foreach (string label in new[] { "Name", "Value" })
+		{
+			GameObject go = new GameObject(label);
+			go.transform.parent = inner.transform;
+			go.AddComponent<UILabel>();
+		}
+		return row;
+	}
+
+	[Fact]
+	public void StatsListShowsCategoriesAndFormattedValuesAndClosingClearsIt_DebugOverlayCountsCoins()
+	{
+		Game.MainLevel();
+		PlayerStatistics.updateValue("Total_Score", 12345.6f);
+		StatsGUISystem stats = Levels.Screen<StatsGUISystem>("StatsPanel");
+		stats.StatsList = Resources.Load("StatsList", typeof(TextAsset)) as TextAsset;
+		stats.statPrefab = Row("stat");
+		stats.categPrefab = Row("category");
+		stats.gameObject.SetActive(true);
+		stats.createList();
+		Transform grid = stats.statsGrid.transform;
+		Assert.Equal("Totals", grid.GetChild(0).GetChild(0).GetChild(0).GetComponent<UILabel>().text);
+		Assert.Equal("Total score", grid.GetChild(2).GetChild(0).GetChild(0).GetComponent<UILabel>().text);
+		Assert.Equal("12,346", grid.GetChild(2).GetChild(0).GetChild(1).GetComponent<UILabel>().text);
+		Assert.Equal(-50, grid.GetChild(1).localPosition.y);
+		stats.gameObject.SetActive(false);
+		Engine.Frame(1 / 30f);
+		Assert.Equal(0, grid.childCount);
+
+		PlayerPrefs.SetInt("MAX_KM_Driven", 42);
+		Statistics.Coins_Gathered = 0;
+		Game.Click("FastPlay");
+		Engine.Run(2);
+		Statistics overlay = Levels.Screen<Statistics>("DebugOverlay");
+		overlay.ActiveGUI = true;
+		overlay.gameObject.SetActive(true);
+		Assert.Equal(42, Statistics.MAX_KM_Driven);
+		Game.Ahead("coin", 0, 8);
+		Engine.Run(1);
+		Assert.Equal("1 C", overlay.coinsLabel.text);
+	}
+
+	[Fact]
+	public void MenusPausePanelsPopupsOffersAndQuit()
+	{
+		Game.MainLevel();
+		HUDControl hud = Game.Find<HUDControl>();
+		Engine.Run(2);
+		Assert.True(hud.Panel_OrientationPop.activeSelf);
+		hud.closeTheOrientationPopup();
+		Engine.Run(1.5f);
+		Assert.True(hud.Panel_InfoPop.activeSelf);
+		AdsSystem.Instance.BuildPlatform = AdsSystem.platform.GooglePlay;
+		AdsSystem.Instance.Offers.Add(new[] { "Coins", "500" });
+		hud.closeTheInfoPopup();
+		Assert.Equal(500, Game.Stat("User_Coins"));
+		Assert.Equal("As an [de3723]appgratis[-] user, you have earned 500 free Coins!", hud.OfferText.text);
+		Assert.Empty(AdsSystem.Instance.Offers);
+
+		Game.Click("HQ");
+		Assert.Equal(0, HUDControl.MenuActive);
+		Assert.True(hud.Panel_HQ.activeSelf);
+		Game.Click("CloseHQ");
+		Assert.Equal(1, HUDControl.MenuActive);
+		hud.openFriendsPanel();
+		Assert.True(hud.Panel_NoConnection.activeSelf);
+		hud.openVRChallenges();
+		Assert.True(hud.Panel_VRChallenges.activeSelf);
+		hud.closeVRChallenges();
+		hud.openPanelOptions();
+		hud.showPanel_Credits();
+		Assert.True(hud.Panel_Options.activeSelf && hud.Panel_Credits.activeSelf);
+
+		Game.Click("FastPlay");
+		Engine.Run(2);
+		Game.Click("Pause");
+		Assert.Equal(1, WorldMovement.timeStopped);
+		Assert.True(Time.timeScale < 0.01f);
+		Game.Click("Resume");
+		Assert.Equal(0, WorldMovement.timeStopped);
+		Assert.Equal(1, Time.timeScale);
+
+		hud.OpenMenu_GUI();
+		Engine.Press(KeyCode.Escape);
+		Engine.Frame(1 / 30f);
+		Assert.Contains("Dialog: Exit Game", Game.Log);
+		Game.Click("Select2");
+		Assert.False(Engine.QuitRequested);
+		Engine.Press(KeyCode.Escape);
+		Engine.Frame(1 / 30f);
+		Game.Click("Select1");
+		Assert.True(Engine.QuitRequested);
+	}
+
+	[Fact]
+	public void SoundsPlayOnTheListenerAtTheOptionVolumeAndTheSourcesFollowTheGame()
+	{
+		Game.MainLevel();
+		AudioSource listener = Camera.main.GetComponent<AudioSource>();
+		AudioSystem.PlaySound("whoosh2", false, 0);
+		Assert.Equal("clip30", listener.Played[listener.Played.Count - 1]);
+		AudioSystem sound = AudioSystem.Instance;
+		AudioSystem.Mute(true);
+		Assert.False(sound.musicAudioSource.enabled);
+		Assert.False(sound.bikeAudioSource.enabled);
+		AudioSystem.Mute(false);
+		Assert.True(sound.musicAudioSource.enabled);
+		Assert.True(sound.bikeAudioSource.enabled);
+		int played = listener.Played.Count;
+		PlayerStatistics.updateValue("Option_Sound", 0);
+		Assert.Null(AudioSystem.PlaySound("Jump", false, 0));
+		Assert.Equal(played, listener.Played.Count);
+		PlayerStatistics.updateValue("Option_Sound", 1);
+
+		AudioSystem.crankUpSiren(true);
+		Assert.Equal(1, sound.sirenAudioSource.Played.Count);
+		Assert.Equal(1, sound.sirenBackAudioSource.Played.Count);
+		AudioSystem.crankUpSiren(false);
+		Assert.Equal(0, sound.sirenBackAudioSource.volume);
+
+		WorldMovement.Speed = 40;
+		AudioSystem.RevBike(1f, true);
+		Engine.Run(2);
+		Assert.InRange(sound.bikeAudioSource.pitch, 1.15f, 1.25f);
+		AudioSystem.playNitro();
+		Assert.Single(sound.nitroAudioSource.Played);
+
+	}
+}
