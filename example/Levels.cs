@@ -7,12 +7,13 @@ using UnityEngine;
 
 /// <summary>
 /// Builds the game's levels in code, as the scenes would: "loader" (GameCoreLogic with autoload) and
-/// "main" (camera, world, course, rider, HUD, menu, panels, store, audio). The objects each script's
-/// inspector fields name are made and wired; fields no level sets get a plain object of their type.
+/// "mainscene" (camera, world, course, rider, HUD, menu, panels, store, audio). The objects each script's
+/// inspector fields name are made and wired; fields no level sets get a plain object of their type. "vr1" and
+/// "vr2" are VR challenges (TutorialLogic).
 /// </summary>
 public static class Levels
 {
-	public static readonly List<string> Names = new List<string> { "loader", "main" };
+	public static readonly List<string> Names = new List<string> { "loader", "mainscene", "vr1", "vr2" };
 
 	/// <summary>
 	/// Fields the level leaves empty: without a RoadLabel the countdown floats up as HUD text; without a
@@ -35,9 +36,10 @@ public static class Levels
 		made = new Dictionary<Type, Component>();
 		roots = new List<GameObject>();
 		if (name == "loader") Loader();
+		else if (name.StartsWith("vr")) VrLevel();
 		else MainLevel();
 		Wire();
-		if (name != "loader") Settle();
+		if (name == "mainscene") Settle();
 		foreach (GameObject root in roots) root.SetActive(true);
 	}
 
@@ -105,28 +107,7 @@ public static class Levels
 
 	static void MainLevel()
 	{
-		// Camera, with the audio listener
-		GameObject cameraHolder = Root("CameraHolder");
-		GameObject cam = Child("Main Camera", cameraHolder);
-		cam.tag = "MainCamera";
-		cam.transform.localPosition = new Vector3(0, 3, -4.5f);
-		Add<Camera>(cam);
-		Add<AudioListener>(cam);
-		cam.AddComponent<AudioSource>();
-		SmoothCameraAdvanced follow = Add<SmoothCameraAdvanced>(cam);
-
-		// Audio: AudioSystem indexes its clips by the 51 names of its Start list
-		GameObject audio = Root("AudioSystem");
-		AudioSystem sound = Add<AudioSystem>(audio);
-		sound.AudioClips = Enumerable.Range(0, 51).Select(i => new AudioClip("clip" + i)).ToArray();
-		foreach (string source in new[] { "musicAudioSource", "ambientAudioSource", "bikeAudioSource", "sirenAudioSource", "sirenBackAudioSource", "nitroAudioSource" })
-			typeof(AudioSystem).GetField(source).SetValue(sound, Child(source, audio).AddComponent<AudioSource>());
-
-		// The ground the rider rides on, on the ground layer
-		GameObject ground = Root("Ground");
-		ground.layer = 13;
-		ground.transform.position = new Vector3(0, -0.5f, 0);
-		Box<Collider>(ground, new Vector3(20, 1, 2000), Vector3.zero);
+		SmoothCameraAdvanced follow = Stage();
 
 		// The moving world with the course and the start set
 		GameObject world = Root("World");
@@ -165,34 +146,9 @@ public static class Levels
 		hud.Panel_Menu = Child("Panel_Menu", hudObject);
 		hud.Panel_GameHUD = Child("Panel_GameHUD", hudObject, false);
 
-		// The rider: a parent that slides between the lanes, the rider with its controller, the crash tester
-		GameObject player = Root("Player");
-		GameObject riderHolder = Child("RiderHolder", player);
-		GameObject ghost = Child("Ghost", riderHolder);
-		CharacterController controller = Box<CharacterController>(ghost, new Vector3(1, 2, 1), new Vector3(0, 1, 0));
-		ghost.AddComponent<AudioSource>();
-		ghost.AddComponent<Animation>();
-		ghostControler rider = Add<ghostControler>(ghost);
-		rider.lanes = new[] { -2.5f, 0f, 2.5f };
-		rider.vertLanes = new[] { 0f, 3f, 6f };
-		rider.ActiveLane = 1;
-		rider.CharacterAnimation = Add<Animation>(Child("Body", ghost));
-		rider.actorBody = rider.CharacterAnimation.gameObject;
-		rider.actorBody.AddComponent<SkinnedMeshRenderer>();
-		GameObject tester = Child("CrashTester", ghost);
-		tester.transform.localPosition = new Vector3(-8.18f, 3.5f, 0.36f);
-		Box<Collider>(tester, new Vector3(1, 1, 1), new Vector3(8.18f, -2.5f, 0.5f), true);
-		Add<vehicleCheck>(tester);
-		rider.crashTester = tester.transform;
-		rider.coinImgs = Enumerable.Range(0, 4).Select(i =>
-		{
-			GameObject img = Child("coinImg" + i, riderHolder, false);
-			Child("coinMesh", img).AddComponent<MeshRenderer>();
-			iTweenPath path = img.AddComponent<iTweenPath>();
-			path.pathName = i == 0 ? "coinDrop" : "";
-			path.nodes = new List<Vector3> { Vector3.zero, Vector3.one, Vector3.one, Vector3.one };
-			return img;
-		}).ToArray();
+		ghostControler rider = Rider();
+		GameObject ghost = rider.gameObject;
+		GameObject riderHolder = rider.transform.parent.gameObject;
 		worldMove.Character = ghost.transform;
 		follow.target = ghost.transform;
 
@@ -279,6 +235,113 @@ public static class Levels
 		store.upgradesCosts = new[] { 1000, 2500, 5000, 10000, 20000, 40000 };
 		foreach (UIButton locked in new[] { store.DoubleCoins, store.NoGas })
 			Child("Label", locked.gameObject).AddComponent<UILocalize>();
+
+		// A friend's marker carries the friend's portrait; the street marker it drops falls
+		MarkersSystem markers = (MarkersSystem)made[typeof(MarkersSystem)];
+		markers.FBIconMarker = GameObject.Prefab("FBIconMarker");
+		GameObject portrait = new GameObject("Portrait");
+		portrait.transform.parent = markers.FBIconMarker.transform;
+		Child("Picture", portrait).AddComponent<UITexture>();
+		markers.FBMarker = GameObject.Prefab("FBMarker");
+		markers.FBMarker.AddComponent<Rigidbody>();
+	}
+
+	/// <summary>
+	/// A VR challenge: the street moves toward the rider once the countdown ends; a trigger box above the road
+	/// counts the jumps the level asks for, another at the end of the street ends it.
+	/// </summary>
+	static void VrLevel()
+	{
+		SmoothCameraAdvanced follow = Stage();
+		GameObject street = Root("StreetObjects");
+		Add<TutorialMovement>(street);
+		GameObject jump = Child("JumpTrigger", street);
+		jump.transform.localPosition = new Vector3(0, 0, 40);
+		Box<Collider>(jump, new Vector3(8, 1, 1), new Vector3(0, 2.5f, 0), true);
+		Add<triggerStat>(jump).statName = "Run_JumpObstacles";
+		GameObject end = Child("StreetEnd", street);
+		end.transform.localPosition = new Vector3(0, 0, 150);
+		Box<Collider>(end, new Vector3(8, 4, 1), new Vector3(0, 1, 0), true);
+		Add<tutorialEnd>(end);
+
+		ghostControler rider = Rider();
+		rider.SceneControl = ghostControler._sceneControl.tutorial;
+		follow.target = rider.transform;
+
+		GameObject logic = Root("TutorialLogic");
+		TutorialLogic tutorial = Add<TutorialLogic>(logic);
+		tutorial.TutorialType = TutorialLogic.tutorialType.challenge;
+		tutorial.statCounting = "Run_JumpObstacles";
+		tutorial.statTarget = 1;
+		tutorial.challengeEndPanel = Child("ChallengeEndPanel", logic);
+		tutorial.challengeEndPanel.transform.localScale = new Vector3(0, 1, 1);
+		Button("Return", tutorial.challengeEndPanel, tutorial, "Return");
+		Button("Reload", tutorial.challengeEndPanel, tutorial, "Reload");
+		Button("Next", tutorial.challengeEndPanel, tutorial, "loadNext");
+		Add<NotificationSystem>(logic).label = Add<UILabel>(Child("Notification", logic, false));
+		Add<TutorialSystem>(logic).label = Add<UILabel>(Child("Tutorial", logic, false));
+	}
+
+	/// <summary>What every level has: the camera with the audio listener, the audio, the ground.</summary>
+	static SmoothCameraAdvanced Stage()
+	{
+		// Camera, with the audio listener
+		GameObject cameraHolder = Root("CameraHolder");
+		GameObject cam = Child("Main Camera", cameraHolder);
+		cam.tag = "MainCamera";
+		cam.transform.localPosition = new Vector3(0, 3, -4.5f);
+		Add<Camera>(cam);
+		Add<AudioListener>(cam);
+		cam.AddComponent<AudioSource>();
+		SmoothCameraAdvanced follow = Add<SmoothCameraAdvanced>(cam);
+
+		// Audio: AudioSystem indexes its clips by the 51 names of its Start list
+		GameObject audio = Root("AudioSystem");
+		AudioSystem sound = Add<AudioSystem>(audio);
+		sound.AudioClips = Enumerable.Range(0, 51).Select(i => new AudioClip("clip" + i)).ToArray();
+		foreach (string source in new[] { "musicAudioSource", "ambientAudioSource", "bikeAudioSource", "sirenAudioSource", "sirenBackAudioSource", "nitroAudioSource" })
+			typeof(AudioSystem).GetField(source).SetValue(sound, Child(source, audio).AddComponent<AudioSource>());
+
+		// The ground the rider rides on, on the ground layer
+		GameObject ground = Root("Ground");
+		ground.layer = 13;
+		ground.transform.position = new Vector3(0, -0.5f, 0);
+		Box<Collider>(ground, new Vector3(20, 1, 2000), Vector3.zero);
+		return follow;
+	}
+
+	/// <summary>The rider: a parent that slides between the lanes, the rider with its controller, the crash tester.</summary>
+	static ghostControler Rider()
+	{
+		GameObject player = Root("Player");
+		GameObject riderHolder = Child("RiderHolder", player);
+		GameObject ghost = Child("Ghost", riderHolder);
+		CharacterController controller = Box<CharacterController>(ghost, new Vector3(1, 2, 1), new Vector3(0, 1, 0));
+		ghost.AddComponent<AudioSource>();
+		ghost.AddComponent<Animation>();
+		ghostControler rider = Add<ghostControler>(ghost);
+		rider.controller = controller;
+		rider.lanes = new[] { -2.5f, 0f, 2.5f };
+		rider.vertLanes = new[] { 0f, 3f, 6f };
+		rider.ActiveLane = 1;
+		rider.CharacterAnimation = Add<Animation>(Child("Body", ghost));
+		rider.actorBody = rider.CharacterAnimation.gameObject;
+		rider.actorBody.AddComponent<SkinnedMeshRenderer>();
+		GameObject tester = Child("CrashTester", ghost);
+		tester.transform.localPosition = new Vector3(-8.18f, 3.5f, 0.36f);
+		Box<Collider>(tester, new Vector3(1, 1, 1), new Vector3(8.18f, -2.5f, 0.5f), true);
+		Add<vehicleCheck>(tester);
+		rider.crashTester = tester.transform;
+		rider.coinImgs = Enumerable.Range(0, 4).Select(i =>
+		{
+			GameObject img = Child("coinImg" + i, riderHolder, false);
+			Child("coinMesh", img).AddComponent<MeshRenderer>();
+			iTweenPath path = img.AddComponent<iTweenPath>();
+			path.pathName = i == 0 ? "coinDrop" : "";
+			path.nodes = new List<Vector3> { Vector3.zero, Vector3.one, Vector3.one, Vector3.one };
+			return img;
+		}).ToArray();
+		return rider;
 	}
 
 	static Mesh[] Meshes(int count)
@@ -346,19 +409,27 @@ public static class Levels
 		}
 	}
 
+	/// <summary>A plain object for a field, far below the road so that its boxes meet nothing there.</summary>
+	static GameObject Placeholder(string name, GameObject owner)
+	{
+		GameObject go = Child(name, owner);
+		go.transform.position = new Vector3(0, -10000, 0);
+		return go;
+	}
+
 	static object Make(Type type, string name, GameObject owner, Queue<MonoBehaviour> todo)
 	{
 		if (type == typeof(GameObject))
 		{
 			// A plain object carries the widgets scripts look for on it
-			GameObject go = Child(name, owner);
+			GameObject go = Placeholder(name, owner);
 			go.AddComponent<UISprite>();
 			go.AddComponent<UILabel>();
 			return go;
 		}
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(TextAsset))
 			return Activator.CreateInstance(type, true);
-		if (type == typeof(Transform)) return Child(name, owner).transform;
+		if (type == typeof(Transform)) return Placeholder(name, owner).transform;
 		if (type.IsArray && (typeof(Component).IsAssignableFrom(type.GetElementType()) || type.GetElementType() == typeof(GameObject)))
 		{
 			Array array = Array.CreateInstance(type.GetElementType(), 4);
@@ -376,7 +447,7 @@ public static class Levels
 			existing = (Component)UnityEngine.Object.FindObjectOfType(type);
 			if (existing != null) return existing;
 		}
-		Component c = Child(name, owner).AddComponent(type);
+		Component c = Placeholder(name, owner).AddComponent(type);
 		if (c is UIButton) c.gameObject.AddComponent<Collider>();
 		if (type.Assembly == typeof(ghostControler).Assembly) made[type] = c;
 		if (c is MonoBehaviour) todo.Enqueue((MonoBehaviour)c);

@@ -334,7 +334,9 @@ namespace UnityEngine
 				for (int j = i + 1; j < list.Count; j++)
 				{
 					Collider a = list[i], b = list[j];
+					// As in Unity, two triggers meet only when one of them has a Rigidbody
 					if (!a.isTrigger && !b.isTrigger) continue;
+					if (a.isTrigger && b.isTrigger && a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null) continue;
 					if (a.gameObject == b.gameObject) continue;
 					if (a is CharacterController && !((CharacterController)a).detect) continue;
 					if (b is CharacterController && !((CharacterController)b).detect) continue;

@@ -39,7 +39,7 @@ static class Game
 	{
 		Fresh();
 		Levels.Install();
-		Application.LoadLevel("main");
+		Application.LoadLevel("mainscene");
 		Engine.Run(1.5f);
 	}
 

@@ -179,3 +179,30 @@ public class RunTests
 		Assert.Equal(ghosts + 1, Game.Stat("User_Ghostings"));
 	}
 }
+
+public class MarkerTests
+{
+	[Fact]
+	public void BestScoreAndFriendMarkersArePassedAndSplash()
+	{
+		Game.MainLevel();
+		PlayerStatistics.updateValue("Best_Score", 300);
+		SocialNetworkingSystem.FriendsLeaderboard = new System.Collections.Generic.List<SocialNetworkingSystem.FBEntry>
+		{
+			new SocialNetworkingSystem.FBEntry { fbid = "friend1", score = 150 }
+		};
+		try
+		{
+			Game.Click("Play");
+			Engine.Run(12);
+			Assert.Contains("Notification: Friend squashed", Game.Log);
+			Assert.Equal(1, Game.Stat("Run_FriendsPulverized"));
+			Engine.Run(10);
+			Assert.Contains("Notification: Best score", Game.Log);
+		}
+		finally
+		{
+			SocialNetworkingSystem.FriendsLeaderboard = new System.Collections.Generic.List<SocialNetworkingSystem.FBEntry>();
+		}
+	}
+}
