@@ -212,6 +212,8 @@ public static class Levels
 		Button("Pause", hud.Panel_GameHUD, hud, "openPausePopup");
 		Button("Resume", hud.Panel_Pause, hud, "closePausePopup");
 		Button("Continue", hud.Panel_Continue, rider, "Continue");
+		starter.HSButton = Button("HSButton", hud.Panel_GameHUD, rider, "startHeafStart").gameObject;
+		starter.HSButton.SetActive(false);
 		starter.endPanelHome = Child("Home", hud.Panel_Stats).AddComponent<UIButton>();
 		starter.endPanelHome.onClick.Add(new EventDelegate(starter, "resetGame"));
 		starter.endPanelHome.onClick.Add(new EventDelegate(hud, "OpenMenu_GUI"));

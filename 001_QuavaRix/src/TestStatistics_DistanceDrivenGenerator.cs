@@ -49,12 +49,12 @@ public class TestStatistics_DistanceDrivenGenerator : MonoBehaviour
                 Debug.Log("Your run is finished! Running statistics... Evaluating quests...");
 
                 // The high score must be saved before resetRunStatistics zeroes Run_Score.
-                if (PlayerStatistics.getValue("Total_MAX_Score") < PlayerStatistics.getValue("Run_Score"))
+                if (PlayerStatistics.getValue("Best_Score") < PlayerStatistics.getValue("Run_Score"))
                 {
                     Debug.Log("Congrats! New high score in a run: " + PlayerStatistics.getValue("Run_Score").ToString());
 
 					// The flag set to false replaces the value and leaves totals untouched.
-					PlayerStatistics.updateValue("Total_MAX_Score", false, PlayerStatistics.getValue("Run_Score"), false);
+					PlayerStatistics.updateValue("Best_Score", false, PlayerStatistics.getValue("Run_Score"), false);
 
                 }
 
@@ -95,8 +95,8 @@ public class TestStatistics_DistanceDrivenGenerator : MonoBehaviour
         {
             if (RunInProgress)
             {
-                PlayerStatistics.updateValue("Run_Coins_Gathered", true, 1, true);
-                Debug.Log("Coins gathered in this run: " + PlayerStatistics.getValue("Run_Coins_Gathered").ToString());
+                PlayerStatistics.updateValue("Run_Coins", true, 1, true);
+                Debug.Log("Coins gathered in this run: " + PlayerStatistics.getValue("Run_Coins").ToString());
             }
              
 

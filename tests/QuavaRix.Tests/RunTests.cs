@@ -206,3 +206,47 @@ public class MarkerTests
 		}
 	}
 }
+
+public class HeadstartAndTutorialTests
+{
+	[Fact]
+	public void TheHeadstartButtonLaunchesTheHeadstartAndItEnds()
+	{
+		Game.MainLevel();
+		Game.Click("FastPlay");
+		Engine.Run(2);
+		ghostControler rider = Game.Find<ghostControler>();
+		Game.Click("HSButton");
+		Assert.Equal(4, Game.Stat("User_Headstarts"));
+		Assert.Equal(1, rider.is_Headstarting);
+		Engine.Run(4);
+		Assert.Equal(85, WorldMovement.Speed);
+		Engine.Run(40);
+		Assert.Equal(0, rider.is_Headstarting);
+		Assert.True(WorldMovement.Speed < 40);
+	}
+
+	[Fact]
+	public void EachPowerUpsTutorialShowsOnlyTheFirstTime()
+	{
+		Game.Run();
+		Game.PickUp("Magnet", 6);
+		Engine.Run(1);
+		Assert.Equal(1, Game.Stat("Tutorial_Magnet"));
+		Assert.Contains("Tutorial: The magnet pulls coins in", Game.Log);
+		UILabel label = Game.Find<TutorialSystem>().label;
+		Assert.Equal("The magnet pulls coins in", label.text);
+
+		Engine.Run(12);
+		Game.PickUp("Magnet", 6);
+		Engine.Run(1);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Game.Log, "Tutorial: The magnet"));
+
+		Engine.Press("up");
+		Engine.Run(0.3f);
+		Engine.Press("up");
+		Engine.Frame(1 / 30f);
+		Assert.Equal(1, Game.Stat("Tutorial_RocketJump"));
+		Assert.Contains("Tutorial: Jump again in the air with a rocket", Game.Log);
+	}
+}

@@ -1,0 +1,114 @@
+using System;
+using QuavaRix.QuestSystem;
+using QuavaRix.StatsSystem;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Ads, the quest test harness, achievements, unlockables and the gas refill.</summary>
+public class SystemsTests
+{
+	[Fact]
+	public void InPlayAdHidesItselfWithoutAnAdAndNoVideoIsShownWithoutOne()
+	{
+		Game.Fresh();
+		CreateInPlay inPlay = Game.Make<CreateInPlay>("InPlay");
+		inPlay.Timer = new GameObject("Timer");
+		inPlay.gameObject.SetActive(true);
+		Assert.False(inPlay.gameObject.activeSelf);
+		Assert.False(inPlay.Timer.activeSelf);
+		Assert.Contains("Chartboost: no ad to cache", Game.Log);
+
+		bool? shown = null;
+		Action<bool> done = s => shown = s;
+		AdsSystem.AdsSystem_VideoComplete += done;
+		try
+		{
+			Assert.False(AdsSystem.isVideoCached());
+			AdsSystem.showVideoAD();
+			Assert.False(shown);
+		}
+		finally
+		{
+			AdsSystem.AdsSystem_VideoComplete -= done;
+		}
+	}
+
+	[Fact]
+	public void QuestHarnessCountsARunSavesTheHighScoreAndAdvancesACompletedQuest()
+	{
+		Game.Fresh();
+		GameObject harness = new GameObject("Harness");
+		harness.AddComponent<TestStatistics_DistanceDrivenGenerator>();
+		Engine.Frame(1 / 30f);
+		Assert.Contains("Your open Quest 1's goal is:", Game.Log);
+		PlayerStatistics.updateValue("Total_Score", 1000);
+		PlayerStatistics.updateValue("Total_CollectiblesCollected", 8);
+		PlayerStatistics.updateValue("Total_Run_Coins", 499);
+
+		Engine.Press(2);
+		Engine.Frame(1 / 30f);
+		for (int i = 0; i < 3; i++)
+		{
+			Engine.Press(0);
+			Engine.Frame(1 / 30f);
+		}
+		Engine.Press(1);
+		Engine.Frame(1 / 30f);
+		Assert.Equal(3, Game.Stat("Run_Score"));
+		Assert.Equal(1, Game.Stat("Run_Coins"));
+		Engine.Press(2);
+		Engine.Frame(1 / 30f);
+		Assert.Equal(3, Game.Stat("Best_Score"));
+		Assert.Equal(0, Game.Stat("Run_Score"));
+		Assert.Equal(1, OpenQuest.questID);
+		Assert.Contains("Congrats, you have successfully completed Quest 1", Game.Log);
+
+		UnityEngine.Object.Destroy(harness);
+		Engine.Frame(1 / 30f);
+		PlayerStatistics.defaultData();
+		PlayerStatistics.DeserializeStatistics();
+		Assert.Equal(3, Game.Stat("Best_Score"));
+	}
+
+	[Fact]
+	public void AchievementsAddOrReplace_UnlockablesFollowTheirConditions_GasCansRefillByTheClock()
+	{
+		Game.Fresh();
+		BedbugAchievements.reportProgressOn("Total_plays", 1);
+		BedbugAchievements.reportProgressOn("Total_plays", 1);
+		Assert.Equal(2, Game.Stat("Total_plays"));
+		BedbugAchievements.reportProgressOn("Best_Score", 700, false);
+		BedbugAchievements.reportProgressOn("Best_Score", 500, false);
+		Assert.Equal(500, Game.Stat("Best_Score"));
+
+		PlayerStatistics.updateValue("Total_VeilCollects", 1);
+		UnlockablesSystem.checkCompletness();
+		Assert.Equal(0, Game.Stat("Unlocked_c3"));
+		Assert.Equal(1, Game.Stat("Unlocked_b13"));
+		PlayerStatistics.updateValue("Total_VeilCollects", 2);
+		PlayerStatistics.updateValue("Total_GhostCollects", 4);
+		UnlockablesSystem.checkCompletness();
+		Assert.Equal(1, Game.Stat("Unlocked_c3"));
+		Assert.Equal(1, Game.Stat("Unlocked_b12"));
+		Assert.Equal(0, Game.Stat("Unlocked_b2"));
+
+		double now = (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+		PlayerStatistics.updateValue("User_GasCans", 3);
+		PlayerStatistics.setDoubleValue("Game_LastTimestamp", now - 1500);
+		PlayerStatistics.setDoubleValue("Game_RewardSeconds", 600);
+		TimedReward.UpdateFromStats();
+		Assert.Equal(5, Game.Stat("User_GasCans"));
+		Assert.InRange(PlayerStatistics.getDoubleValue("Game_RewardSeconds"), 290, 300);
+		PlayerStatistics.setDoubleValue("Game_LastTimestamp", now - 600000);
+		TimedReward.UpdateFromStats();
+		Assert.Equal(12, Game.Stat("User_GasCans"));
+
+		PlayerStatistics.updateValue("User_GasCans", 1);
+		Assert.True(TimedReward.CanUserPlay());
+		Assert.False(TimedReward.CanUserPlay());
+		Assert.Equal(1, Game.Stat("Total_GasCanisterUsed"));
+		PlayerStatistics.updateValue("IAP_No_Gas", 1);
+		Assert.True(TimedReward.CanUserPlay());
+		Assert.Equal(0, Game.Stat("User_GasCans"));
+	}
+}
