@@ -365,6 +365,7 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			float best = float.MaxValue;
+			if (direction.magnitude > 0) direction = direction * (1 / direction.magnitude);
 			foreach (Collider c in All())
 			{
 				if (!InMask(c, layerMask)) continue;

@@ -136,6 +136,17 @@ public class RunTests
 		Assert.True(hud.Panel_Stats.activeSelf, Game.Log);
 
 		rider = Game.Run();
+		Game.Ahead("obstacle", -2.5f, 2.2f);
+		Engine.Frame(1 / 30f);
+		Engine.Press("left");
+		Engine.Frame(1 / 30f);
+		Assert.Equal(1, Game.Stat("Run_Bump"));
+		Assert.Equal(1, rider.ActiveLane);
+		Assert.Single(AudioSystem.Instance.sirenAudioSource.Played);
+		Engine.Run(2);
+		Assert.Equal(0, ghostControler.death);
+
+		rider = Game.Run();
 		Game.PickUp("Armor", 6);
 		Engine.Run(0.5f);
 		Assert.Equal(1, rider.armored);

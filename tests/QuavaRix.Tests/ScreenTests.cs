@@ -358,8 +358,8 @@ public class StatsMenuSoundTests
 		PlayerStatistics.updateValue("Option_Sound", 1);
 
 		AudioSystem.crankUpSiren(true);
-		Assert.Equal(1, sound.sirenAudioSource.Played.Count);
-		Assert.Equal(1, sound.sirenBackAudioSource.Played.Count);
+		Assert.Single(sound.sirenAudioSource.Played);
+		Assert.Single(sound.sirenBackAudioSource.Played);
 		AudioSystem.crankUpSiren(false);
 		Assert.Equal(0, sound.sirenBackAudioSource.volume);
 
