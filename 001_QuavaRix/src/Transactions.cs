@@ -43,14 +43,9 @@ public class Transactions {
 		if (item == "doublecoins") PlayerStatistics.updateValue("IAP_Double_Coins", 2);
 		else if (item == "nogas") PlayerStatistics.updateValue("IAP_No_Gas", 1);
 		else if (item == "5hearts") PlayerStatistics.updateValue("User_Hearts", 5, true);
-		else if (tier >= 0)
-		{
-			PlayerStatistics.updateValue("User_Coins", coinTierAmounts[tier], true);
-			PlayerStatistics.updateValue("Coins_Purchased", false, coinTierAmounts[tier], true);
-		}
+		else if (tier >= 0) PlayerStatistics.updateValue("User_Coins", coinTierAmounts[tier], true);
 		else if (bike >= 0) ownBike(bikeIds[bike]);
 
-		PlayerStatistics.updateValue("PayingCustomer", 1);
 		if (onLiveTransactionComplete != null) onLiveTransactionComplete(sku);
 	}
 

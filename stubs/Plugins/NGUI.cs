@@ -113,8 +113,7 @@ public class UILocalize : MonoBehaviour
 /// <summary>Stacks its active children downward in order.</summary>
 public class UIGrid : MonoBehaviour
 {
-	/// <summary>Host side: the distance between two children.</summary>
-	public float cellHeight = 50;
+	const float cellHeight = 50;
 
 	public void Reposition()
 	{
@@ -126,7 +125,7 @@ public class UIGrid : MonoBehaviour
 
 public class UITable : MonoBehaviour
 {
-	public float cellHeight = 50;
+	const float cellHeight = 50;
 
 	public List<Transform> children
 	{

@@ -167,12 +167,6 @@ namespace UnityEngine
 			go.Collect(found, includeInactive);
 			return found.ToArray();
 		}
-
-		/// <summary>Host side: sends a message to the object this component is on.</summary>
-		public void SendMessage(string method, object arg = null)
-		{
-			go.SendMessage(method, arg);
-		}
 	}
 
 	public class Behaviour : Component

@@ -112,3 +112,51 @@ public class SystemsTests
 		Assert.Equal(0, Game.Stat("User_GasCans"));
 	}
 }
+
+public class TransactionTests
+{
+	[Fact]
+	public void CoinPurchasesSpendOnlyWhatThePlayerHas_CompletedStorePurchasesGrantTheirSku_OffersRedeem()
+	{
+		Game.Fresh();
+		PlayerStatistics.updateValue("User_Coins", 100);
+		Assert.False(Transactions.VirtualPurchase(101));
+		Assert.True(Transactions.VirtualPurchase(100));
+		Assert.Equal(0, Game.Stat("User_Coins"));
+		Assert.Equal(100, Game.Stat("Coins_Spent"));
+
+		string completed = null, failed = null;
+		Action<string> onComplete = s => completed = s, onFailed = s => failed = s;
+		Transactions.onLiveTransactionComplete += onComplete;
+		Transactions.onLiveTransactionfailed += onFailed;
+		try
+		{
+			Transactions.LivePurchase("com.obveno.quavarix.tier1");
+			Assert.Equal("com.obveno.quavarix.tier1", failed);
+			Assert.Null(completed);
+			Assert.Equal(0, Game.Stat("User_Coins"));
+
+			Unibiller.CompletePurchase("com.obveno.quavarix.doublecoins");
+			Unibiller.CompletePurchase("com.obveno.quavarix.nogas");
+			Unibiller.CompletePurchase("com.obveno.ghost.5hearts");
+			Unibiller.CompletePurchase("com.obveno.quavarix.tier2");
+			Unibiller.CompletePurchase("com.obveno.quavarix.kittycat");
+			Assert.Equal("com.obveno.quavarix.kittycat", completed);
+			Assert.Equal(2, Game.Stat("IAP_Double_Coins"));
+			Assert.Equal(1, Game.Stat("IAP_No_Gas"));
+			Assert.Equal(10, Game.Stat("User_Hearts"));
+			Assert.Equal(25000, Game.Stat("User_Coins"));
+			Assert.Equal(1, Game.Stat("Bike_b13"));
+		}
+		finally
+		{
+			Transactions.onLiveTransactionComplete -= onComplete;
+			Transactions.onLiveTransactionfailed -= onFailed;
+		}
+
+		Assert.Equal(new[] { "Coins", "", "700" }, Transactions.RedeemOffer("Coins", "700"));
+		Assert.Equal(25700, Game.Stat("User_Coins"));
+		Assert.Equal(new[] { "Bike", "b8", "" }, Transactions.RedeemOffer("Bike", "b8"));
+		Assert.Equal(1, Game.Stat("Bike_b8"));
+	}
+}
