@@ -28,6 +28,9 @@ static class Game
 		WorldMovement.userLevel = 1;
 		ghostControler.death = 0;
 		Time.timeScale = 1;
+		BedbugCamCtrl.Defaults();
+		GameCoreLogic.CameraEffectSet = 0;
+		GameCoreLogic.magnetRange = 1.5f;
 		log = new StringWriter();
 		Console.SetOut(log);
 	}

@@ -143,7 +143,8 @@ public class SceneryTests
 	{
 		ghostControler rider = Game.Run();
 		Transform cam = Camera.main.transform;
-		Engine.Run(2);
+		// The fast start eases the camera slowly for 7 s, then follows with damping 8
+		Engine.Run(7);
 		Assert.Equal(rider.transform.position.z - 4.5f, cam.position.z, 0);
 		Assert.Equal(3, cam.position.y, 0);
 		BedbugCamCtrl.CloseUp();
