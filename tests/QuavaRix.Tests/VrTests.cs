@@ -60,7 +60,7 @@ public class VrTests
 	}
 
 	[Fact]
-	public void ACrashMarksTheLevelTriedAndTheStreetsEndEndsIt()
+	public void ACrashMarksTheLevelTried_TheGlideTutorialShowsAndHides_TheStreetsEndEndsIt()
 	{
 		Game.Fresh();
 		Levels.Install();
@@ -71,7 +71,23 @@ public class VrTests
 
 		Load("vr2");
 		Engine.Run(9);
-		Engine.Run(16);
+		GameObject glide = new GameObject("GlideTutorial");
+		glide.transform.parent = GameObject.Find("StreetObjects").transform;
+		glide.transform.position = new Vector3(0, 0, 5);
+		Collider box = glide.AddComponent<Collider>();
+		box.isTrigger = true;
+		box.center = new Vector3(0, 1, 0);
+		glide.AddComponent<GlideTutorial>();
+		Engine.Run(1);
+		UILabel tutorial = Game.Find<TutorialSystem>().label;
+		Assert.True(tutorial.gameObject.activeSelf);
+		Assert.Equal("Hold to glide", tutorial.text);
+		Engine.Press("space");
+		Engine.Frame(1 / 30f);
+		Engine.Frame(1 / 30f);
+		Assert.False(tutorial.gameObject.activeSelf);
+		Engine.Release("space");
+		Engine.Run(15);
 		Assert.False(TutorialMovement.SetMove);
 		Assert.Equal(2, Game.Stat("vr2"));
 	}
