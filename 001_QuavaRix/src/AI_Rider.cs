@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AI_Rider : MonoBehaviour {
 
-	public float gravity = 30;
+	private const float gravity = 30;
 
 	private float verticalSpeed;
 	private float groundY;

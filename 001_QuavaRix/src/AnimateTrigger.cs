@@ -5,11 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AnimateTrigger : MonoBehaviour {
 
-	public string animationName;
-
 	public void PlayAnimation () {
-		if (animation == null) return;
-		if (string.IsNullOrEmpty(animationName)) animation.Play();
-		else animation.Play(animationName);
+		if (animation != null) animation.Play();
 	}
 }

@@ -9,8 +9,9 @@ public class BlocksSpawner : MonoBehaviour {
 
 	public string[] blockNames;
 	public startRepool[] startSets;
-	public float spawnAhead = 120;
-	public float defaultBlockLength = 30;
+
+	private const float spawnAhead = 120;
+	private const float defaultBlockLength = 30;
 
 	private List<GameObject> blocks = new List<GameObject>();
 	private float nextZ;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CurvedControls : MonoBehaviour {
 
-	public string shaderVector = "_QOffset";
+	private const string shaderVector = "_QOffset";
 
 	private Vector3 curve;
 	private Vector3 from;

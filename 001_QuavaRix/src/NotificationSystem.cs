@@ -14,7 +14,8 @@ public class NotificationSystem : MonoBehaviour {
 	}
 
 	public UILabel label;
-	public float showSeconds = 2;
+
+	private const float showSeconds = 2;
 
 	private static Queue<string> queue = new Queue<string>();
 	private float shownFor = -1;

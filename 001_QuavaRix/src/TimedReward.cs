@@ -6,7 +6,7 @@ using QuavaRix.StatsSystem;
 /// </summary>
 public class TimedReward {
 
-	public static double RefillSeconds = 600;
+	private const double RefillSeconds = 600;
 
 	public static bool CanUserPlay () {
 		if (PlayerStatistics.getValue("IAP_No_Gas") > 0) return true;

@@ -7,7 +7,7 @@ public class TutorialMovement : MonoBehaviour {
 
 	public static bool SetMove;
 
-	public float speed = 10;
+	private const float speed = 10;
 
 	void Update () {
 		if (!SetMove) return;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class UnfreezeTime : MonoBehaviour {
 
-	public static float Seconds = 0.5f;
+	private const float Seconds = 0.5f;
 
 	public static void Now () {
 		UnfreezeTime unfreeze = FindObjectOfType<UnfreezeTime>();

@@ -17,8 +17,9 @@ public class WorldMovement : MonoBehaviour {
 	public static bool DoNotSpeedUp;
 
 	public Transform Character;
-	public float MaxSpeed = 35;
-	public float SpeedUpPerSecond = 0.1f;
+
+	private const float MaxSpeed = 35;
+	private const float SpeedUpPerSecond = 0.1f;
 
 	private Vector3 startPosition;
 	private float metresNotCounted;
@@ -36,7 +37,7 @@ public class WorldMovement : MonoBehaviour {
 
 		if (!DoNotSpeedUp && Speed < MaxSpeed)
 		{
-			Speed = Mathf.Lerp(Speed, MaxSpeed, SpeedUpPerSecond * Time.deltaTime / (MaxSpeed - Speed));
+			Speed = System.Math.Min(MaxSpeed, Speed + SpeedUpPerSecond * Time.deltaTime);
 		}
 
 		metresNotCounted += metres;

@@ -140,32 +140,24 @@ namespace UnityEngine
 
 	public sealed class ParticleSystem : Component
 	{
-		internal int emitted;
-		internal int played;
-
 		public bool enableEmission { get; set; }
 		public Color startColor { get; set; }
 
 		public void Emit(int count)
 		{
-			emitted += count;
 		}
 
 		public void Play()
 		{
-			played++;
 		}
 	}
 
 	public class ParticleEmitter : Component
 	{
-		internal int emitted;
-
 		public bool emit { get; set; }
 
 		public void Emit(int count)
 		{
-			emitted += count;
 		}
 	}
 

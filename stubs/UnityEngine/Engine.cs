@@ -25,8 +25,6 @@ namespace UnityEngine
 		public static Action<string> LevelBuilder;
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested;
-		/// <summary>The number of frames run.</summary>
-		public static int FrameCount;
 
 		internal static void Register(GameObject go)
 		{
@@ -52,7 +50,6 @@ namespace UnityEngine
 			releasedNow.Clear();
 			pendingLevel = null;
 			QuitRequested = false;
-			FrameCount = 0;
 			Levels = new List<string>();
 			LevelBuilder = null;
 			Time.timeScale = 1;
@@ -110,7 +107,6 @@ namespace UnityEngine
 			inFrame = false;
 			foreach (Object o in destroyQueue.ToList()) DestroyNow(o);
 			destroyQueue.Clear();
-			FrameCount++;
 			if (pendingLevel != null)
 			{
 				string level = pendingLevel;

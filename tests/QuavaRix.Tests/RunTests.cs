@@ -100,13 +100,20 @@ public class RunTests
 		Assert.True(coin.transform.GetChild(0).GetComponent<Renderer>().enabled);
 	}
 
+	/// <summary>A run whose rider hits an obstacle in his lane; the continue panel is up.</summary>
+	static ghostControler Crashed()
+	{
+		ghostControler rider = Game.Run();
+		Game.Ahead("obstacle", 0, 12);
+		Engine.Run(2.5f);
+		return rider;
+	}
+
 	[Fact]
 	public void AnObstacleCrashesTheRiderAndContinueRevivesAsAGhostAtAHigherPrice()
 	{
-		ghostControler rider = Game.Run();
+		ghostControler rider = Crashed();
 		HUDControl hud = Game.Find<HUDControl>();
-		Game.Ahead("obstacle", 0, 12);
-		Engine.Run(2.5f);
 		Assert.Equal(1, ghostControler.death);
 		Assert.Equal(1, WorldMovement.timeStopped);
 		Assert.True(hud.Panel_Continue.activeSelf);
@@ -123,10 +130,8 @@ public class RunTests
 	[Fact]
 	public void ContinueRules_NoHeartsAsksBillingTimerEndsTheRunArmorSavesTheRider()
 	{
-		ghostControler rider = Game.Run();
+		ghostControler rider = Crashed();
 		HUDControl hud = Game.Find<HUDControl>();
-		Game.Ahead("obstacle", 0, 12);
-		Engine.Run(2.5f);
 		PlayerStatistics.updateValue("User_Hearts", 0);
 		Game.Click("Continue");
 		Assert.Contains("com.obveno.ghost.5hearts not paid", Game.Log);
