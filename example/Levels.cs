@@ -144,7 +144,13 @@ public static class Levels
 		foreach (string panel in new[] { "Panel_Stats", "Panel_Continue", "Panel_Pause", "Panel_Options", "Panel_Credits", "Panel_InfoPop", "Panel_OrientationPop", "Panel_InfoOffersPopup", "Panel_HQ", "Panel_Friends", "Panel_NoConnection", "Panel_VRChallenges" })
 			typeof(HUDControl).GetField(panel).SetValue(hud, Child(panel, hudObject, false));
 		hud.Panel_Menu = Child("Panel_Menu", hudObject);
+		hud.Panel_Menu.AddComponent<UIPanel>();
+		hud.Tween_Menu = hud.Panel_Menu.AddComponent<TweenAlpha>();
+		hud.Tween_Menu.from = 0;
+		hud.Tween_Menu.duration = 0.5f;
 		hud.Panel_GameHUD = Child("Panel_GameHUD", hudObject, false);
+		foreach (string label in new[] { "GUI_Score", "GUI_Coins", "GUI_UserLevel" })
+			typeof(HUDControl).GetField(label).SetValue(hud, Add<UILabel>(Child(label, hud.Panel_GameHUD)));
 
 		ghostControler rider = Rider();
 		GameObject ghost = rider.gameObject;
@@ -182,7 +188,10 @@ public static class Levels
 		selection.BikeBody.AddComponent<MeshRenderer>();
 		selection.characters = Meshes(16);
 		selection.bikes = Meshes(16);
-		Add<ClickableCollectiblesLogic>(logic);
+		// The power-ups' timer rings on the run's HUD, each a ring object holding its sprite
+		ClickableCollectiblesLogic collectibles = Add<ClickableCollectiblesLogic>(logic);
+		foreach (string timer in new[] { "x2Timer", "MagnetTimer", "ArmorTimer", "GhostTimer", "NitroTimer", "AirplaneTimer", "HeadstartTimer" })
+			typeof(ClickableCollectiblesLogic).GetField(timer).SetValue(collectibles, Add<UISprite>(Child(timer, Child(timer + "Ring", hud.Panel_GameHUD, false))));
 		ArmorScript armor = Add<ArmorScript>(logic);
 		armor.Armor = Child("Armor", ghost);
 		armor.Armor.AddComponent<Animation>();
@@ -214,8 +223,7 @@ public static class Levels
 		Button("Continue", hud.Panel_Continue, rider, "Continue");
 		starter.HSButton = Button("HSButton", hud.Panel_GameHUD, rider, "startHeafStart").gameObject;
 		starter.HSButton.SetActive(false);
-		starter.endPanelHome = Child("Home", hud.Panel_Stats).AddComponent<UIButton>();
-		starter.endPanelHome.onClick.Add(new EventDelegate(starter, "resetGame"));
+		starter.endPanelHome = Button("Home", hud.Panel_Stats, starter, "resetGame");
 		starter.endPanelHome.onClick.Add(new EventDelegate(hud, "OpenMenu_GUI"));
 	}
 
@@ -297,10 +305,11 @@ public static class Levels
 		cam.AddComponent<AudioSource>();
 		SmoothCameraAdvanced follow = Add<SmoothCameraAdvanced>(cam);
 
-		// Audio: AudioSystem indexes its clips by the 51 names of its Start list
+		// Audio: AudioSystem indexes its clips by the 51 names of its Start list, in that order
 		GameObject audio = Root("AudioSystem");
 		AudioSystem sound = Add<AudioSystem>(audio);
-		sound.AudioClips = Enumerable.Range(0, 51).Select(i => new AudioClip("clip" + i)).ToArray();
+		sound.AudioClips = "climb,closeLeft,closeRight,coinGroupSuccess2,CollectibleCollect,Crash,Crash1,driveby0,driveby1,flapWings,gasFill,gulp,Jump,land,lootcoin1,lootcoin2,rings,rocket2,scooterPassBy,signSpin,Spring Bass2,starCollect,StartBoing,tally,Voice_boyHooray1,Voice_boyHooray2,Voice_boyHooray3,Voice_boyHooray4,Voice_boyHooray5,Voice_boyOh,whoosh2,winSound,woosh5,Voice_boyCrash,warpWhoosh2,armorLand,armorLost,Ding,blip,award,coinGroupSuccess,cash,Button_Sound_03,Success,buzzer,positive,endrun,buttonclick,nitro,woodbreak,glass-break"
+			.Split(',').Select(clip => new AudioClip(clip)).ToArray();
 		foreach (string source in new[] { "musicAudioSource", "ambientAudioSource", "bikeAudioSource", "sirenAudioSource", "sirenBackAudioSource", "nitroAudioSource" })
 			typeof(AudioSystem).GetField(source).SetValue(sound, Child(source, audio).AddComponent<AudioSource>());
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using QuavaRix.StatsSystem;
@@ -45,11 +46,15 @@ public static class Program
 
 	static string held;
 
-	/// <summary>Keys (left, right, up, down, space, escape), gestures (swipe left, doubletap, ...), click &lt;object&gt;, wait &lt;seconds&gt;.</summary>
+	/// <summary>
+	/// Keys (left, right, up, down, space, escape), gestures (swipe left, doubletap, ...), click &lt;object&gt;,
+	/// wait &lt;seconds&gt;, show &lt;object&gt;, mouse &lt;button&gt;, load &lt;level&gt;. A held space is let go by
+	/// the next command that is not a wait.
+	/// </summary>
 	public static void Command(string line)
 	{
 		string[] words = line.Split(new[] { ' ' }, 2);
-		if (held != null)
+		if (held != null && words[0] != "wait")
 		{
 			Engine.Release(held);
 			held = null;
@@ -57,16 +62,24 @@ public static class Program
 		switch (words[0])
 		{
 			case "wait":
-				Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), Step);
+				Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture), Step);
 				return;
+			case "show":
+				Show(words[1]);
+				return;
+			case "load":
+				Application.LoadLevel(words[1]);
+				break;
 			case "click":
-				GameObject target = GameObject.Find(words[1]);
-				if (target == null) Debug.Log("No object named " + words[1]);
-				else target.SendMessage("OnClick");
+				Click(words[1]);
+				break;
+			case "mouse":
+				Engine.Press(int.Parse(words[1]));
 				break;
 			case "swipe":
 				EasyTouch.Raise("swipe", (EasyTouch.SwipeType)Enum.Parse(typeof(EasyTouch.SwipeType), words[1], true));
 				break;
+			case "tap":
 			case "doubletap":
 			case "longtapstart":
 			case "longtapend":
@@ -86,12 +99,46 @@ public static class Program
 		Engine.Frame(Step);
 	}
 
+	/// <summary>
+	/// Sends OnClick to the object of that name, as NGUI's camera does: only to an active object whose collider
+	/// is on and whose panels are not faded out.
+	/// </summary>
+	public static bool Click(string name)
+	{
+		GameObject target = GameObject.Find(name);
+		float alpha = 1;
+		for (Transform t = target != null ? target.transform : null; t != null; t = t.parent)
+			if (t.GetComponent<UIPanel>() != null) alpha *= t.GetComponent<UIPanel>().alpha;
+		if (target == null || target.collider == null || !target.collider.enabled || alpha < 0.001f)
+		{
+			Debug.Log("Nothing to click named " + name);
+			return false;
+		}
+		target.SendMessage("OnClick");
+		return true;
+	}
+
+	/// <summary>Prints the active labels under the object (its own first), and the fill of its bars.</summary>
+	static void Show(string name)
+	{
+		GameObject shown = GameObject.Find(name);
+		if (shown == null)
+		{
+			Debug.Log("No object named " + name);
+			return;
+		}
+		foreach (UILabel label in shown.transform.GetComponentsInChildren<UILabel>())
+			Debug.Log(label.name + ": " + label.text);
+		foreach (UISprite bar in shown.transform.GetComponentsInChildren<UISprite>().Where(s => s.filled))
+			Debug.Log(bar.name + ": fill " + bar.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+	}
+
 	public static string Status()
 	{
 		ghostControler rider = UnityEngine.Object.FindObjectOfType<ghostControler>();
 		string state = rider == null ? "menu" : ghostControler.death == 1 ? "crashed" : WorldMovement.timeStopped == 0 ? "running" : "stopped";
-		return string.Format("score {0} | coins {1} | distance {2} | lane {3} | height {4:0.0} | {5}",
+		return string.Format(CultureInfo.InvariantCulture, "score {0} | coins {1} | distance {2} | lane {3} | height {4:0.0} | {5}",
 			PlayerStatistics.getValue("Run_Score"), PlayerStatistics.getValue("Run_Coins"), PlayerStatistics.getValue("Run_Distance"),
-			rider == null ? "-" : rider.ActiveLane.ToString(), rider == null ? 0 : rider.transform.position.y, state);
+			rider == null ? "-" : rider.ActiveLane.ToString(), rider == null ? 0 : (float)Math.Round(rider.transform.position.y, 1) + 0f, state);
 	}
 }

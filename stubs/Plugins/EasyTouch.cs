@@ -19,6 +19,11 @@ public class EasyTouch
 	{
 		Gesture g = new Gesture();
 		g.swipe = swipe;
+		UnityEngine.Engine.Guard("EasyTouch." + gesture, () => Raise(gesture, g));
+	}
+
+	static void Raise(string gesture, Gesture g)
+	{
 		switch (gesture)
 		{
 			case "swipe":

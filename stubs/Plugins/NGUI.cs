@@ -41,8 +41,17 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
+	float _fill;
+
 	public string spriteName { get; set; }
-	public float fillAmount { get; set; }
+	/// <summary>Host side: whether fillAmount was ever set (the sprite is a bar or a ring).</summary>
+	public bool filled { get; private set; }
+
+	public float fillAmount
+	{
+		get { return _fill; }
+		set { _fill = Math.Max(0, Math.Min(1, value)); filled = true; }
+	}
 }
 
 public class UITexture : MonoBehaviour

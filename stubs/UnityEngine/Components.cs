@@ -166,6 +166,7 @@ namespace UnityEngine
 	{
 		/// <summary>Host side: the names of the clips it was asked to play, in order.</summary>
 		[NoCopy] public List<string> Played = new List<string>();
+		[NoCopy] AudioClip looping;
 
 		public float volume { get; set; }
 		public float pitch { get; set; }
@@ -179,9 +180,19 @@ namespace UnityEngine
 			pitch = 1;
 		}
 
+		/// <summary>Logs "Sound: clip volume" when it starts a clip; a loop already playing its clip goes on unlogged.</summary>
 		public void Play()
 		{
 			Played.Add(clip != null ? clip.name : null);
+			if (clip == null || (loop && looping == clip)) return;
+			looping = loop ? clip : null;
+			Heard(clip, volume);
+		}
+
+		void Heard(AudioClip heard, float level)
+		{
+			if (heard != null && enabled && gameObject.activeInHierarchy)
+				Debug.Log("Sound: " + heard.name + " " + level.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		public void PlayDelayed(float delay)
@@ -192,10 +203,12 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			Played.Add(clip != null ? clip.name : null);
+			Heard(clip, volumeScale);
 		}
 
 		public void Stop()
 		{
+			looping = null;
 		}
 	}
 

@@ -115,6 +115,19 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Runs a host action as a message runs: an exception is logged and the frame goes on.</summary>
+		public static void Guard(string what, Action action)
+		{
+			try
+			{
+				action();
+			}
+			catch (Exception e)
+			{
+				Debug.LogError(e.GetType().Name + " in " + what + ": " + e.Message + " " + Messages.Where(e));
+			}
+		}
+
 		/// <summary>Runs frames of the given step for the given seconds of unscaled time.</summary>
 		public static void Run(float seconds, float step = 1f / 30f)
 		{

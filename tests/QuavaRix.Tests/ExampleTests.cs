@@ -1,23 +1,18 @@
 using System.IO;
-using System.Linq;
 using Xunit;
 
 public class ExampleTests
 {
 	[Fact]
-	public void ScriptedPlayStartsARunThatScoresAndChangesLane()
+	public void HostShowsLabelsClicksOnlyWhatIsShownAndHoldsSpaceThroughWaits()
 	{
 		Game.Fresh();
 		StringWriter output = new StringWriter();
-		Program.Play(new StringReader("click Play\nwait 8\nleft\nup\nwait 0.3\nwait 5\n"), output);
-		string[] status = output.ToString().Split('\n').Where(l => l.StartsWith("> ")).ToArray();
+		Program.Play(new StringReader("click Play\nwait 9\nclick FastPlay\nup\nspace\nwait 1.5\nshow Panel_GameHUD\nleft\n"), output);
 
-		Assert.Contains("| lane 1 |", status[1]);
-		Assert.Contains("| lane 0 |", status[2]);
-		Assert.Contains("running", status[5]);
-		Assert.DoesNotContain("height 0.0", status[4]);
-		float score = float.Parse(status[5].Split('|')[1].Replace("score", "").Trim());
-		Assert.True(score > 100, status[5]);
-		Assert.Contains("HUD: Go", Game.Log);
+		Assert.Contains("Nothing to click named FastPlay", Game.Log);
+		Assert.True(Game.Stat("Run_Glide_Time") > 0.5f, "glided " + Game.Stat("Run_Glide_Time"));
+		Assert.Matches("GUI_Score: [1-9]", Game.Log);
+		Assert.Contains("| lane 0 |", output.ToString());
 	}
 }

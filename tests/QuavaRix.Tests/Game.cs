@@ -60,12 +60,10 @@ static class Game
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
-	/// <summary>Clicks the object of that name (it gets the OnClick message) and runs a frame.</summary>
+	/// <summary>Clicks the object of that name as the host does and runs a frame.</summary>
 	public static void Click(string name)
 	{
-		GameObject target = GameObject.Find(name);
-		Assert.True(target != null, "no object " + name);
-		target.SendMessage("OnClick");
+		Assert.True(Program.Click(name), "nothing to click named " + name);
 		Engine.Frame(Program.Step);
 	}
 

@@ -205,7 +205,7 @@ public class SceneryTests
 		Assert.Equal(0, armor.Ghost.armored);
 		Assert.Equal(1, Game.Stat("Run_ArmorWithoutCrash"));
 		new GameObject("ArmorSound").AddComponent<armorSound>().armorSound1();
-		Assert.Contains("clip35", Camera.main.GetComponent<AudioSource>().Played);
+		Assert.Contains("armorLand", Camera.main.GetComponent<AudioSource>().Played);
 
 		closeThis close = new GameObject("Close").AddComponent<closeThis>();
 		close.toClose = new GameObject("Popup");

@@ -19,6 +19,7 @@ public class ScreenTests
 			}
 			GameObject skip = new GameObject(i.ToString());
 			skip.transform.parent = panel.transform;
+			skip.AddComponent<Collider>();
 			skip.AddComponent<UIButton>().onClick.Add(new EventDelegate(panel, "skipChallenge"));
 		}
 		panel.questAwardPlayed = new bool[3];
@@ -316,6 +317,7 @@ public class StatsMenuSoundTests
 		hud.showPanel_Credits();
 		Assert.True(hud.Panel_Options.activeSelf && hud.Panel_Credits.activeSelf);
 
+		Engine.Run(0.6f);
 		Game.Click("FastPlay");
 		Engine.Run(2);
 		Game.Click("Pause");
@@ -343,7 +345,7 @@ public class StatsMenuSoundTests
 		Game.MainLevel();
 		AudioSource listener = Camera.main.GetComponent<AudioSource>();
 		AudioSystem.PlaySound("whoosh2", false, 0);
-		Assert.Equal("clip30", listener.Played[listener.Played.Count - 1]);
+		Assert.Equal("whoosh2", listener.Played[listener.Played.Count - 1]);
 		AudioSystem sound = AudioSystem.Instance;
 		AudioSystem.Mute(true);
 		Assert.False(sound.musicAudioSource.enabled);
