@@ -115,7 +115,7 @@ public static class Levels
 		worldMove.enabled = false;
 		GameObject course = Child("Course", world);
 		BlocksSpawner spawner = Add<BlocksSpawner>(course);
-		spawner.blockNames = new[] { "block1", "block2" };
+		spawner.blockNames = Enumerable.Range(1, 8).Select(i => "block" + i).ToArray();
 		GameObject startSet = Child("DesertStartSet", world);
 		startRepool startRepool = Add<startRepool>(startSet);
 		startRepool.spawnmanager = spawner;
@@ -126,7 +126,7 @@ public static class Levels
 		// The pool: blocks of the course and what they hold
 		GameObject poolObject = Root("PoolManager");
 		PoolManager pool = Add<PoolManager>(poolObject);
-		pool.prefabs = new[] { Block("block1", spawner), Block("block2", spawner), Coin(), Obstacle() };
+		pool.prefabs = spawner.blockNames.Select(block => Block(block, spawner)).Concat(Pieces()).ToArray();
 
 		// The HUD, with the labels the scripts find by tag
 		GameObject hudObject = Root("HUD");
@@ -157,6 +157,13 @@ public static class Levels
 		GameObject riderHolder = rider.transform.parent.gameObject;
 		worldMove.Character = ghost.transform;
 		follow.target = ghost.transform;
+		// The cameras of the ghost's look and of the raised view follow the rider too
+		GameObject ghostCamera = Child("GhostCamera", follow.transform.parent.gameObject);
+		ghostCamera.transform.position = new Vector3(0, 3, -3);
+		Add<GhostMainCamera>(ghostCamera).Target = ghost.transform;
+		GameObject raisingCamera = Child("RaisingCamera", follow.transform.parent.gameObject);
+		raisingCamera.transform.position = new Vector3(0, 3, -4.5f);
+		Add<mainCameraScript>(raisingCamera).target = ghost.transform;
 
 		// The scripts that run the game, and the menu's buttons
 		GameObject logic = Root("GameLogic");
@@ -190,11 +197,15 @@ public static class Levels
 		selection.bikes = Meshes(16);
 		// The power-ups' timer rings on the run's HUD, each a ring object holding its sprite
 		ClickableCollectiblesLogic collectibles = Add<ClickableCollectiblesLogic>(logic);
+		collectibles.Spawner = course.transform;
+		collectibles.startSmoke = Child("planeSmoke", logic);
+		collectibles.startSmoke.AddComponent<ParticleEmitter>();
 		foreach (string timer in new[] { "x2Timer", "MagnetTimer", "ArmorTimer", "GhostTimer", "NitroTimer", "AirplaneTimer", "HeadstartTimer" })
 			typeof(ClickableCollectiblesLogic).GetField(timer).SetValue(collectibles, Add<UISprite>(Child(timer, Child(timer + "Ring", hud.Panel_GameHUD, false))));
 		ArmorScript armor = Add<ArmorScript>(logic);
 		armor.Armor = Child("Armor", ghost);
 		armor.Armor.AddComponent<Animation>();
+		armor.Armor.AddComponent<armorSound>();
 		foreach (string piece in new[] { "Armor1", "Armor2", "ArmorL", "ArmorR" })
 			Child(piece, armor.Armor, false);
 		rider.GameLogic = logic;
@@ -304,6 +315,7 @@ public static class Levels
 		Add<AudioListener>(cam);
 		cam.AddComponent<AudioSource>();
 		SmoothCameraAdvanced follow = Add<SmoothCameraAdvanced>(cam);
+		Add<cameraLayerClippings>(cam).coinsClipping = 40;
 
 		// Audio: AudioSystem indexes its clips by the 51 names of its Start list, in that order
 		GameObject audio = Root("AudioSystem");
@@ -338,6 +350,8 @@ public static class Levels
 		rider.CharacterAnimation = Add<Animation>(Child("Body", ghost));
 		rider.actorBody = rider.CharacterAnimation.gameObject;
 		rider.actorBody.AddComponent<SkinnedMeshRenderer>();
+		rider.wingsAnimation = Add<Animation>(Child("Wings", ghost));
+		rider.wingsAnimation.clip = new AnimationClip { name = "wingsAnimation" };
 		GameObject tester = Child("CrashTester", ghost);
 		tester.transform.localPosition = new Vector3(-8.18f, 3.5f, 0.36f);
 		Box<Collider>(tester, new Vector3(1, 1, 1), new Vector3(8.18f, -2.5f, 0.5f), true);
@@ -360,7 +374,10 @@ public static class Levels
 		return Enumerable.Range(0, count).Select(i => new Mesh()).ToArray();
 	}
 
-	/// <summary>A course block: 30 long, its placements read from Resources/blocksData/&lt;name&gt;.</summary>
+	/// <summary>
+	/// A course block: 30 long, its placements read from Resources/blocksData/&lt;name&gt; into its parts
+	/// StreetObjects (0), Collectibles (1) and Coins (2), which nitro shrinks.
+	/// </summary>
 	static GameObject Block(string name, BlocksSpawner spawner)
 	{
 		GameObject block = GameObject.Prefab(name);
@@ -368,30 +385,130 @@ public static class Levels
 		block.AddComponent<rePool>().spawnmanager = spawner;
 		SerializedObjectsSpawner objects = block.AddComponent<SerializedObjectsSpawner>();
 		objects.filename = name;
-		objects.Parents = new[] { block.transform };
+		objects.Parents = new[] { "StreetObjects", "Collectibles", "Coins" }.Select(part => Part(part, block).transform).ToArray();
 		return block;
 	}
 
-	/// <summary>A coin: a box on the coins layer with the coin's renderer as its first child.</summary>
-	static GameObject Coin()
+	static GameObject Part(string name, GameObject parent, int layer = 0)
 	{
-		GameObject coin = GameObject.Prefab("coin");
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.layer = layer;
+		return go;
+	}
+
+	/// <summary>What the blocks place: coins, star groups, power-up pick-ups, obstacles and the scenery.</summary>
+	static IEnumerable<GameObject> Pieces()
+	{
+		GameObject coin = Coin(GameObject.Prefab("coin"), 0);
+		coin.transform.localPosition = Vector3.zero;
+		yield return coin;
+
+		// A star group: five coins of one fire group
+		GameObject stars = GameObject.Prefab("starGroup");
+		for (int i = 0; i < 5; i++) Coin(Part("star", stars), 1).transform.localPosition = new Vector3(0, 0, 2 * i);
+		yield return stars;
+
+		// The power-ups, each in a Collectible3DItem holder beside its light
+		foreach (string pickUp in new[] { "x2Collect", "Magnet", "Armor", "Rocket", "EggCollect", "HeadStart", "GasTank", "Ghost", "Nitro", "Airplane" })
+		{
+			GameObject holder = GameObject.Prefab("pick" + pickUp);
+			Part("Light", holder);
+			GameObject item = Part(pickUp, holder, 9);
+			Box<Collider>(item, Vector3.one, new Vector3(0, 1, 0), true);
+			Part("mesh", item).AddComponent<MeshRenderer>();
+			Collectible3DItem pick = holder.AddComponent<Collectible3DItem>();
+			pick.collectiblesList = new[] { item };
+			pick.percents = new[] { 100 };
+			yield return holder;
+		}
+
+		// Obstacles on the obstacles layer; the crash tester meets them through their Rigidbody
+		yield return Obstacle("obstacle", new Vector3(2, 2, 1), 1);
+		GameObject glass = Obstacle("Glass", new Vector3(2, 2, 0.2f), 1);
+		glass.AddComponent<MeshRenderer>();
+		glass.AddComponent<BreakGlass>();
+		yield return glass;
+		GameObject car = Obstacle("Car", new Vector3(2, 1.5f, 4), 0.75f);
+		car.AddComponent<MeshRenderer>();
+		vehicle drive = car.AddComponent<vehicle>();
+		drive.Direction = vehicle.direction.coming;
+		yield return car;
+
+		// A low hurdle to jump, with the box above it that counts the jump; a bar to duck under, with the box behind it
+		GameObject hurdle = Obstacle("Hurdle", new Vector3(2, 1, 1), 0.5f);
+		Box<Collider>(Part("JumpBox", hurdle), new Vector3(2, 1, 1), new Vector3(0, 2.7f, 0), true).gameObject.AddComponent<triggerStat>().statName = "Run_JumpObstacles";
+		yield return hurdle;
+		GameObject bar = Obstacle("DuckBar", new Vector3(2, 1.2f, 1), 2);
+		Box<Collider>(Part("DuckBox", bar), new Vector3(2, 1, 0.5f), new Vector3(0, 0.5f, 1.5f), true).gameObject.AddComponent<triggerStat>().statName = "Run_DuckObstacles";
+		yield return bar;
+
+		// A jumper, and an AI rider that drifts into one
+		GameObject jumper = GameObject.Prefab("Jumper");
+		Box<Collider>(Part("Spring", jumper), new Vector3(2, 0.3f, 1), new Vector3(0, 0.15f, 0), true).gameObject.AddComponent<extraJump>().extraSpeed = 2;
+		yield return jumper;
+		GameObject aiRider = GameObject.Prefab("AIRider");
+		aiRider.AddComponent<AI_Rider>();
+		aiRider.AddComponent<movingObject>();
+		GameObject aiController = Part("Controller", aiRider);
+		Box<CharacterController>(aiController, new Vector3(1, 2, 1), new Vector3(0, 1, 0));
+		aiController.AddComponent<MoveActions>();
+		yield return aiRider;
+
+		// The police, wide across the road, and the camera's slow motion and close-up
+		GameObject police = GameObject.Prefab("PoliceCars");
+		Box<Collider>(police, new Vector3(8, 3, 1), new Vector3(0, 1.5f, 0), true);
+		police.AddComponent<Animation>();
+		police.AddComponent<policeAnimations>();
+		police.AddComponent<copAnimationsSounds>();
+		yield return police;
+		foreach (cameraEffect.effect effect in new[] { cameraEffect.effect.slomo, cameraEffect.effect.closeup })
+		{
+			GameObject camera = GameObject.Prefab(effect.ToString());
+			Box<Collider>(camera, new Vector3(8, 4, 1), new Vector3(0, 2, 0), true);
+			camera.AddComponent<cameraEffect>().EffectRequest = effect;
+			yield return camera;
+		}
+
+		// What the rider's ray sets playing, a drifting balloon, a bonus
+		GameObject animated = GameObject.Prefab("AnimateTrigger");
+		animated.layer = 17;
+		Box<Collider>(animated, new Vector3(2, 2, 1), new Vector3(0, 1, 0), true);
+		animated.AddComponent<Animation>().clip = new AnimationClip { name = "AnimateTrigger" };
+		animated.AddComponent<AnimateTrigger>();
+		yield return animated;
+		GameObject balloon = GameObject.Prefab("Balloon");
+		balloon.AddComponent<MeshRenderer>();
+		balloon.AddComponent<movingObject>();
+		yield return balloon;
+		GameObject bonus = GameObject.Prefab("Bonus");
+		bonusLogic bonuses = bonus.AddComponent<bonusLogic>();
+		bonuses.bonuses = new[] { "Rate", "Follow", "Like" }.Select(b => Part(b, bonus)).ToArray();
+		bonuses.chances = new[] { 34, 33, 33 };
+		yield return bonus;
+	}
+
+	/// <summary>A coin: a box on the coins layer with the coin's renderer as its first child.</summary>
+	static GameObject Coin(GameObject coin, int fireGroup)
+	{
 		coin.layer = 12;
 		Box<Collider>(coin, new Vector3(0.5f, 0.5f, 0.5f), new Vector3(0, 0.5f, 0), true);
-		GameObject mesh = new GameObject("coinMesh");
-		mesh.transform.parent = coin.transform;
+		GameObject mesh = Part("coinMesh", coin);
 		mesh.transform.localPosition = new Vector3(0, 0.5f, 0);
 		mesh.AddComponent<MeshRenderer>();
-		mesh.AddComponent<coinFlip>();
+		coinFlip flip = mesh.AddComponent<coinFlip>();
+		flip.fireGroupID = fireGroup;
+		flip.fireGroupSum = 5 * fireGroup;
 		return coin;
 	}
 
-	/// <summary>An obstacle on the obstacles layer.</summary>
-	static GameObject Obstacle()
+	/// <summary>An obstacle on the obstacles layer, standing on the road.</summary>
+	static GameObject Obstacle(string name, Vector3 size, float centerY)
 	{
-		GameObject obstacle = GameObject.Prefab("obstacle");
+		GameObject obstacle = GameObject.Prefab(name);
 		obstacle.layer = 8;
-		Box<Collider>(obstacle, new Vector3(2, 2, 1), new Vector3(0, 1, 0));
+		Box<Collider>(obstacle, size, new Vector3(0, centerY, 0));
+		obstacle.AddComponent<Rigidbody>().isKinematic = true;
 		return obstacle;
 	}
 

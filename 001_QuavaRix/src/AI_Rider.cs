@@ -1,11 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// A rider of the course that a jumper throws up; it falls back under gravity.
+/// A rider of the course that a jumper throws up as it throws the player's rider; it falls back under gravity.
 /// </summary>
 public class AI_Rider : MonoBehaviour {
 
-	private const float gravity = 30;
+	private const float jumpSpeed = 8;
+	private const float gravity = 12;
 
 	private float verticalSpeed;
 	private float groundY;
@@ -14,7 +15,7 @@ public class AI_Rider : MonoBehaviour {
 	public void extraJump (float speed) {
 		if (!inAir) groundY = transform.localPosition.y;
 		inAir = true;
-		verticalSpeed = speed;
+		verticalSpeed = jumpSpeed + speed;
 	}
 
 	void Update () {

@@ -11,7 +11,6 @@ public class BlocksSpawner : MonoBehaviour {
 	public startRepool[] startSets;
 
 	private const float spawnAhead = 120;
-	private const float defaultBlockLength = 30;
 
 	private List<GameObject> blocks = new List<GameObject>();
 	private float nextZ;
@@ -30,10 +29,10 @@ public class BlocksSpawner : MonoBehaviour {
 	}
 
 	public void spawnNewBlock () {
-		if (blockNames == null || blockNames.Length == 0) return;
 		if (blocks.Count == 0)
 		{
-			nextZ = spawnAhead - transform.position.z;
+			// The course goes on right after the start set
+			nextZ = startPositions[0].z + startSets[0].startSetLength;
 		}
 		string name = blockNames[nextBlock % blockNames.Length];
 		nextBlock++;
@@ -58,7 +57,7 @@ public class BlocksSpawner : MonoBehaviour {
 			}
 		}
 		// Keeps the course laid out ahead of the rider.
-		while (blocks.Count > 0 && transform.position.z + nextZ < spawnAhead)
+		while (blocks.Count == 0 || transform.position.z + nextZ < spawnAhead)
 		{
 			spawnNewBlock();
 		}
@@ -85,7 +84,6 @@ public class BlocksSpawner : MonoBehaviour {
 	}
 
 	private float lengthOf (GameObject block) {
-		Collider box = block.GetComponent<Collider>();
-		return box != null ? box.bounds.size.z : defaultBlockLength;
+		return block.GetComponent<Collider>().bounds.size.z;
 	}
 }

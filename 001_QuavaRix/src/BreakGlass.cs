@@ -10,4 +10,10 @@ public class BreakGlass : MonoBehaviour {
 		if (renderer != null) renderer.enabled = false;
 		if (collider != null) collider.enabled = false;
 	}
+
+	/// <summary>A pooled pane comes back whole.</summary>
+	void OnSpawned () {
+		if (renderer != null) renderer.enabled = true;
+		if (collider != null) collider.enabled = true;
+	}
 }

@@ -14,7 +14,9 @@ public class OptionsSystem {
 
 	public static event Action<float> OnSoundChange;
 
+	/// <summary>Saves the statistics and the open quest.</summary>
 	public static void Save () {
 		PlayerStatistics.SerializeStatistics();
+		QuavaRix.QuestSystem.OpenQuest.SerializeOpenQuest();
 	}
 }

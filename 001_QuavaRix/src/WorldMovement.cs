@@ -45,7 +45,9 @@ public class WorldMovement : MonoBehaviour {
 		if (wholeMetres > 0)
 		{
 			metresNotCounted -= wholeMetres;
-			PlayerStatistics.updateValue("Run_Distance", true, wholeMetres, true);
+			PlayerStatistics.updateValue("Run_Distance", wholeMetres, true);
+			PlayerStatistics.updateValue("Total_Distance", wholeMetres, true);
+			Statistics.KM_Driven = (int)PlayerStatistics.getValue("Run_Distance");
 		}
 		PlayerStatistics.updateValue("Run_Score", (float)(int)(Distance + AddedScore));
 	}

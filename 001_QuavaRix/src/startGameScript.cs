@@ -447,9 +447,8 @@ public class startGameScript : MonoBehaviour {
         startCarsAnimation.Play("CarsStartAnimation");
         startCars.SetActive(true);
         AudioSystem.Instance.idleFirstTime = 0;
-        OptionsSystem.Save();
-
 		TimedReward.UpdateFromStats();
+        OptionsSystem.Save();
 	
 		if (OnResetGame != null)
 		{

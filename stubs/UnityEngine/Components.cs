@@ -12,7 +12,8 @@ namespace UnityEngine
 		[NoCopy] Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		[NoCopy] Ticker ticker;
 
-		public AnimationClip clip { get { return null; } }
+		/// <summary>The default clip (settable by the host): Play() plays the state of its name.</summary>
+		public AnimationClip clip { get; set; }
 
 		public bool isPlaying { get { return states.Values.Any(s => s.playing); } }
 
@@ -32,8 +33,7 @@ namespace UnityEngine
 
 		public bool Play()
 		{
-			AnimationState first = states.Values.FirstOrDefault();
-			return first != null && Play(first.name);
+			return clip != null && Play(clip.name);
 		}
 
 		/// <summary>Plays the state from its current time and stops the others.</summary>
@@ -279,7 +279,8 @@ namespace UnityEngine
 				Bounds o = other.bounds;
 				if (!b.Intersects(o)) continue;
 				Vector3 normal = new Vector3(0, 1, 0);
-				if (motion.y <= 0 && before.min.y >= o.max.y - 1e-3f)
+				// It stands on a box below it, also when it has grown down into it (Unity pushes it out)
+				if (motion.y <= 0 && (before.min.y >= o.max.y - 1e-3f || before.center.y >= o.max.y))
 				{
 					transform.position = transform.position + new Vector3(0, o.max.y - b.min.y, 0);
 					grounded = true;
@@ -339,19 +340,24 @@ namespace UnityEngine
 				for (int j = i + 1; j < list.Count; j++)
 				{
 					Collider a = list[i], b = list[j];
-					// As in Unity, two triggers meet only when one of them has a Rigidbody
+					// As in Unity, a trigger meets a collider only when one of the two has a Rigidbody or is a CharacterController
 					if (!a.isTrigger && !b.isTrigger) continue;
-					if (a.isTrigger && b.isTrigger && a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null) continue;
+					if (!Moving(a) && !Moving(b)) continue;
 					if (a.gameObject == b.gameObject) continue;
 					if (a is CharacterController && !((CharacterController)a).detect) continue;
 					if (b is CharacterController && !((CharacterController)b).detect) continue;
-					if (!a.bounds.Intersects(b.bounds)) continue;
+					if (!a.bounds.Overlaps(b.bounds)) continue;
 					now.Add((a, b));
 					if (Engine.touching.Contains((a, b))) continue;
 					if (a.live && b.live) a.gameObject.Send("OnTriggerEnter", b);
 					if (a.live && b.live) b.gameObject.Send("OnTriggerEnter", a);
 				}
 			Engine.touching = now;
+		}
+
+		static bool Moving(Collider c)
+		{
+			return c is CharacterController || c.GetComponent<Rigidbody>() != null;
 		}
 
 		static bool InMask(Collider c, int mask)

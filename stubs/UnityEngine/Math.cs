@@ -219,6 +219,12 @@ namespace UnityEngine
 		{
 			return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
 		}
+
+		/// <summary>Shares some volume: boxes that only touch do not overlap.</summary>
+		internal bool Overlaps(Bounds o)
+		{
+			return min.x < o.max.x && max.x > o.min.x && min.y < o.max.y && max.y > o.min.y && min.z < o.max.z && max.z > o.min.z;
+		}
 	}
 
 	public static class Mathf

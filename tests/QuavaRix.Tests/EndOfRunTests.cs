@@ -6,13 +6,13 @@ using Xunit;
 /// <summary>The end of a run: the stats panel and the quest panel.</summary>
 public class EndOfRunTests
 {
-	/// <summary>A run with the given coins that ends in a crash whose continue timer runs out.</summary>
-	static endPanelLogic EndRun(float coins, float coinsMultiplier = 1)
+	/// <summary>A run in the middle lane that ends in a crash whose continue timer runs out; the coins it collected.</summary>
+	static endPanelLogic EndRun(out float coins, float coinsMultiplier = 1)
 	{
 		Game.Run();
 		PlayerStatistics.updateValue("IAP_Double_Coins", coinsMultiplier);
-		PlayerStatistics.updateValue("Run_Coins", coins);
-		Game.Ahead("obstacle", 0, 12);
+		Game.RideTo(8, 17);
+		coins = Game.Stat("Run_Coins");
 		Engine.Run(10);
 		Assert.True(Game.Find<HUDControl>().Panel_Stats.activeSelf);
 		return Game.Find<HUDControl>().endPanelLogic;
@@ -21,9 +21,11 @@ public class EndOfRunTests
 	[Fact]
 	public void StatsPanelCreditsTheCoinsTalliesAndShowsNoWorldDominationWithoutAPlatform()
 	{
-		endPanelLogic panel = EndRun(20);
-		Assert.Equal(20, Game.Stat("User_Coins"));
-		Assert.Equal("+20", panel.coinsCount.text);
+		float coins;
+		endPanelLogic panel = EndRun(out coins);
+		Assert.True(coins > 0);
+		Assert.Equal(coins, Game.Stat("User_Coins"));
+		Assert.Equal("+" + coins, panel.coinsCount.text);
 		panel.WorldNotActive.SetActive(false);
 		Engine.Run(30);
 		// The tally counts in tens, up to the run's score
@@ -33,14 +35,15 @@ public class EndOfRunTests
 
 		panel.buyDoubleCoins();
 		Assert.Contains("EndPanel >> Trans failed", Game.Log);
-		Assert.Equal(20, Game.Stat("User_Coins"));
+		Assert.Equal(coins, Game.Stat("User_Coins"));
 	}
 
 	[Fact]
 	public void StatsRules_DoubleCoinsDoublesTheCreditAndAClaimedGiftEmptiesTheBar()
 	{
-		endPanelLogic panel = EndRun(20, 2);
-		Assert.Equal(40, Game.Stat("User_Coins"));
+		float coins;
+		endPanelLogic panel = EndRun(out coins, 2);
+		Assert.Equal(2 * coins, Game.Stat("User_Coins"));
 
 		Engine.Run(30);
 		PlayerStatistics.updateValue("User_SP", 0.5f);

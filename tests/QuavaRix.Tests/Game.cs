@@ -55,6 +55,16 @@ static class Game
 		return Find<ghostControler>();
 	}
 
+	/// <summary>
+	/// Rides on until the rider has passed the place z of the course's block (1 to 8, 30 m each after the 40 m
+	/// start set), or has crashed.
+	/// </summary>
+	public static void RideTo(int block, float z)
+	{
+		for (int frames = 0; frames < 9000 && ghostControler.death == 0 && Stat("Run_Distance") < 40 + 30 * (block - 1) + z + 3; frames++)
+			Engine.Frame(Program.Step);
+	}
+
 	public static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();
@@ -65,36 +75,6 @@ static class Game
 	{
 		Assert.True(Program.Click(name), "nothing to click named " + name);
 		Engine.Frame(Program.Step);
-	}
-
-	/// <summary>A power-up pick-up of that name in the moving world ahead of the rider, in its lane: the item on the
-	/// collectibles layer with its mesh as first child, beside the holder's "Light".</summary>
-	public static GameObject PickUp(string name, float metres)
-	{
-		GameObject holder = new GameObject("PickUp");
-		holder.transform.parent = Find<WorldMovement>().transform;
-		holder.transform.position = new Vector3(Find<ghostControler>().transform.position.x, 0, Find<ghostControler>().transform.position.z + metres);
-		new GameObject("Light").transform.parent = holder.transform;
-		GameObject item = new GameObject(name);
-		item.layer = 9;
-		item.transform.parent = holder.transform;
-		item.transform.localPosition = Vector3.zero;
-		Collider box = item.AddComponent<Collider>();
-		box.isTrigger = true;
-		box.center = new Vector3(0, 1, 0);
-		GameObject mesh = new GameObject("mesh");
-		mesh.transform.parent = item.transform;
-		mesh.AddComponent<MeshRenderer>();
-		return item;
-	}
-
-	/// <summary>A pooled object placed in the moving world, the given metres ahead of the rider, in a lane's x.</summary>
-	public static GameObject Ahead(string pooled, float x, float metres)
-	{
-		GameObject go = PoolManager.Spawn(pooled);
-		go.transform.parent = Find<WorldMovement>().transform;
-		go.transform.position = new Vector3(x, 0, Find<ghostControler>().transform.position.z + metres);
-		return go;
 	}
 
 	public static float Stat(string key)

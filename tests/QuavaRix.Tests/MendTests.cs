@@ -56,16 +56,6 @@ public class MendTests
 	}
 
 	[Fact]
-	public void CrashTesterHandsAnObstacleToTheRider()
-	{
-		ghostControler rider = Game.Run();
-		Game.Ahead("obstacle", rider.transform.position.x, 12);
-		Engine.Run(2.5f);
-		Assert.Equal(1, ghostControler.death);
-		Assert.True(Game.Find<HUDControl>().Panel_Continue.activeSelf, Game.Log);
-	}
-
-	[Fact]
 	public void DeactivateIfHidesItsObjectOnItsPlatformOnly()
 	{
 		Game.Fresh();

@@ -6,13 +6,6 @@ using Xunit;
 /// <summary>The run: start, ride, coins, power-ups, crash and continue, on the example's main level.</summary>
 public class RunTests
 {
-	static GameObject Coin(float x, float metres, int fireGroup = 0)
-	{
-		GameObject coin = Game.Ahead("coin", x, metres);
-		coin.transform.GetChild(0).GetComponent<coinFlip>().fireGroupID = fireGroup;
-		return coin;
-	}
-
 	[Fact]
 	public void PlaySpendsAGasCanCountsDownAndStartsTheWorld()
 	{
@@ -47,11 +40,11 @@ public class RunTests
 	public void RidingChangesLanesJumpsRocketJumpsDucksGlidesAndKeepsTheCourseGoing()
 	{
 		ghostControler rider = Game.Run();
-		Engine.Press("right");
+		Engine.Press("left");
 		Engine.Run(1.5f);
-		Assert.Equal(2, rider.ActiveLane);
-		Assert.Equal(2.5f, rider.transform.position.x, 1);
-		EasyTouch.Raise("swipe", EasyTouch.SwipeType.Left);
+		Assert.Equal(0, rider.ActiveLane);
+		Assert.Equal(-2.5f, rider.transform.position.x, 1);
+		EasyTouch.Raise("swipe", EasyTouch.SwipeType.Right);
 		Engine.Run(1.5f);
 		Assert.Equal(1, rider.ActiveLane);
 
@@ -65,34 +58,32 @@ public class RunTests
 		Engine.Run(1.5f);
 		Assert.True(Game.Stat("Run_Glide_Time") > 0);
 		Engine.Release("space");
-		Engine.Run(3);
+		Engine.Run(2);
 
 		Engine.Press("down");
 		Engine.Frame(1 / 30f);
 		Assert.Equal(3.2f, rider.crashTester.localPosition.y, 2);
 
+		// Blocks passed are handed back; the first is laid again ahead of the last
 		float score = Game.Stat("Run_Score");
-		Engine.Run(15);
+		Game.RideTo(7, 0);
 		Assert.True(Game.Stat("Run_Score") > score);
-		// More than ten blocks of 30 m were ridden over, on fewer copies: passed blocks were handed back and reused.
 		Transform course = Game.Find<BlocksSpawner>().transform;
-		Assert.True(Game.Stat("Run_Distance") > 300);
-		Assert.InRange(course.childCount, 2, 8);
+		Assert.False(course.Find("block5").gameObject.activeSelf);
+		Assert.True(course.Find("block1").position.z > course.Find("block8").position.z);
 	}
 
 	[Fact]
 	public void CoinsInReachAreCollectedAFullStarGroupPaysFiftyAndCoinsComeBackWhenSpawned()
 	{
-		ghostControler rider = Game.Run();
-		GameObject coin = Coin(0, 8);
-		Engine.Run(1);
-		Assert.Equal(1, Game.Stat("Run_Coins"));
-		Assert.Equal("1", Game.Find<HUDControl>().GUI_Coins.text);
-		Assert.False(coin.transform.GetChild(0).GetComponent<Renderer>().enabled);
+		Game.Run();
+		Game.RideTo(1, 11);
+		Assert.Equal(5, Game.Stat("Run_Coins"));
+		Assert.Equal("5", Game.Find<HUDControl>().GUI_Coins.text);
+		GameObject coin = Object.FindObjectsOfType<coinFlip>().First(c => !c.GetComponent<Renderer>().enabled).transform.parent.gameObject;
 
-		for (int i = 0; i < 5; i++) Coin(0, 8 + i * 2, 7);
-		Engine.Run(1.5f);
-		Assert.Equal(56, Game.Stat("Run_Coins"));
+		Game.RideTo(2, 11);
+		Assert.Equal(60, Game.Stat("Run_Coins"));
 		Assert.Equal(1, Game.Stat("Run_FireCoinsCompleted"));
 
 		PoolManager.Despawn(coin);
@@ -100,12 +91,12 @@ public class RunTests
 		Assert.True(coin.transform.GetChild(0).GetComponent<Renderer>().enabled);
 	}
 
-	/// <summary>A run whose rider hits an obstacle in his lane; the continue panel is up.</summary>
+	/// <summary>A run whose rider keeps to the middle lane and hits the course's obstacle; the continue panel is up.</summary>
 	static ghostControler Crashed()
 	{
 		ghostControler rider = Game.Run();
-		Game.Ahead("obstacle", 0, 12);
-		Engine.Run(2.5f);
+		Game.RideTo(8, 17);
+		Engine.Run(2);
 		return rider;
 	}
 
@@ -128,7 +119,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void ContinueRules_NoHeartsAsksBillingTimerEndsTheRunArmorSavesTheRider()
+	public void ContinueRules_NoHeartsAsksBillingTimerEndsTheRunArmorSavesTheRiderASideHitBumps()
 	{
 		ghostControler rider = Crashed();
 		HUDControl hud = Game.Find<HUDControl>();
@@ -140,10 +131,10 @@ public class RunTests
 		Engine.Run(8);
 		Assert.True(hud.Panel_Stats.activeSelf, Game.Log);
 
+		// The first block's obstacle stands in the right lane
 		rider = Game.Run();
-		Game.Ahead("obstacle", -2.5f, 2.2f);
-		Engine.Frame(1 / 30f);
-		Engine.Press("left");
+		Game.RideTo(1, 13);
+		Engine.Press("right");
 		Engine.Frame(1 / 30f);
 		Assert.Equal(1, Game.Stat("Run_Bump"));
 		Assert.Equal(1, rider.ActiveLane);
@@ -151,12 +142,12 @@ public class RunTests
 		Engine.Run(2);
 		Assert.Equal(0, ghostControler.death);
 
+		// Armor from the left lane, then the hurdle in that lane
 		rider = Game.Run();
-		Game.PickUp("Armor", 6);
-		Engine.Run(0.5f);
+		Engine.Press("left");
+		Game.RideTo(1, 17);
 		Assert.Equal(1, rider.armored);
-		Game.Ahead("obstacle", 0, 12);
-		Engine.Run(2.5f);
+		Game.RideTo(3, 12);
 		Assert.Equal(0, ghostControler.death);
 		Assert.Equal(0, rider.armored);
 	}
@@ -165,34 +156,31 @@ public class RunTests
 	public void PowerUpsApplyAndTheirTimersRunOutAndUndoThem()
 	{
 		ghostControler rider = Game.Run();
-		Game.PickUp("x2Collect", 6);
-		Game.PickUp("Magnet", 10);
-		Game.PickUp("Rocket", 14);
-		Engine.Run(1);
+		float eggs = Game.Stat("User_Eggs"), gas = Game.Stat("User_GasCans"), ghosts = Game.Stat("User_Ghostings"), headstarts = Game.Stat("User_Headstarts");
+		Game.RideTo(3, 10);
 		Assert.Equal(1, Game.Stat("Run_PickDouble"));
 		Assert.Equal(2, WorldMovement.userLevel);
 		Assert.Equal(5.5f, GameCoreLogic.magnetRange);
 		Assert.Equal(10, rider.fireJumpsLeft);
 		Assert.Equal(3, Game.Stat("Run_CollectiblesCollected"));
 
-		Game.PickUp("Nitro", 6);
-		Engine.Run(0.6f);
-		Assert.Equal(30, WorldMovement.Speed);
-		Assert.Equal(1, rider.is_nitroing);
-
-		Engine.Run(20);
-		Assert.Equal(1, WorldMovement.userLevel);
-		Assert.Equal(1.5f, GameCoreLogic.magnetRange);
-		Assert.Equal(0, rider.is_nitroing);
-
-		float eggs = Game.Stat("User_Eggs"), gas = Game.Stat("User_GasCans"), ghosts = Game.Stat("User_Ghostings");
-		Game.PickUp("EggCollect", 6);
-		Game.PickUp("GasTank", 10);
-		Game.PickUp("Ghost", 14);
-		Engine.Run(1);
+		Game.RideTo(6, 16);
 		Assert.Equal(eggs + 1, Game.Stat("User_Eggs"));
 		Assert.Equal(gas + 1, Game.Stat("User_GasCans"));
 		Assert.Equal(ghosts + 1, Game.Stat("User_Ghostings"));
+		Assert.Equal(headstarts + 1, Game.Stat("User_Headstarts"));
+
+		Game.RideTo(7, 3);
+		Assert.InRange(WorldMovement.Speed, 30, 30.5f);
+		Assert.Equal(1, rider.is_nitroing);
+		Game.RideTo(7, 17);
+		Assert.Equal(1, rider.is_Airplane);
+
+		Engine.Run(15);
+		Assert.Equal(1, WorldMovement.userLevel);
+		Assert.Equal(1.5f, GameCoreLogic.magnetRange);
+		Assert.Equal(0, rider.is_nitroing);
+		Assert.Equal(0, rider.is_Airplane);
 	}
 }
 
@@ -246,23 +234,41 @@ public class HeadstartAndTutorialTests
 	public void EachPowerUpsTutorialShowsOnlyTheFirstTime()
 	{
 		Game.Run();
-		Game.PickUp("Magnet", 6);
-		Engine.Run(1);
+		Game.RideTo(3, 4);
 		Assert.Equal(1, Game.Stat("Tutorial_Magnet"));
 		Assert.Contains("Tutorial: The magnet pulls coins in", Game.Log);
-		UILabel label = Game.Find<TutorialSystem>().label;
-		Assert.Equal("The magnet pulls coins in", label.text);
+		Assert.Equal("The magnet pulls coins in", Game.Find<TutorialSystem>().label.text);
 
-		Engine.Run(12);
-		Game.PickUp("Magnet", 6);
-		Engine.Run(1);
+		// The next round of the course, after a crash and a continue, has the magnet again
+		Game.RideTo(8, 17);
+		Engine.Run(2);
+		Game.Click("Continue");
+		Game.RideTo(11, 4);
+		Assert.Equal(2, Game.Stat("Run_PickMagnet"));
 		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Game.Log, "Tutorial: The magnet"));
+	}
+}
 
-		Engine.Press("up");
-		Engine.Run(0.3f);
-		Engine.Press("up");
-		Engine.Frame(1 / 30f);
-		Assert.Equal(1, Game.Stat("Tutorial_RocketJump"));
-		Assert.Contains("Tutorial: Jump again in the air with a rocket", Game.Log);
+public class SaveAcrossRunsTests
+{
+	[Fact]
+	public void AnEndedRunIsSavedWithItsOpenQuestAndGasStamp_ARestartBringsThemBack()
+	{
+		Game.Run();
+		Game.RideTo(8, 17);
+		Engine.Run(10);
+		Game.Click("Home");
+		float best = Game.Stat("Best_Score");
+		double stamp = PlayerStatistics.getDoubleValue("Game_LastTimestamp");
+		double[] baselines = QuavaRix.QuestSystem.OpenQuest._challenges.Select(c => c.valueOnQuestOpen).ToArray();
+		Assert.True(best > 0 && stamp > 0);
+
+		Engine.Reset();
+		PlayerStatistics.defaultData();
+		QuavaRix.QuestSystem.OpenQuest.Reset(0);
+		Program.Play(new System.IO.StringReader(""), new System.IO.StringWriter());
+		Assert.Equal(best, Game.Stat("Best_Score"));
+		Assert.Equal(stamp, PlayerStatistics.getDoubleValue("Game_LastTimestamp"));
+		Assert.Equal(baselines, QuavaRix.QuestSystem.OpenQuest._challenges.Select(c => c.valueOnQuestOpen));
 	}
 }

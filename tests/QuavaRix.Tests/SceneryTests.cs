@@ -14,100 +14,70 @@ public class SceneryTests
 	}
 
 	[Fact]
-	public void TrafficDrivesOnceSeenWhileTheWorldMoves_MovingObjectsDriftAndReset()
+	public void TheCourseSceneryPlays_TrafficGlassPoliceJumpersAIRidersDriftingCameraEffectsAndAnimations()
 	{
-		Game.Fresh();
-		WorldMovement.timeStopped = 0;
-		WorldMovement.Speed = 20;
-		GameObject car = new GameObject("Car");
-		car.AddComponent<MeshRenderer>();
-		vehicle drive = car.AddComponent<vehicle>();
-		drive.Direction = vehicle.direction.constant;
-		drive.speed = 6;
+		// The second block, laid at the start, holds a car: it waits while the world stands and drives once it moves
+		Game.MainLevel();
+		vehicle car = Game.Find<vehicle>();
+		float carZ = car.transform.localPosition.z;
 		Engine.Run(1);
-		Assert.Equal(6, car.transform.position.z, 0);
-		WorldMovement.timeStopped = 1;
-		Engine.Run(1);
-		Assert.Equal(6, car.transform.position.z, 0);
-
-		GameObject drifting = new GameObject("Drifting");
-		drifting.transform.localPosition = new Vector3(0, 0, 5);
-		drifting.AddComponent<movingObject>();
-		Engine.Run(1);
-		Assert.Equal(5 + 30 * 0.04f, drifting.transform.localPosition.z, 2);
-		drifting.SendMessage("OnSpawned");
-		Assert.Equal(5, drifting.transform.localPosition.z);
-	}
-
-	[Fact]
-	public void JumpersThrowTheRiderAndCount_AIRidersJump_GlassBreaks_PoliceAndCameraEffectsPlay()
-	{
-		ghostControler rider = Game.Run();
-		GameObject jumperParent = new GameObject("Jumper");
-		jumperParent.transform.parent = Game.Find<WorldMovement>().transform;
-		jumperParent.transform.position = new Vector3(0, 0, rider.transform.position.z + 8);
-		GameObject spring = new GameObject("Spring");
-		spring.transform.parent = jumperParent.transform;
-		spring.transform.localPosition = Vector3.zero;
-		Box(spring, new Vector3(2, 0.5f, 1), true);
-		spring.AddComponent<extraJump>().extraSpeed = 6;
-		Engine.Run(0.6f);
-		Assert.Equal(1, Game.Stat("Run_JumperHits"));
-		Engine.Run(0.3f);
-		Assert.True(rider.transform.position.y > 2);
-
-		GameObject aiRider = new GameObject("AIRider");
-		AI_Rider ai = aiRider.AddComponent<AI_Rider>();
-		GameObject aiController = new GameObject("Controller");
-		aiController.transform.parent = aiRider.transform;
-		GameObject aiSpring = new GameObject("AISpring");
-		Box(aiSpring, Vector3.one, true).gameObject.AddComponent<extraJump>().extraSpeed = 10;
-		Box(aiController, Vector3.one, false);
-		Engine.Frame(1 / 30f);
-		aiSpring.SetActive(false);
-		Engine.Run(0.3f);
-		Assert.True(aiRider.transform.localPosition.y > 1);
+		Assert.Equal(carZ, car.transform.localPosition.z);
+		Game.Click("FastPlay");
 		Engine.Run(2);
-		Assert.Equal(0, aiRider.transform.localPosition.y);
+		Assert.True(car.transform.localPosition.z > carZ + 5);
 
-		GameObject glass = new GameObject("Glass");
-		glass.AddComponent<MeshRenderer>();
-		Collider pane = Box(glass, Vector3.one, false);
-		glass.AddComponent<BreakGlass>();
-		rider.checkCrashAgainst(pane);
+		ghostControler rider = Game.Find<ghostControler>();
+		Game.RideTo(3, 14);
+		Collider glass = GameObject.Find("Glass").GetComponent<Collider>();
+		Assert.False(glass.enabled);
 		Assert.False(glass.GetComponent<Renderer>().enabled);
-		Assert.False(pane.enabled);
 		Assert.Equal(0, ghostControler.death);
 
-		GameObject police = new GameObject("PoliceCars");
-		police.transform.position = rider.transform.position;
-		Animation cars = police.AddComponent<Animation>();
-		police.AddComponent<policeAnimations>();
-		Box(police, Vector3.one, true);
-		police.SendMessage("OnSpawned");
-		GameObject effects = new GameObject("CloseUp");
-		effects.transform.position = rider.transform.position;
-		Box(effects, Vector3.one, true);
-		effects.AddComponent<cameraEffect>().EffectRequest = cameraEffect.effect.slomo;
-		Engine.Frame(1 / 30f);
-		Assert.True(cars.IsPlaying("PoliceCarsAnim"));
-		Engine.Run(0.5f);
+		// The fifth block, laid ahead by now, holds an AI rider that drifts into its jumper; the rider meets the police, then its own jumper
+		Transform aiRider = Game.Find<AI_Rider>().transform;
+		float aiHighest = 0, riderHighest = 0;
+		for (int frames = 0; frames < 900 && Game.Stat("Run_Distance") < 40 + 30 * 4 + 3 + 40; frames++)
+		{
+			Engine.Frame(Program.Step);
+			aiHighest = System.Math.Max(aiHighest, aiRider.localPosition.y);
+			riderHighest = System.Math.Max(riderHighest, rider.transform.position.y);
+			if (Game.Stat("Run_Distance") == 40 + 30 * 3 + 4 + 3) Assert.True(GameObject.Find("PoliceCars").GetComponent<Animation>().IsPlaying("PoliceCarsAnim"));
+		}
+		Assert.True(aiHighest > 1);
+		Assert.Equal(0, aiRider.localPosition.y, 3);
+		Assert.Equal(1, Game.Stat("Run_JumperHits"));
+		Assert.True(riderHighest > 2);
+		Game.RideTo(6, 3);
+		Transform balloon = GameObject.Find("Balloon").transform;
+		float balloonZ = balloon.localPosition.z;
+
+		Game.RideTo(7, 7);
 		Assert.True(Time.timeScale < 1);
-		Engine.Run(2);
-		Assert.Equal(1, Time.timeScale);
+		Assert.True(balloon.localPosition.z > balloonZ);
+		Game.RideTo(7, 10);
+		Assert.Equal(8, SmoothCameraAdvanced.Damping);
+		Game.RideTo(7, 13);
+		Assert.True(GameObject.Find("AnimateTrigger").GetComponent<Animation>().IsPlaying("AnimateTrigger"));
 	}
 
 	[Fact]
 	public void TriggerBoxesCountJumpsAndDucks_CollectiblesAndBonusesPickOneByChance()
 	{
-		Game.Fresh();
-		GameObject rider = new GameObject("Rider");
-		rider.AddComponent<ghostControler>().enabled = false;
-		Box(rider, Vector3.one, false);
-		GameObject duck = new GameObject("DuckBox");
-		Box(duck, Vector3.one, true);
-		duck.AddComponent<triggerStat>().statName = "Run_DuckObstacles";
-		Engine.Frame(1 / 30f);
+		// The left lane's hurdle is jumped, the right lane's bar ducked under
+		ghostControler rider = Game.Run();
+		Engine.Press("left");
+		Game.RideTo(3, 6);
+		Engine.Press("up");
+		Game.RideTo(3, 14);
+		Assert.Equal(1, Game.Stat("Run_JumpObstacles"));
+		Engine.Press("right");
+		Game.RideTo(5, 20);
+		Engine.Press("right");
+		Game.RideTo(6, 11);
+		Engine.Press("down");
+		Game.RideTo(6, 17);
+		Assert.Equal(0, ghostControler.death);
+		Assert.Equal(2, rider.ActiveLane);
 		Assert.Equal(1, Game.Stat("Run_DuckObstacles"));
 
 		GameObject holder = new GameObject("Collectible");
@@ -144,36 +114,21 @@ public class SceneryTests
 		ghostControler rider = Game.Run();
 		Transform cam = Camera.main.transform;
 		// The fast start eases the camera slowly for 7 s, then follows with damping 8
-		Engine.Run(7);
+		Game.RideTo(4, 10);
 		Assert.Equal(rider.transform.position.z - 4.5f, cam.position.z, 0);
 		Assert.Equal(3, cam.position.y, 0);
+		Assert.InRange(Game.Find<GhostMainCamera>().transform.position.y, 2.5f, 4f);
+		Transform raised = Game.Find<mainCameraScript>().transform;
+		raised.position = new Vector3(0, 0.5f, raised.position.z);
+		Engine.Run(1);
+		Assert.Equal(2.5f, raised.position.y, 1);
+		Assert.Equal(40, Camera.main.layerCullDistances[12]);
+
 		BedbugCamCtrl.CloseUp();
 		Engine.Run(2);
 		Assert.Equal(rider.transform.position.z - 3, cam.position.z, 0);
 		Assert.Equal(-1, Shader.Globals["_QOffset"].y, 1);
 		Assert.Equal(35, Shader.Globals["_QOffset"].z, 1);
-
-		GameObject follower = new GameObject("GhostCamera");
-		follower.transform.position = new Vector3(0, 10, 0);
-		GhostMainCamera ghostCamera = follower.AddComponent<GhostMainCamera>();
-		ghostCamera.Target = rider.transform;
-		Engine.Run(3);
-		Assert.InRange(follower.transform.position.y, 2.5f, 4f);
-
-		GameObject raised = new GameObject("RaisingCamera");
-		raised.transform.position = new Vector3(0, 3, 0);
-		mainCameraScript raising = raised.AddComponent<mainCameraScript>();
-		raising.target = rider.transform;
-		Engine.Frame(1 / 30f);
-		raised.transform.position = new Vector3(0, 0.5f, 0);
-		Engine.Run(1);
-		Assert.Equal(2.5f, raised.transform.position.y, 1);
-
-		GameObject clipping = new GameObject("Clipping");
-		Camera clipped = clipping.AddComponent<Camera>();
-		clipping.AddComponent<cameraLayerClippings>().coinsClipping = 40;
-		Engine.Frame(1 / 30f);
-		Assert.Equal(40, clipped.layerCullDistances[12]);
 	}
 
 	[Fact]

@@ -281,9 +281,8 @@ public class StatsMenuSoundTests
 		overlay.ActiveGUI = true;
 		overlay.gameObject.SetActive(true);
 		Assert.Equal(42, Statistics.MAX_KM_Driven);
-		Game.Ahead("coin", 0, 8);
-		Engine.Run(1);
-		Assert.Equal("1 C", overlay.coinsLabel.text);
+		Game.RideTo(1, 11);
+		Assert.Equal(Game.Stat("Run_Coins") + " C", overlay.coinsLabel.text);
 	}
 
 	[Fact]
