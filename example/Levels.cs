@@ -15,11 +15,8 @@ public static class Levels
 {
 	public static readonly List<string> Names = new List<string> { "loader", "mainscene", "vr1", "vr2" };
 
-	/// <summary>
-	/// Fields the level leaves empty: without a RoadLabel the countdown floats up as HUD text; without a
-	/// ContinueAnimation (whose clip event would go on) the run ends straight to the stats panel.
-	/// </summary>
-	static readonly HashSet<string> Unset = new HashSet<string> { "RoadLabel", "ContinueAnimation" };
+	/// <summary>A field the level leaves empty: without a RoadLabel the countdown floats up as HUD text.</summary>
+	static readonly HashSet<string> Unset = new HashSet<string> { "RoadLabel" };
 
 	static Dictionary<Type, Component> made;
 	static List<GameObject> roots;
@@ -101,6 +98,7 @@ public static class Levels
 		GameObject core = Root("GameCore");
 		GameCoreLogic logic = Add<GameCoreLogic>(core);
 		logic.autoload = true;
+		logic.levelToLoad = 1;
 		logic.loaderText = Add<UILabel>(Child("LoaderText", core));
 		logic.loaderBar = Add<UISprite>(Child("LoaderBar", core));
 	}
@@ -235,7 +233,67 @@ public static class Levels
 		starter.HSButton = Button("HSButton", hud.Panel_GameHUD, rider, "startHeafStart").gameObject;
 		starter.HSButton.SetActive(false);
 		starter.endPanelHome = Button("Home", hud.Panel_Stats, starter, "resetGame");
+		starter.endPanelHome.onClick.Add(new EventDelegate(hud, "hidePanel_Stats"));
 		starter.endPanelHome.onClick.Add(new EventDelegate(hud, "OpenMenu_GUI"));
+		QuestScreens(hud);
+	}
+
+	static UILabel Label(string name, GameObject parent)
+	{
+		return Add<UILabel>(Child(name, parent));
+	}
+
+	/// <summary>Three challenge boxes under the parent, each holding labels of the given names.</summary>
+	static GameObject[] Boxes(GameObject parent, params string[] labels)
+	{
+		return Enumerable.Range(0, 3).Select(i =>
+		{
+			GameObject box = Child("Challenge" + i, parent);
+			foreach (string label in labels) Label(label, box);
+			return box;
+		}).ToArray();
+	}
+
+	/// <summary>
+	/// The quests panel, the challenges shown during a run, the quest summary and best stats on the pause and
+	/// stats panels, the end-of-run quest panel that the continue panel's flip shows, and the stats panel's buttons.
+	/// </summary>
+	static void QuestScreens(HUDControl hud)
+	{
+		GameObject questsPanel = Child("Panel_Quests", hud.gameObject, false);
+		QuestsGuiSystem quests = Add<QuestsGuiSystem>(questsPanel);
+		quests.challengesGrid = Add<UIGrid>(Child("Challenges", questsPanel));
+		quests.challengeboxes = Boxes(quests.challengesGrid.gameObject, "Progress", "Title", "Info");
+		for (int i = 0; i < 3; i++) Button(i.ToString(), quests.challengeboxes[i], quests, "skipChallenge");
+		quests.questAwardPlayed = new bool[3];
+		Button("Quests", hud.Panel_Menu, quests, "openQuestsPanel");
+		Button("CloseQuests", questsPanel, quests, "closeQuestsPanel");
+
+		GameObject inRun = Child("RunChallenges", hud.gameObject);
+		ChallengesGuiSystem challenges = Add<ChallengesGuiSystem>(inRun);
+		challenges.challengesGrid = Add<UIGrid>(Child("ChallengesGrid", inRun));
+		challenges.challengeboxes = Boxes(challenges.challengesGrid.gameObject, "Info", "FullInfo");
+		challenges.infos = challenges.challengeboxes.Select(box => box.transform.Find("Info").GetComponent<UILabel>()).ToArray();
+		challenges.fullInfos = challenges.challengeboxes.Select(box => box.transform.Find("FullInfo").GetComponent<UILabel>()).ToArray();
+		Add<ChallengesGuiTruck>(Child("QuestSummary", hud.Panel_Pause));
+		Add<bestStatsTruck>(Child("BestStats", hud.Panel_Stats));
+
+		// The continue panel's flip shows the quest panel at its end
+		hud.ContinueAnimation = hud.Panel_Continue.AddComponent<Animation>();
+		hud.ContinueAnimation.clip = new AnimationClip { name = "EndPanelFlip" };
+		hud.ContinueAnimation.clip.SetCurve("Panel_EndQuest", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
+		EndPanelQuestSystem endQuest = Add<EndPanelQuestSystem>(Child("Panel_EndQuest", hud.Panel_Continue, false));
+		endQuest.HudControl = hud;
+		endQuest.Animations = endQuest.gameObject.AddComponent<Animation>();
+		endQuest.NextBtn = Button("Next", endQuest.gameObject, endQuest, "Next").gameObject;
+		endQuest.NextBtn.SetActive(false);
+		foreach (string label in new[] { "questID", "questIDBevel", "rewardLabel" })
+			typeof(EndPanelQuestSystem).GetField(label).SetValue(endQuest, Label(label, endQuest.gameObject));
+
+		endPanelLogic endPanel = Add<endPanelLogic>(hud.Panel_Stats);
+		hud.endPanelLogic = endPanel;
+		foreach (string handler in new[] { "giftRocketClick", "giftGhostClick", "giftGasClick", "giftEggClick", "giftHeartClick", "EndButton1", "EndButton2", "buyDoubleCoins", "socialAuthenticate", "fastForwardStats" })
+			Button(handler, hud.Panel_Stats, endPanel, handler);
 	}
 
 	/// <summary>What the scene's inspector holds beyond the objects: the end panel counts its gift points from

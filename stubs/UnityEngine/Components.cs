@@ -82,7 +82,11 @@ namespace UnityEngine
 		internal void Advance(float dt)
 		{
 			foreach (AnimationState s in states.Values)
-				if (s.playing) s.Advance(dt);
+				if (s.playing)
+				{
+					s.Advance(dt);
+					if (clip != null && s.name == clip.name) clip.Apply(transform, s.playing ? s.time : 1);
+				}
 		}
 	}
 
@@ -134,8 +138,55 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Its curves of a child's m_IsActive switch that child as the clip plays.</summary>
 	public sealed class AnimationClip : Object
 	{
+		List<(string path, AnimationCurve curve)> active = new List<(string, AnimationCurve)>();
+
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			if (type == typeof(GameObject) && propertyName == "m_IsActive") active.Add((relativePath, curve));
+		}
+
+		internal void Apply(Transform root, float time)
+		{
+			foreach ((string path, AnimationCurve curve) in active)
+			{
+				Transform target = root.Find(path);
+				if (target != null) target.gameObject.SetActive(curve.Evaluate(time) > 0.5f);
+			}
+		}
+	}
+
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+
+		public Keyframe(float time, float value)
+		{
+			this.time = time;
+			this.value = value;
+		}
+	}
+
+	/// <summary>Steps from key to key (no easing between them).</summary>
+	public sealed class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve(params Keyframe[] keys)
+		{
+			this.keys = keys;
+		}
+
+		public float Evaluate(float time)
+		{
+			float value = keys.Length > 0 ? keys[0].value : 0;
+			foreach (Keyframe key in keys)
+				if (key.time <= time) value = key.value;
+			return value;
+		}
 	}
 
 	public sealed class ParticleSystem : Component

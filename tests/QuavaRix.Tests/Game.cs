@@ -65,6 +65,14 @@ static class Game
 			Engine.Frame(Program.Step);
 	}
 
+	/// <summary>Runs frames until an object of that name is shown (at most a minute).</summary>
+	public static void WaitFor(string name)
+	{
+		for (int frames = 0; frames < 1800 && GameObject.Find(name) == null; frames++)
+			Engine.Frame(Program.Step);
+		Assert.True(GameObject.Find(name) != null, name + " never shown");
+	}
+
 	public static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();

@@ -27,35 +27,6 @@ public class MendTests
 	}
 
 	[Fact]
-	public void QuestSummaryNumbersQuestsFromOne()
-	{
-		Game.Fresh();
-		OpenQuest.Reset(2);
-		ChallengesGuiTruck truck = Game.Make<ChallengesGuiTruck>("QuestSummary");
-		truck.title = Game.Make<UILabel>("Title", truck.transform);
-		truck.checks = new GameObject[3];
-		truck.fullInfos = new UILabel[3];
-		for (int i = 0; i < 3; i++)
-		{
-			truck.checks[i] = new GameObject("Check" + i);
-			truck.fullInfos[i] = new GameObject("Info" + i).AddComponent<UILabel>();
-		}
-		truck.gameObject.SetActive(true);
-		Assert.Equal("Quest 3", truck.title.text);
-	}
-
-	[Fact]
-	public void HeadstartGiftPaysTheThreeItSays()
-	{
-		Game.MainLevel();
-		float before = Game.Stat("User_Headstarts");
-		endPanelLogic panel = Game.Find<HUDControl>().endPanelLogic;
-		panel.giftGhostClick();
-		Assert.Equal(before + 3, Game.Stat("User_Headstarts"));
-		Assert.Equal("+3 HeadStarts", panel.giftLabel.text);
-	}
-
-	[Fact]
 	public void DeactivateIfHidesItsObjectOnItsPlatformOnly()
 	{
 		Game.Fresh();

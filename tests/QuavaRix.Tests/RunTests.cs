@@ -128,8 +128,7 @@ public class RunTests
 		Assert.Contains("com.obveno.ghost.5hearts not paid", Game.Log);
 		Assert.Equal(1, ghostControler.death);
 
-		Engine.Run(8);
-		Assert.True(hud.Panel_Stats.activeSelf, Game.Log);
+		Game.WaitFor("Panel_EndQuest");
 
 		// The first block's obstacle stands in the right lane
 		rider = Game.Run();
@@ -256,7 +255,8 @@ public class SaveAcrossRunsTests
 	{
 		Game.Run();
 		Game.RideTo(8, 17);
-		Engine.Run(10);
+		Game.WaitFor("Next");
+		Game.Click("Next");
 		Game.Click("Home");
 		float best = Game.Stat("Best_Score");
 		double stamp = PlayerStatistics.getDoubleValue("Game_LastTimestamp");

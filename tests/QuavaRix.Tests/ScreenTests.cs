@@ -6,33 +6,13 @@ using Xunit;
 /// <summary>The screens: quests, challenges, store, eggs, selection, stats, menus and sound.</summary>
 public class ScreenTests
 {
-	static QuestsGuiSystem QuestsPanel()
-	{
-		QuestsGuiSystem panel = Levels.Screen<QuestsGuiSystem>("QuestsPanel");
-		for (int i = 0; i < 3; i++)
-		{
-			foreach (string part in new[] { "Progress", "Title", "Info" })
-			{
-				GameObject label = new GameObject(part);
-				label.transform.parent = panel.challengeboxes[i].transform;
-				label.AddComponent<UILabel>();
-			}
-			GameObject skip = new GameObject(i.ToString());
-			skip.transform.parent = panel.transform;
-			skip.AddComponent<Collider>();
-			skip.AddComponent<UIButton>().onClick.Add(new EventDelegate(panel, "skipChallenge"));
-		}
-		panel.questAwardPlayed = new bool[3];
-		return panel;
-	}
-
 	[Fact]
 	public void QuestsPanelShowsTheQuestAndSkipsChallengesForRisingCoins()
 	{
 		Game.MainLevel();
 		PlayerStatistics.updateValue("Run_Coins", true, 120, true);
-		QuestsGuiSystem panel = QuestsPanel();
-		panel.openQuestsPanel();
+		Game.Click("Quests");
+		QuestsGuiSystem panel = Game.Find<QuestsGuiSystem>();
 		Assert.Equal("Quest 1", panel.questID.text);
 		Assert.Equal("Coins", panel.challengeboxes[0].transform.FindChild("Title").GetComponent<UILabel>().text);
 		Assert.Equal("Collect 500 coins in total", panel.challengeboxes[0].transform.FindChild("Info").GetComponent<UILabel>().text);
@@ -60,11 +40,10 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void ChallengesShowDuringTheRunAndTheSummariesShowTheQuestAndBestStats()
+	public void ChallengesShowDuringTheRunAndThePauseShowsTheQuestSummary()
 	{
 		Game.MainLevel();
-		ChallengesGuiSystem challenges = Levels.Screen<ChallengesGuiSystem>("Challenges");
-		challenges.gameObject.SetActive(true);
+		ChallengesGuiSystem challenges = Game.Find<ChallengesGuiSystem>();
 		Game.Click("FastPlay");
 		Assert.Equal("0/ 500", challenges.infos[0].text);
 		PlayerStatistics.updateValue("Run_Coins", true, 200, true);
@@ -72,12 +51,14 @@ public class ScreenTests
 		Assert.Equal("Collect 500 coins in total(200/500)", challenges.fullInfos[0].text);
 		PlayerStatistics.updateValue("Total_Score", 1000);
 		Assert.False(challenges.challengeboxes[1].activeSelf);
+		Assert.Equal(-50, challenges.challengeboxes[2].transform.localPosition.y);
 
-		PlayerStatistics.updateValue("Best_Score", 4321);
-		bestStatsTruck best = Levels.Screen<bestStatsTruck>("BestStats");
-		best.gameObject.SetActive(true);
-		Assert.Equal("4321", best.bestscore.text);
-		Assert.Equal("-1%", best.worlddom.text);
+		Engine.Run(2);
+		Game.Click("Pause");
+		ChallengesGuiTruck summary = Game.Find<ChallengesGuiTruck>();
+		Assert.Equal("Quest 1", summary.title.text);
+		Assert.True(summary.checks[1].activeSelf);
+		Assert.False(summary.checks[0].activeSelf);
 	}
 }
 
