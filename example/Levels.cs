@@ -40,19 +40,6 @@ public static class Levels
 		foreach (GameObject root in roots) root.SetActive(true);
 	}
 
-	/// <summary>
-	/// A screen the main level does not build (a panel of its own): an inactive object with the script, its
-	/// fields wired like the level's, joined to the level's own scripts where they are up. Activate it to start it.
-	/// </summary>
-	public static T Screen<T>(string name) where T : MonoBehaviour
-	{
-		made = new Dictionary<Type, Component>();
-		roots = new List<GameObject>();
-		T screen = Add<T>(Root(name));
-		Wire();
-		return screen;
-	}
-
 	static GameObject Root(string name)
 	{
 		GameObject go = new GameObject(name);
@@ -235,7 +222,106 @@ public static class Levels
 		starter.endPanelHome = Button("Home", hud.Panel_Stats, starter, "resetGame");
 		starter.endPanelHome.onClick.Add(new EventDelegate(hud, "hidePanel_Stats"));
 		starter.endPanelHome.onClick.Add(new EventDelegate(hud, "OpenMenu_GUI"));
+		hud.watchAdBtn = Button("WatchAd", hud.Panel_Continue, rider, "ContinueFromAd");
 		QuestScreens(hud);
+		StoreScreens(hud, store, selection);
+		MenuScreens(hud);
+	}
+
+	/// <summary>A button for each handler of the target, named after it.</summary>
+	static void Buttons(GameObject parent, MonoBehaviour target, params string[] handlers)
+	{
+		foreach (string handler in handlers) Button(handler, parent, target, handler);
+	}
+
+	/// <summary>
+	/// The store: its buying and upgrade buttons, the egg surprise, and the characters and bikes whose
+	/// items centre when clicked.
+	/// </summary>
+	static void StoreScreens(HUDControl hud, HQSystem store, characterSelection selection)
+	{
+		store.storeMainBtns = Child("StoreMain", hud.Panel_HQ);
+		Buttons(store.storeMainBtns, store, "buy_ghosting", "buy_rockets", "buy_canister", "buy_Egg", "buy_headstart", "buy_5hearts", "buy_luckywheel", "openEgg",
+			"purchaseCoinsTier1", "purchaseCoinsTier2", "purchaseCoinsTier3", "purchaseCoinsTier4", "purchaseCoinsTier5", "RestoreTransactions", "openUpgrades", "openBedbug");
+		store.DoubleCoins = Button("DoubleCoins", store.storeMainBtns, store, "doubleCoins");
+		store.NoGas = Button("NoGas", store.storeMainBtns, store, "noGas");
+		store.VideoAdButton = Button("VideoAdButton", store.storeMainBtns, store, "playVideoAd");
+		foreach (UIButton locked in new[] { store.DoubleCoins, store.NoGas })
+			Add<UILocalize>(Child("Label", locked.gameObject));
+		store.storeUpgradeBtns = Child("StoreUpgrades", hud.Panel_HQ, false);
+		Buttons(store.storeUpgradeBtns, store, "upgrade_glide", "upgrade_reflexes", "upgrade_rockets", "upgrade_ghosting", "upgrade_armor", "upgrade_x2",
+			"upgrade_nitro", "upgrade_magnet", "upgrade_plane", "upgrade_headstart", "goBack");
+
+		// The egg surprise: its prizes are named as its prize switch reads them
+		store.eggSurprise = Child("EggSurprise", hud.Panel_HQ, false);
+		eggSurpriseLogic eggs = store.eggSurpScript = Add<eggSurpriseLogic>(store.eggSurprise);
+		eggs.figures = Enumerable.Range(1, 18).Select(i => GameObject.Prefab("c" + i)).ToArray();
+		eggs.chances = new[] { 5, 5, 5, 5, 5, 5, 5, 5, 5, 15, 5, 5, 10, 5, 5, 3, 5, 2 };
+		eggs.figureHolder = Child("FigureHolder", store.eggSurprise);
+		Button("TapEgg", store.eggSurprise, eggs, "clickOpenEgg");
+
+		// The characters and bikes
+		GameObject characters = Child("Characters", hud.Panel_HQ);
+		selection.CharactersList = Add<UICenterOnChild>(Child("CharactersList", characters));
+		selection.BikesList = Add<UICenterOnChild>(Child("BikesList", characters));
+		foreach (string item in Enumerable.Range(1, 10).Select(i => "c" + i))
+			Item(item, selection.CharactersList);
+		foreach (string item in "b1 b11 b12 b13 b2 b21 b22 b3 b31 b32 b33 b4 b41 b42 b5 b51 b52 b53 b6 b61 b62 b63 b7 b71 b72 b73 b74 b75 b8".Split(' '))
+			Item(item, selection.BikesList);
+		foreach (string label in new[] { "Char_Title", "Char_Info", "Char_Price", "Char_Condition", "Char_Condition2", "Bike_Title", "Bike_Info", "Bike_Price", "Bike_Condition", "Bike_Condition2" })
+			typeof(characterSelection).GetField(label).SetValue(selection, Label(label, characters));
+		Buttons(characters, selection, "clickCenteredCharacter", "clickCenteredBike");
+		UIButton open = Button("Characters", hud.Panel_Menu, hud, "openHeadQuarters");
+		open.onClick.Add(new EventDelegate(hud, "openStore"));
+		open.onClick.Add(new EventDelegate(store, "checkButtonStates"));
+	}
+
+	/// <summary>An item of a list: clicking it centres it.</summary>
+	static void Item(string name, UICenterOnChild list)
+	{
+		GameObject item = Child(name, list.gameObject);
+		item.AddComponent<Collider>();
+		item.AddComponent<UICenterOnClick>();
+	}
+
+	/// <summary>The menu's other panels and popups, the stats list in the options, the debug overlay, the in-play ad.</summary>
+	static void MenuScreens(HUDControl hud)
+	{
+		Buttons(hud.Panel_Menu, hud, "openPanelOptions", "showPanel_Credits", "openFriendsPanel", "openVRChallenges", "openLeaderboardUI", "openAchievementsUI");
+		Buttons(hud.Panel_Options, hud, "closePanelOptions");
+		Buttons(hud.Panel_Friends, hud, "closeFriendsPanel");
+		Button("CloseNoConnection", hud.Panel_NoConnection, hud, "closeFriendsPanel");
+		Buttons(hud.Panel_VRChallenges, hud, "closeVRChallenges", "loadVR1");
+		Buttons(hud.Panel_OrientationPop, hud, "closeTheOrientationPopup");
+		Buttons(hud.Panel_InfoPop, hud, "closeTheInfoPopup");
+		Buttons(hud.Panel_InfoOffersPopup, hud, "CloseOfferPopup");
+		Buttons(hud.Panel_GameHUD, hud, "addGhostings", "openCloseCounters", "openGhostBonuses", "closeGhostBonuses");
+		closeThis credits = Add<closeThis>(hud.Panel_Credits);
+		credits.toClose = hud.Panel_Credits;
+		Button("CloseCredits", hud.Panel_Credits, credits, "GO");
+
+		// The options: the sound switch, the reset of progress, and the stats list
+		Buttons(hud.Panel_Options, Add<OptionsSystem>(hud.Panel_Options), "toggleSound", "resetProgress");
+		GameObject list = Child("StatsList", hud.Panel_Options);
+		StatsGUISystem stats = Add<StatsGUISystem>(list);
+		stats.StatsList = Resources.Load("StatsList", typeof(TextAsset)) as TextAsset;
+		stats.statsGrid = Add<UIGrid>(Child("StatsGrid", list));
+		stats.statPrefab = Row("stat");
+		stats.categPrefab = Row("category");
+		Buttons(hud.Panel_Options, stats, "createList");
+
+		Add<Statistics>(Child("DebugOverlay", hud.gameObject));
+		Add<CreateInPlay>(Child("InPlayAd", hud.Panel_Menu));
+	}
+
+	/// <summary>A row template of the stats list: its first child holds the name and value labels.</summary>
+	static GameObject Row(string name)
+	{
+		GameObject row = GameObject.Prefab(name);
+		GameObject inner = Part("Row", row);
+		Part("Name", inner).AddComponent<UILabel>();
+		Part("Value", inner).AddComponent<UILabel>();
+		return row;
 	}
 
 	static UILabel Label(string name, GameObject parent)
@@ -304,7 +390,7 @@ public static class Levels
 		endPanel.totalGiftPoints.text = "0";
 		endPanel.badgeTotalPanel.SetActive(false);
 
-		// The store's prices, and the labels of its level-locked buttons
+		// The store's prices
 		HQSystem store = (HQSystem)made[typeof(HQSystem)];
 		store.cost_Ghosting = 1000;
 		store.cost_Rockets = 1500;
@@ -312,8 +398,6 @@ public static class Levels
 		store.cost_Eggs = 2500;
 		store.cost_Hs = 2000;
 		store.upgradesCosts = new[] { 1000, 2500, 5000, 10000, 20000, 40000 };
-		foreach (UIButton locked in new[] { store.DoubleCoins, store.NoGas })
-			Child("Label", locked.gameObject).AddComponent<UILocalize>();
 
 		// A friend's marker carries the friend's portrait; the street marker it drops falls
 		MarkersSystem markers = (MarkersSystem)made[typeof(MarkersSystem)];
@@ -440,7 +524,10 @@ public static class Levels
 	{
 		GameObject block = GameObject.Prefab(name);
 		Box<Collider>(block, new Vector3(10, 0.1f, 30), new Vector3(0, -1, 15), true).enabled = false;
-		block.AddComponent<rePool>().spawnmanager = spawner;
+		// Handed back two blocks behind, once the timed triggers it places (slow motion, close-up) have run their course
+		rePool handBack = block.AddComponent<rePool>();
+		handBack.spawnmanager = spawner;
+		handBack.BlockLength = -60;
 		SerializedObjectsSpawner objects = block.AddComponent<SerializedObjectsSpawner>();
 		objects.filename = name;
 		objects.Parents = new[] { "StreetObjects", "Collectibles", "Coins" }.Select(part => Part(part, block).transform).ToArray();
@@ -523,7 +610,7 @@ public static class Levels
 		foreach (cameraEffect.effect effect in new[] { cameraEffect.effect.slomo, cameraEffect.effect.closeup })
 		{
 			GameObject camera = GameObject.Prefab(effect.ToString());
-			Box<Collider>(camera, new Vector3(8, 4, 1), new Vector3(0, 2, 0), true);
+			Box<Collider>(camera, new Vector3(8, 8, 1), new Vector3(0, 4, 0), true);
 			camera.AddComponent<cameraEffect>().EffectRequest = effect;
 			yield return camera;
 		}

@@ -177,6 +177,16 @@ public class UICenterOnChild : MonoBehaviour
 	}
 }
 
+/// <summary>NGUI's own: a click centres its object in the UICenterOnChild above it, as dragging it to the middle would.</summary>
+public class UICenterOnClick : MonoBehaviour
+{
+	void OnClick()
+	{
+		UICenterOnChild center = GetComponentInParent<UICenterOnChild>();
+		if (center != null) center.CenterOn(transform);
+	}
+}
+
 public class UIPlayTween : MonoBehaviour
 {
 }

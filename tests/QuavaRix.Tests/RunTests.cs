@@ -169,10 +169,10 @@ public class RunTests
 		Assert.Equal(ghosts + 1, Game.Stat("User_Ghostings"));
 		Assert.Equal(headstarts + 1, Game.Stat("User_Headstarts"));
 
-		Game.RideTo(7, 3);
+		Game.RideTo(7, 9);
 		Assert.InRange(WorldMovement.Speed, 30, 30.5f);
 		Assert.Equal(1, rider.is_nitroing);
-		Game.RideTo(7, 17);
+		Game.RideTo(7, 13);
 		Assert.Equal(1, rider.is_Airplane);
 
 		Engine.Run(15);

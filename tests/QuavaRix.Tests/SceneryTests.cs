@@ -33,7 +33,8 @@ public class SceneryTests
 		Assert.False(glass.GetComponent<Renderer>().enabled);
 		Assert.Equal(0, ghostControler.death);
 
-		// The fifth block, laid ahead by now, holds an AI rider that drifts into its jumper; the rider meets the police, then its own jumper
+		// The fifth block, laid ahead by now, holds an AI rider that drifts into its jumper; the rider meets the police,
+		// then its own jumper and the close-up
 		Transform aiRider = Game.Find<AI_Rider>().transform;
 		float aiHighest = 0, riderHighest = 0;
 		for (int frames = 0; frames < 900 && Game.Stat("Run_Distance") < 40 + 30 * 4 + 3 + 40; frames++)
@@ -42,6 +43,7 @@ public class SceneryTests
 			aiHighest = System.Math.Max(aiHighest, aiRider.localPosition.y);
 			riderHighest = System.Math.Max(riderHighest, rider.transform.position.y);
 			if (Game.Stat("Run_Distance") == 40 + 30 * 3 + 4 + 3) Assert.True(GameObject.Find("PoliceCars").GetComponent<Animation>().IsPlaying("PoliceCarsAnim"));
+			if (Game.Stat("Run_Distance") == 40 + 30 * 4 + 16 + 5) Assert.Equal(8, SmoothCameraAdvanced.Damping);
 		}
 		Assert.True(aiHighest > 1);
 		Assert.Equal(0, aiRider.localPosition.y, 3);
@@ -50,14 +52,13 @@ public class SceneryTests
 		Game.RideTo(6, 3);
 		Transform balloon = GameObject.Find("Balloon").transform;
 		float balloonZ = balloon.localPosition.z;
-
-		Game.RideTo(7, 7);
+		Game.RideTo(6, 17);
 		Assert.True(Time.timeScale < 1);
 		Assert.True(balloon.localPosition.z > balloonZ);
-		Game.RideTo(7, 10);
-		Assert.Equal(8, SmoothCameraAdvanced.Damping);
-		Game.RideTo(7, 13);
+		Game.RideTo(7, 4);
 		Assert.True(GameObject.Find("AnimateTrigger").GetComponent<Animation>().IsPlaying("AnimateTrigger"));
+		Engine.Run(2);
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
@@ -148,8 +149,7 @@ public class SceneryTests
 		Assert.NotEqual(0, move.targetLane);
 
 		Game.MainLevel();
-		GasLogic gas = Levels.Screen<GasLogic>("GasPump");
-		gas.gameObject.SetActive(true);
+		GasLogic gas = Game.Find<GasLogic>();
 		gas.startGasFill();
 		Engine.Run(1.5f);
 		Assert.True(gas.gasPumpMeter.fillAmount >= 1);
@@ -159,13 +159,9 @@ public class SceneryTests
 		armor.armorLost();
 		Assert.Equal(0, armor.Ghost.armored);
 		Assert.Equal(1, Game.Stat("Run_ArmorWithoutCrash"));
-		new GameObject("ArmorSound").AddComponent<armorSound>().armorSound1();
+		Game.Find<armorSound>().armorSound1();
 		Assert.Contains("armorLand", Camera.main.GetComponent<AudioSource>().Played);
 
-		closeThis close = new GameObject("Close").AddComponent<closeThis>();
-		close.toClose = new GameObject("Popup");
-		close.GO();
-		Assert.False(close.toClose.activeSelf);
 		cloudtween cloud = new GameObject("Cloud").AddComponent<cloudtween>();
 		cloud.tween = cloud.gameObject.AddComponent<TweenScale>();
 		cloud.playTween();
@@ -174,7 +170,7 @@ public class SceneryTests
 		GameObject adder = new GameObject("Adder");
 		adder.AddComponent<FS_AddSome>();
 		Engine.Run(1.1f);
-		Assert.Equal(2, Object.FindObjectsOfType<FS_AddSome>().Length + 1);
+		Assert.Single(Object.FindObjectsOfType<FS_AddSome>());
 		Assert.True(GameObject.Find("Adder(Clone)") != null);
 
 		new GameObject("Cleaner").AddComponent<cleaner>().loadLevel = "vr1";

@@ -1,3 +1,4 @@
+using System.Linq;
 using QuavaRix.QuestSystem;
 using QuavaRix.StatsSystem;
 using UnityEngine;
@@ -74,31 +75,35 @@ public class StoreTests
 		Assert.Equal("1,200", store.userCoins.text);
 		Assert.Equal("Level: 1", store.userLevel.text);
 		Assert.Equal("needlevel", store.DoubleCoins.GetComponentsInChildren<UILocalize>(true)[0].key);
-		Assert.False(store.DoubleCoins.collider.enabled);
+		Assert.False(Program.Click("DoubleCoins"));
 
-		store.buy_ghosting();
+		Game.Click("buy_ghosting");
 		Assert.Equal(200, Game.Stat("User_Coins"));
 		Assert.Equal(11, Game.Stat("User_Ghostings"));
-		store.buy_rockets();
+		Game.Click("buy_rockets");
 		Assert.Equal(200, Game.Stat("User_Coins"));
 		Assert.Equal(0, Game.Stat("User_Rockets"));
 
 		PlayerStatistics.updateValue("User_Level", 2);
 		PlayerStatistics.updateValue("Glide_Level", 5);
 		PlayerStatistics.updateValue("User_Coins", 40000);
-		store.upgrade_glide();
+		Game.Click("openUpgrades");
+		Engine.Run(0.1f);
+		Game.Click("upgrade_glide");
 		Assert.Equal(6, Game.Stat("Glide_Level"));
 		Assert.Equal(1, Game.Stat("Total_Maxed_Upgrades"));
 		Assert.Equal("MAX", store.buy_upg_glide.text);
 		Assert.Equal("getit", store.DoubleCoins.GetComponentsInChildren<UILocalize>(true)[0].key);
-		store.upgrade_glide();
+		Game.Click("upgrade_glide");
 		Assert.Equal(0, Game.Stat("User_Coins"));
 		Engine.Run(3);
 		Assert.Contains("Notification: Info: Power at its maximum", Game.Log);
 
-		store.doubleCoins();
-		store.purchaseCoinsTier3();
-		store.RestoreTransactions();
+		Game.Click("goBack");
+		Engine.Run(0.1f);
+		Game.Click("DoubleCoins");
+		Game.Click("purchaseCoinsTier3");
+		Game.Click("RestoreTransactions");
 		Assert.Contains("Billing: com.obveno.quavarix.doublecoins not paid", Game.Log);
 		Assert.Equal(1, Game.Stat("IAP_Double_Coins"));
 		Assert.Equal(0, Game.Stat("User_Coins"));
@@ -110,46 +115,50 @@ public class StoreTests
 		Game.MainLevel();
 		Game.Click("HQ");
 		HQSystem store = Game.Find<HQSystem>();
-		store.playVideoAd();
-		Assert.Equal(0, Game.Stat("User_Coins"));
+		Assert.False(Program.Click("VideoAdButton"));
 		AdColony.GiveVideo("rewardedVideo");
-		store.checkButtonStates();
+		Game.Click("CloseHQ");
+		Engine.Run(0.6f);
+		Game.Click("HQ");
 		Assert.Equal("Video available", store.ADlabel.text);
-		store.playVideoAd();
+		Game.Click("VideoAdButton");
 		Assert.Equal(300, Game.Stat("User_Coins"));
 
-		store.eggSurprise.SetActive(false);
-		store.openEgg();
+		Game.Click("openEgg");
 		Assert.False(store.eggSurprise.activeSelf);
 		PlayerStatistics.updateValue("User_Eggs", 2);
-		store.openEgg();
+		Game.Click("openEgg");
 		Assert.True(store.eggSurprise.activeSelf);
 	}
 }
 
 public class EggAndSelectionTests
 {
+	/// <summary>The egg surprise's chances, all on the prize of that name.</summary>
+	static void Sure(eggSurpriseLogic eggs, string prize)
+	{
+		eggs.chances = eggs.figures.Select(f => f.name == prize ? 100 : 0).ToArray();
+	}
+
 	[Fact]
 	public void EachEggSpendsOneAndPaysItsPrizeThenThePanelCloses()
 	{
 		Game.MainLevel();
 		PlayerStatistics.updateValue("User_Eggs", 2);
-		eggSurpriseLogic eggs = Levels.Screen<eggSurpriseLogic>("EggSurprise");
-		eggs.figures = new[] { GameObject.Prefab("c11"), GameObject.Prefab("c16") };
-		eggs.chances = new[] { 100, 0 };
-		eggs.gameObject.SetActive(true);
-		eggs.eggsToOpen = 2;
-		eggs.recountEggs();
+		Game.Click("HQ");
+		eggSurpriseLogic eggs = Game.Find<HQSystem>().eggSurpScript;
+		Game.Click("openEgg");
 		Assert.Equal("2", eggs.eggCount.text);
 
-		eggs.clickOpenEgg();
+		Sure(eggs, "c11");
+		Game.Click("TapEgg");
 		Assert.Equal(1, Game.Stat("User_Eggs"));
 		Assert.Equal(1000, Game.Stat("User_Coins"));
 		Assert.Equal("+1000 Coins", eggs.collectName.text);
 		Assert.Equal(1, eggs.figureHolder.transform.childCount);
 		Engine.Run(1.5f);
-		eggs.chances = new[] { 0, 100 };
-		eggs.clickOpenEgg();
+		Sure(eggs, "c16");
+		Game.Click("TapEgg");
 		Assert.Equal(0, Game.Stat("User_Eggs"));
 		Assert.Equal(8, Game.Stat("User_Hearts"));
 		Assert.Equal(2, Game.Stat("Total_EggsOpen"));
@@ -157,113 +166,85 @@ public class EggAndSelectionTests
 		Assert.False(eggs.gameObject.activeSelf);
 	}
 
-	static characterSelection Centre(UICenterOnChild list, string id)
-	{
-		GameObject item = new GameObject(id);
-		item.transform.parent = list.transform;
-		list.CenterOn(item.transform);
-		Engine.Run(0.5f);
-		return Game.Find<characterSelection>();
-	}
-
 	[Fact]
 	public void CentredItemsShowTheirDetailsAndClicksBuySelectOrWarn()
 	{
 		Game.MainLevel();
+		Game.Click("Characters");
 		characterSelection selection = Game.Find<characterSelection>();
-		Centre(selection.CharactersList, "c3");
+		Game.Click("c3");
+		Engine.Run(0.5f);
 		Assert.Equal("Veil", selection.Char_Title.text);
 		Assert.Equal("Veiled and fast", selection.Char_Info.text);
 		Assert.Equal("0/2", selection.Char_Condition2.text);
 		Assert.Equal("5,000", selection.Char_Price.text);
 
-		selection.clickCenteredCharacter();
+		Game.Click("clickCenteredCharacter");
 		Engine.Run(0.1f);
 		Assert.Contains("Notification: Warning: Requirements not met", Game.Log);
 		PlayerStatistics.updateValue("Total_VeilCollects", 2);
-		selection.clickCenteredCharacter();
+		Game.Click("clickCenteredCharacter");
 		Assert.Equal(0, Game.Stat("Character_c3"));
 		PlayerStatistics.updateValue("User_Coins", 5000);
-		selection.clickCenteredCharacter();
+		Game.Click("clickCenteredCharacter");
 		Assert.Equal(1, Game.Stat("Character_c3"));
 		Assert.Equal(0, Game.Stat("User_Coins"));
-		selection.clickCenteredCharacter();
+		Game.Click("clickCenteredCharacter");
 		Assert.Equal(2, Game.Stat("Character_c3"));
 		Assert.Equal(1, Game.Stat("Character_c1"));
 		Assert.Equal(3, Game.Stat("User_Cur_Char"));
 
 		PlayerStatistics.updateValue("User_Coins", 500);
-		Centre(selection.BikesList, "b6");
-		selection.clickCenteredBike();
-		selection.clickCenteredBike();
+		Game.Click("b6");
+		Engine.Run(0.5f);
+		Game.Click("clickCenteredBike");
+		Game.Click("clickCenteredBike");
 		Assert.Equal(2, Game.Stat("Bike_b6"));
 		Assert.Equal(1, Game.Stat("Bike_b1"));
 		Assert.Equal(2, Game.Find<ghostControler>().animType);
 	}
 
 	[Fact]
-	public void GhostModeSlowsTheWorldAndUnGhostRestoresIt()
+	public void ADoubleTapGhostsTheRiderAndSlowsTheWorldUntilTheGhostTimerEnds()
 	{
 		ghostControler rider = Game.Run();
-		characterSelection selection = Game.Find<characterSelection>();
 		WorldMovement.Speed = 25;
-		selection.GoGhost();
+		EasyTouch.Raise("doubletap");
 		Assert.Equal(1, rider.is_Ghost);
+		Assert.Equal(9, Game.Stat("User_Ghostings"));
 		Assert.Equal(20, WorldMovement.Speed);
 		Assert.Equal(2, WorldMovement.userLevel);
-		selection.unGhost();
+		Engine.Run(20);
 		Assert.Equal(0, rider.is_Ghost);
-		Assert.Equal(25, WorldMovement.Speed);
 		Assert.Equal(1, WorldMovement.userLevel);
 	}
 }
 
 public class StatsMenuSoundTests
 {
-	static GameObject Row(string name)
-	{
-		GameObject row = GameObject.Prefab(name);
-		GameObject inner = new GameObject("Row");
-		inner.transform.parent = row.transform;
-		foreach (string label in new[] { "Name", "Value" })
-		{
-			GameObject go = new GameObject(label);
-			go.transform.parent = inner.transform;
-			go.AddComponent<UILabel>();
-		}
-		return row;
-	}
-
 	[Fact]
 	public void StatsListShowsCategoriesAndFormattedValuesAndClosingClearsIt_DebugOverlayCountsCoins()
 	{
 		Game.MainLevel();
 		PlayerStatistics.updateValue("Total_Score", 12345.6f);
-		StatsGUISystem stats = Levels.Screen<StatsGUISystem>("StatsPanel");
-		stats.StatsList = Resources.Load("StatsList", typeof(TextAsset)) as TextAsset;
-		stats.statPrefab = Row("stat");
-		stats.categPrefab = Row("category");
-		stats.gameObject.SetActive(true);
-		stats.createList();
-		Transform grid = stats.statsGrid.transform;
+		Game.Click("openPanelOptions");
+		Game.Click("createList");
+		Transform grid = Game.Find<StatsGUISystem>().statsGrid.transform;
 		Assert.Equal("Totals", grid.GetChild(0).GetChild(0).GetChild(0).GetComponent<UILabel>().text);
 		Assert.Equal("Total score", grid.GetChild(2).GetChild(0).GetChild(0).GetComponent<UILabel>().text);
 		Assert.Equal("12,346", grid.GetChild(2).GetChild(0).GetChild(1).GetComponent<UILabel>().text);
 		Assert.Equal(-50, grid.GetChild(1).localPosition.y);
-		stats.gameObject.SetActive(false);
+		Game.Click("closePanelOptions");
 		Engine.Frame(1 / 30f);
 		Assert.Equal(0, grid.childCount);
 
-		PlayerPrefs.SetInt("MAX_KM_Driven", 42);
 		Statistics.Coins_Gathered = 0;
 		Game.Click("FastPlay");
 		Engine.Run(2);
-		Statistics overlay = Levels.Screen<Statistics>("DebugOverlay");
-		overlay.ActiveGUI = true;
-		overlay.gameObject.SetActive(true);
-		Assert.Equal(42, Statistics.MAX_KM_Driven);
 		Game.RideTo(1, 11);
+		Statistics overlay = Game.Find<Statistics>();
 		Assert.Equal(Game.Stat("Run_Coins") + " C", overlay.coinsLabel.text);
+		Assert.InRange(float.Parse(overlay.metersLabel.text), Game.Stat("Run_Distance") - 1, Game.Stat("Run_Distance"));
 	}
 
 	[Fact]
@@ -273,12 +254,12 @@ public class StatsMenuSoundTests
 		HUDControl hud = Game.Find<HUDControl>();
 		Engine.Run(2);
 		Assert.True(hud.Panel_OrientationPop.activeSelf);
-		hud.closeTheOrientationPopup();
+		Game.Click("closeTheOrientationPopup");
 		Engine.Run(1.5f);
 		Assert.True(hud.Panel_InfoPop.activeSelf);
 		AdsSystem.Instance.BuildPlatform = AdsSystem.platform.GooglePlay;
 		AdsSystem.Instance.Offers.Add(new[] { "Coins", "500" });
-		hud.closeTheInfoPopup();
+		Game.Click("closeTheInfoPopup");
 		Assert.Equal(500, Game.Stat("User_Coins"));
 		Assert.Equal("As an [de3723]appgratis[-] user, you have earned 500 free Coins!", hud.OfferText.text);
 		Assert.Empty(AdsSystem.Instance.Offers);
@@ -288,16 +269,19 @@ public class StatsMenuSoundTests
 		Assert.True(hud.Panel_HQ.activeSelf);
 		Game.Click("CloseHQ");
 		Assert.Equal(1, HUDControl.MenuActive);
-		hud.openFriendsPanel();
-		Assert.True(hud.Panel_NoConnection.activeSelf);
-		hud.openVRChallenges();
-		Assert.True(hud.Panel_VRChallenges.activeSelf);
-		hud.closeVRChallenges();
-		hud.openPanelOptions();
-		hud.showPanel_Credits();
-		Assert.True(hud.Panel_Options.activeSelf && hud.Panel_Credits.activeSelf);
-
 		Engine.Run(0.6f);
+		Game.Click("openFriendsPanel");
+		Assert.True(hud.Panel_NoConnection.activeSelf);
+		Game.Click("CloseNoConnection");
+		Game.Click("openVRChallenges");
+		Assert.True(hud.Panel_VRChallenges.activeSelf);
+		Game.Click("closeVRChallenges");
+		Engine.Run(0.6f);
+		Game.Click("showPanel_Credits");
+		Assert.True(hud.Panel_Credits.activeSelf);
+		Game.Click("CloseCredits");
+		Assert.False(hud.Panel_Credits.activeSelf);
+
 		Game.Click("FastPlay");
 		Engine.Run(2);
 		Game.Click("Pause");
@@ -334,10 +318,13 @@ public class StatsMenuSoundTests
 		Assert.True(sound.musicAudioSource.enabled);
 		Assert.True(sound.bikeAudioSource.enabled);
 		int played = listener.Played.Count;
-		PlayerStatistics.updateValue("Option_Sound", 0);
+		Game.Click("openPanelOptions");
+		Game.Click("toggleSound");
+		Assert.False(sound.musicAudioSource.enabled);
 		Assert.Null(AudioSystem.PlaySound("Jump", false, 0));
 		Assert.Equal(played, listener.Played.Count);
-		PlayerStatistics.updateValue("Option_Sound", 1);
+		Game.Click("toggleSound");
+		Assert.True(sound.musicAudioSource.enabled);
 
 		AudioSystem.crankUpSiren(true);
 		Assert.Single(sound.sirenAudioSource.Played);

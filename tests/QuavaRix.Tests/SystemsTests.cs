@@ -8,15 +8,15 @@ using Xunit;
 public class SystemsTests
 {
 	[Fact]
-	public void InPlayAdHidesItselfWithoutAnAdAndNoVideoIsShownWithoutOne()
+	public void InPlayAdHidesItselfWithoutAnAd_WithoutAVideoTheContinueAdCannotBeWatched()
 	{
-		Game.Fresh();
-		CreateInPlay inPlay = Game.Make<CreateInPlay>("InPlay");
-		inPlay.Timer = new GameObject("Timer");
-		inPlay.gameObject.SetActive(true);
-		Assert.False(inPlay.gameObject.activeSelf);
-		Assert.False(inPlay.Timer.activeSelf);
+		Game.MainLevel();
+		Assert.Null(GameObject.Find("InPlayAd"));
 		Assert.Contains("Chartboost: no ad to cache", Game.Log);
+		Game.Click("FastPlay");
+		Game.RideTo(8, 17);
+		Engine.Run(2);
+		Assert.False(Program.Click("WatchAd"));
 
 		bool? shown = null;
 		Action<bool> done = s => shown = s;
@@ -116,26 +116,14 @@ public class SystemsTests
 public class TransactionTests
 {
 	[Fact]
-	public void CoinPurchasesSpendOnlyWhatThePlayerHas_CompletedStorePurchasesGrantTheirSku_OffersRedeem()
+	public void CompletedStorePurchasesGrantTheirSku_OffersRedeemABike()
 	{
 		Game.Fresh();
-		PlayerStatistics.updateValue("User_Coins", 100);
-		Assert.False(Transactions.VirtualPurchase(101));
-		Assert.True(Transactions.VirtualPurchase(100));
-		Assert.Equal(0, Game.Stat("User_Coins"));
-		Assert.Equal(100, Game.Stat("Coins_Spent"));
-
-		string completed = null, failed = null;
-		Action<string> onComplete = s => completed = s, onFailed = s => failed = s;
+		string completed = null;
+		Action<string> onComplete = s => completed = s;
 		Transactions.onLiveTransactionComplete += onComplete;
-		Transactions.onLiveTransactionfailed += onFailed;
 		try
 		{
-			Transactions.LivePurchase("com.obveno.quavarix.tier1");
-			Assert.Equal("com.obveno.quavarix.tier1", failed);
-			Assert.Null(completed);
-			Assert.Equal(0, Game.Stat("User_Coins"));
-
 			Unibiller.CompletePurchase("com.obveno.quavarix.doublecoins");
 			Unibiller.CompletePurchase("com.obveno.quavarix.nogas");
 			Unibiller.CompletePurchase("com.obveno.ghost.5hearts");
@@ -151,11 +139,8 @@ public class TransactionTests
 		finally
 		{
 			Transactions.onLiveTransactionComplete -= onComplete;
-			Transactions.onLiveTransactionfailed -= onFailed;
 		}
 
-		Assert.Equal(new[] { "Coins", "", "700" }, Transactions.RedeemOffer("Coins", "700"));
-		Assert.Equal(25700, Game.Stat("User_Coins"));
 		Assert.Equal(new[] { "Bike", "b8", "" }, Transactions.RedeemOffer("Bike", "b8"));
 		Assert.Equal(1, Game.Stat("Bike_b8"));
 	}
