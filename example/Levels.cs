@@ -183,6 +183,10 @@ public static class Levels
 		// The power-ups' timer rings on the run's HUD, each a ring object holding its sprite
 		ClickableCollectiblesLogic collectibles = Add<ClickableCollectiblesLogic>(logic);
 		collectibles.Spawner = course.transform;
+		// The bike's sound is the rider's own source
+		AudioSource bike = ghost.GetComponent<AudioSource>();
+		((AudioSystem)made[typeof(AudioSystem)]).bikeAudioSource = bike;
+		collectibles.ghostBikeAudioSource = bike;
 		collectibles.startSmoke = Child("planeSmoke", logic);
 		collectibles.startSmoke.AddComponent<ParticleEmitter>();
 		foreach (string timer in new[] { "x2Timer", "MagnetTimer", "ArmorTimer", "GhostTimer", "NitroTimer", "AirplaneTimer", "HeadstartTimer" })
