@@ -19,6 +19,8 @@ public static class Levels
 	static readonly HashSet<string> Unset = new HashSet<string> { "RoadLabel" };
 
 	static Dictionary<Type, Component> made;
+	/// <summary>Whether a field of a game script's type the level does not hold gets a stand-in object (the main level) or stays empty.</summary>
+	static bool stand;
 	static List<GameObject> roots;
 
 	/// <summary>Hands the level list and the builder to the engine.</summary>
@@ -32,8 +34,9 @@ public static class Levels
 	{
 		made = new Dictionary<Type, Component>();
 		roots = new List<GameObject>();
+		stand = name == "mainscene";
 		if (name == "loader") Loader();
-		else if (name.StartsWith("vr")) VrLevel();
+		else if (name.StartsWith("vr")) VrLevel(name);
 		else MainLevel();
 		Wire();
 		if (name == "mainscene") Settle();
@@ -172,25 +175,9 @@ public static class Levels
 		GameObject smoke = Child("startSmoke", logic);
 		smoke.AddComponent<ParticleSystem>();
 		starter.startSmoke = smoke;
-		characterSelection selection = Add<characterSelection>(logic);
-		selection.CharacterBody = Child("CharacterBody", logic);
-		selection.CharacterBody.AddComponent<SkinnedMeshRenderer>();
-		selection.BikeBody = Child("BikeBody", logic);
-		selection.BikeBody.AddComponent<MeshFilter>();
-		selection.BikeBody.AddComponent<MeshRenderer>();
-		selection.characters = Meshes(16);
-		selection.bikes = Meshes(16);
-		// The power-ups' timer rings on the run's HUD, each a ring object holding its sprite
-		ClickableCollectiblesLogic collectibles = Add<ClickableCollectiblesLogic>(logic);
+		characterSelection selection;
+		ClickableCollectiblesLogic collectibles = Ghosting(logic, hud.Panel_GameHUD, ghost, out selection);
 		collectibles.Spawner = course.transform;
-		// The bike's sound is the rider's own source
-		AudioSource bike = ghost.GetComponent<AudioSource>();
-		((AudioSystem)made[typeof(AudioSystem)]).bikeAudioSource = bike;
-		collectibles.ghostBikeAudioSource = bike;
-		collectibles.startSmoke = Child("planeSmoke", logic);
-		collectibles.startSmoke.AddComponent<ParticleEmitter>();
-		foreach (string timer in new[] { "x2Timer", "MagnetTimer", "ArmorTimer", "GhostTimer", "NitroTimer", "AirplaneTimer", "HeadstartTimer" })
-			typeof(ClickableCollectiblesLogic).GetField(timer).SetValue(collectibles, Add<UISprite>(Child(timer, Child(timer + "Ring", hud.Panel_GameHUD, false))));
 		ArmorScript armor = Add<ArmorScript>(logic);
 		armor.Armor = Child("Armor", ghost);
 		armor.Armor.AddComponent<Animation>();
@@ -386,6 +373,31 @@ public static class Levels
 			Button(handler, hud.Panel_Stats, endPanel, handler);
 	}
 
+	/// <summary>
+	/// The rider's look and its power-ups, which ghosting goes through: the character and bike bodies, the bike's
+	/// sound (the rider's own source), the timer rings on the HUD panel, each a ring object holding its sprite.
+	/// </summary>
+	static ClickableCollectiblesLogic Ghosting(GameObject logic, GameObject hudPanel, GameObject ghost, out characterSelection selection)
+	{
+		selection = Add<characterSelection>(logic);
+		selection.CharacterBody = Child("CharacterBody", logic);
+		selection.CharacterBody.AddComponent<SkinnedMeshRenderer>();
+		selection.BikeBody = Child("BikeBody", logic);
+		selection.BikeBody.AddComponent<MeshFilter>();
+		selection.BikeBody.AddComponent<MeshRenderer>();
+		selection.characters = Meshes(16);
+		selection.bikes = Meshes(16);
+		ClickableCollectiblesLogic collectibles = Add<ClickableCollectiblesLogic>(logic);
+		AudioSource bike = ghost.GetComponent<AudioSource>();
+		((AudioSystem)made[typeof(AudioSystem)]).bikeAudioSource = bike;
+		collectibles.ghostBikeAudioSource = bike;
+		collectibles.startSmoke = Child("planeSmoke", logic);
+		collectibles.startSmoke.AddComponent<ParticleEmitter>();
+		foreach (string timer in new[] { "x2Timer", "MagnetTimer", "ArmorTimer", "GhostTimer", "NitroTimer", "AirplaneTimer", "HeadstartTimer" })
+			typeof(ClickableCollectiblesLogic).GetField(timer).SetValue(collectibles, Add<UISprite>(Child(timer, Child(timer + "Ring", hudPanel, false))));
+		return collectibles;
+	}
+
 	/// <summary>What the scene's inspector holds beyond the objects: the end panel counts its gift points from
 	/// "0" and starts with its heroic badges, its totals panel hidden.</summary>
 	static void Settle()
@@ -414,39 +426,72 @@ public static class Levels
 	}
 
 	/// <summary>
-	/// A VR challenge: the street moves toward the rider once the countdown ends; a trigger box above the road
-	/// counts the jumps the level asks for, another at the end of the street ends it.
+	/// A VR challenge: the street moves toward the rider once the countdown ends, and a box at its end ends it.
+	/// vr1 (the tutorial) counts the jumps into the box above the road and shows the glide tutorial on the way;
+	/// vr2 (ghosting) counts the boxes behind the two walls that only a ghost passes (a double tap).
 	/// </summary>
-	static void VrLevel()
+	static void VrLevel(string name)
 	{
 		SmoothCameraAdvanced follow = Stage();
 		GameObject street = Root("StreetObjects");
 		Add<TutorialMovement>(street);
-		GameObject jump = Child("JumpTrigger", street);
-		jump.transform.localPosition = new Vector3(0, 0, 40);
-		Box<Collider>(jump, new Vector3(8, 1, 1), new Vector3(0, 2.5f, 0), true);
-		Add<triggerStat>(jump).statName = "Run_JumpObstacles";
-		GameObject end = Child("StreetEnd", street);
-		end.transform.localPosition = new Vector3(0, 0, 150);
-		Box<Collider>(end, new Vector3(8, 4, 1), new Vector3(0, 1, 0), true);
-		Add<tutorialEnd>(end);
+		GameObject logic = Root("TutorialLogic");
+		logic.transform.position = new Vector3(0, 2000, 0);
+		TutorialLogic tutorial = Add<TutorialLogic>(logic);
+		tutorial.TutorialType = TutorialLogic.tutorialType.challenge;
+		if (name == "vr1")
+		{
+			Box<Collider>(Along(street, "JumpTrigger", 40), new Vector3(8, 1, 1), new Vector3(0, 2.5f, 0), true).gameObject.AddComponent<triggerStat>().statName = "Run_JumpObstacles";
+			Box<Collider>(Along(street, "GlideTrigger", 70), new Vector3(8, 4, 1), new Vector3(0, 2, 0), true).gameObject.AddComponent<GlideTutorial>();
+			tutorial.statCounting = "Run_JumpObstacles";
+			tutorial.statTarget = 1;
+		}
+		else
+		{
+			foreach (float z in new[] { 40f, 70f })
+			{
+				GameObject wall = Along(street, "Wall", z);
+				wall.layer = 8;
+				Box<Collider>(wall, new Vector3(8, 3, 1), new Vector3(0, 1.5f, 0));
+				wall.AddComponent<Rigidbody>().isKinematic = true;
+				Box<Collider>(Along(street, "Behind", z + 3), new Vector3(8, 3, 1), new Vector3(0, 1.5f, 0), true).gameObject.AddComponent<triggerStat>().statName = "Run_ChallengeTrigger";
+			}
+			tutorial.statCounting = "Run_ChallengeTrigger";
+			tutorial.statTarget = 2;
+		}
+		Box<Collider>(Along(street, "StreetEnd", 150), new Vector3(8, 4, 1), new Vector3(0, 1, 0), true).gameObject.AddComponent<tutorialEnd>();
 
 		ghostControler rider = Rider();
 		rider.SceneControl = ghostControler._sceneControl.tutorial;
+		rider.GameLogic = logic;
 		follow.target = rider.transform;
 
-		GameObject logic = Root("TutorialLogic");
-		TutorialLogic tutorial = Add<TutorialLogic>(logic);
-		tutorial.TutorialType = TutorialLogic.tutorialType.challenge;
-		tutorial.statCounting = "Run_JumpObstacles";
-		tutorial.statTarget = 1;
 		tutorial.challengeEndPanel = Child("ChallengeEndPanel", logic);
 		tutorial.challengeEndPanel.transform.localScale = new Vector3(0, 1, 1);
-		Button("Return", tutorial.challengeEndPanel, tutorial, "Return");
-		Button("Reload", tutorial.challengeEndPanel, tutorial, "Reload");
+		Buttons(tutorial.challengeEndPanel, tutorial, "Return", "Reload");
 		Button("Next", tutorial.challengeEndPanel, tutorial, "loadNext");
 		Add<NotificationSystem>(logic).label = Add<UILabel>(Child("Notification", logic, false));
 		Add<TutorialSystem>(logic).label = Add<UILabel>(Child("Tutorial", logic, false));
+
+		// What a double tap's ghosting goes through: the HUD's multiplier, the rider's look, the power-ups
+		GameObject hudObject = Root("HUD");
+		hudObject.transform.position = new Vector3(0, 1000, 0);
+		HUDControl hud = Add<HUDControl>(hudObject);
+		GameObject multi = Child("ScoreMulti", hudObject);
+		multi.tag = "score_multi";
+		multi.AddComponent<UILabel>();
+		hud.Elements = new GameObject[0];
+		characterSelection selection;
+		Ghosting(logic, hudObject, rider.gameObject, out selection);
+		Add<CurvedControls>(logic);
+		Add<HQSystem>(logic);
+	}
+
+	static GameObject Along(GameObject street, string name, float z)
+	{
+		GameObject go = Child(name, street);
+		go.transform.localPosition = new Vector3(0, 0, z);
+		return go;
 	}
 
 	/// <summary>What every level has: the camera with the audio listener, the audio, the ground.</summary>
@@ -722,7 +767,7 @@ public static class Levels
 		{
 			if (made.TryGetValue(type, out existing)) return existing;
 			existing = (Component)UnityEngine.Object.FindObjectOfType(type);
-			if (existing != null) return existing;
+			if (existing != null || !stand) return existing;
 		}
 		Component c = Placeholder(name, owner).AddComponent(type);
 		if (c is UIButton) c.gameObject.AddComponent<Collider>();

@@ -51,6 +51,7 @@ public class TutorialLogic : MonoBehaviour
 		triggerStat.OnTriggered += triggeredStat;
 		ghostControler.UserHasCrashed += UserCrashed;
 		tutorialEnd.tutEnded += ghostSlidesBike;
+		EasyTouch.On_SimpleTap += HandleOnTap;
 
 	}
 
@@ -58,6 +59,11 @@ public class TutorialLogic : MonoBehaviour
 		triggerStat.OnTriggered -= triggeredStat;
 		ghostControler.UserHasCrashed -= UserCrashed;
 		tutorialEnd.tutEnded -= ghostSlidesBike;
+		EasyTouch.On_SimpleTap -= HandleOnTap;
+	}
+
+	void HandleOnTap(Gesture gesture){
+		HandleFingerGesturesOnTap(1, new Vector2(0, 0), 1);
 	}
 
 	void triggeredStat(string _stat) {

@@ -10,11 +10,12 @@ public class EasyTouch
 
 	public static event Action<Gesture> On_Swipe;
 	public static event Action<Gesture> On_SwipeEnd;
+	public static event Action<Gesture> On_SimpleTap;
 	public static event Action<Gesture> On_DoubleTap;
 	public static event Action<Gesture> On_LongTapStart;
 	public static event Action<Gesture> On_LongTapEnd;
 
-	/// <summary>Host side: raises a gesture: "swipe" (with its direction, then the swipe's end), "doubletap", "longtapstart", "longtapend".</summary>
+	/// <summary>Host side: raises a gesture: "swipe" (with its direction, then the swipe's end), "tap", "doubletap", "longtapstart", "longtapend".</summary>
 	public static void Raise(string gesture, SwipeType swipe = SwipeType.None)
 	{
 		Gesture g = new Gesture();
@@ -29,6 +30,9 @@ public class EasyTouch
 			case "swipe":
 				if (On_Swipe != null) On_Swipe(g);
 				if (On_SwipeEnd != null) On_SwipeEnd(g);
+				break;
+			case "tap":
+				if (On_SimpleTap != null) On_SimpleTap(g);
 				break;
 			case "doubletap":
 				if (On_DoubleTap != null) On_DoubleTap(g);

@@ -62,14 +62,17 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get; internal set; }
 
+		/// <summary>As in Unity, a level that is not in the build is not loaded: an error is logged.</summary>
 		public static void LoadLevel(string name)
 		{
-			Engine.LoadLevel(name);
+			if (Engine.Levels.Contains(name)) Engine.LoadLevel(name);
+			else Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 		}
 
 		public static void LoadLevel(int index)
 		{
-			Engine.LoadLevel(Engine.Levels[index]);
+			if (index >= 0 && index < Engine.Levels.Count) Engine.LoadLevel(Engine.Levels[index]);
+			else Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
 		}
 
 		public static AsyncOperation LoadLevelAsync(int index)

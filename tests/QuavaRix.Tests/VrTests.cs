@@ -2,40 +2,35 @@ using QuavaRix.StatsSystem;
 using UnityEngine;
 using Xunit;
 
-/// <summary>VR challenges: TutorialLogic in a vr level.</summary>
+/// <summary>VR challenges: TutorialLogic in the vr levels, reached from the menu.</summary>
 public class VrTests
 {
-	static TutorialLogic Load(string level)
+	/// <summary>Runs until the street's object of that name is a few metres ahead.</summary>
+	static void RideTo(string name)
 	{
-		Application.LoadLevel(level);
-		Engine.Frame(1 / 30f);
-		return Game.Find<TutorialLogic>();
-	}
-
-	/// <summary>Runs until the jump trigger is a few metres ahead, then jumps.</summary>
-	static void JumpAtTheTrigger()
-	{
-		Transform trigger = GameObject.Find("StreetObjects/JumpTrigger").transform;
-		for (int i = 0; i < 600 && trigger.position.z > 2.5f; i++) Engine.Frame(1 / 30f);
-		Engine.Press("up");
-		Engine.Run(1);
+		Transform target = GameObject.Find("StreetObjects/" + name).transform;
+		for (int i = 0; i < 600 && target.position.z > 2.5f; i++) Engine.Frame(1 / 30f);
 	}
 
 	[Fact]
-	public void ChallengeCountsDownCountsTheStatPaysOnceAndOpensTheEndPanel()
+	public void ATapSkipsTheCountdown_OnlyARealJumpCounts_TheRewardIsPaidOnce_GlideTutorial_ReloadNextReturn()
 	{
-		Game.Fresh();
-		Levels.Install();
-		TutorialLogic vr = Load("vr1");
+		Game.MainLevel();
+		Game.Click("openVRChallenges");
+		Game.Click("loadVR1");
+		Engine.Frame(1 / 30f);
+		TutorialLogic vr = Game.Find<TutorialLogic>();
 		Assert.Equal("Challenge\nGoal: Jump 1 times", vr.infoLabel.text);
 		Assert.Equal("jump 1 times", vr.counterInfo.text);
-		Engine.Run(4);
+		Engine.Run(1.5f);
 		Assert.False(TutorialMovement.SetMove);
-		Engine.Run(5);
+		EasyTouch.Raise("tap");
+		Engine.Run(0.5f);
 		Assert.True(TutorialMovement.SetMove);
-		Assert.True(vr.tutorialIsActive);
 
-		JumpAtTheTrigger();
+		RideTo("JumpTrigger");
+		Engine.Press("up");
+		Engine.Run(1);
 		Assert.Equal("1/1", vr.counter_label.text);
 		Engine.Run(3);
 		Assert.False(TutorialMovement.SetMove);
@@ -43,12 +38,25 @@ public class VrTests
 		Assert.Equal(2, Game.Stat("vr1"));
 		Assert.Equal(1, vr.challengeEndPanel.transform.localScale.x, 2);
 
+		// Again, riding under the box without a jump, past the glide tutorial to the street's end
 		Game.Click("Reload");
 		Engine.Run(1.5f);
 		vr = Game.Find<TutorialLogic>();
-		Engine.Run(9);
-		JumpAtTheTrigger();
-		Engine.Run(3);
+		EasyTouch.Raise("tap");
+		RideTo("GlideTrigger");
+		Engine.Run(0.5f);
+		Assert.Equal("0/1", vr.counter_label.text);
+		UILabel tutorial = Game.Find<TutorialSystem>().label;
+		Assert.Equal("Hold to glide", tutorial.text);
+		Assert.True(tutorial.gameObject.activeSelf);
+		Engine.Press("space");
+		Engine.Frame(1 / 30f);
+		Engine.Frame(1 / 30f);
+		Assert.False(tutorial.gameObject.activeSelf);
+		Engine.Release("space");
+		RideTo("StreetEnd");
+		Engine.Run(2);
+		Assert.False(TutorialMovement.SetMove);
 		Assert.Equal(500, Game.Stat("User_Coins"));
 
 		Game.Click("Next");
@@ -60,35 +68,30 @@ public class VrTests
 	}
 
 	[Fact]
-	public void ACrashMarksTheLevelTried_TheGlideTutorialShowsAndHides_TheStreetsEndEndsIt()
+	public void ACrashMarksTheLevelTried_AGhostPassesTheWallsThatCount_NextAfterTheLastLevelStays()
 	{
 		Game.Fresh();
 		Levels.Install();
-		Load("vr2");
-		Engine.Run(9);
-		Game.Find<ghostControler>().crashCharacter("Trum");
+		Application.LoadLevel("vr2");
+		EasyTouch.Raise("tap");
+		RideTo("Wall");
+		Engine.Run(1);
+		Assert.Equal(1, ghostControler.death);
 		Assert.Equal(1, Game.Stat("vr2"));
 
-		Load("vr2");
-		Engine.Run(9);
-		GameObject glide = new GameObject("GlideTutorial");
-		glide.transform.parent = GameObject.Find("StreetObjects").transform;
-		glide.transform.position = new Vector3(0, 0, 5);
-		Collider box = glide.AddComponent<Collider>();
-		box.isTrigger = true;
-		box.center = new Vector3(0, 1, 0);
-		glide.AddComponent<GlideTutorial>();
-		Engine.Run(1);
-		UILabel tutorial = Game.Find<TutorialSystem>().label;
-		Assert.True(tutorial.gameObject.activeSelf);
-		Assert.Equal("Hold to glide", tutorial.text);
-		Engine.Press("space");
-		Engine.Frame(1 / 30f);
-		Engine.Frame(1 / 30f);
-		Assert.False(tutorial.gameObject.activeSelf);
-		Engine.Release("space");
-		Engine.Run(15);
-		Assert.False(TutorialMovement.SetMove);
+		Game.Click("Reload");
+		Engine.Run(1.5f);
+		EasyTouch.Raise("doubletap");
+		EasyTouch.Raise("tap");
+		Engine.Run(10);
+		Assert.Equal(0, ghostControler.death);
+		Assert.Equal("2/2", Game.Find<TutorialLogic>().counter_label.text);
 		Assert.Equal(2, Game.Stat("vr2"));
+		Assert.Equal(500, Game.Stat("User_Coins"));
+
+		Game.Click("Next");
+		Engine.Run(0.5f);
+		Assert.Equal("vr2", Application.loadedLevelName);
+		Assert.Contains("couldn't be loaded", Game.Log);
 	}
 }
