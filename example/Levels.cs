@@ -13,7 +13,10 @@ using UnityEngine;
 /// </summary>
 public static class Levels
 {
-	public static readonly List<string> Names = new List<string> { "loader", "mainscene", "vr1", "vr2" };
+	public static readonly List<string> Names = new List<string> { "loader", "mainscene", "friendsboard", "questharness", "vr1", "vr2" };
+
+	/// <summary>Where the friends-board test level sends its scores: FRIENDSBOARD_URL, else FriendsBoard's own default.</summary>
+	public static string FriendsBoardURL = Environment.GetEnvironmentVariable("FRIENDSBOARD_URL") ?? "localhost:3000/friendsboard";
 
 	/// <summary>A field the level leaves empty: without a RoadLabel the countdown floats up as HUD text.</summary>
 	static readonly HashSet<string> Unset = new HashSet<string> { "RoadLabel" };
@@ -37,6 +40,8 @@ public static class Levels
 		stand = name == "mainscene";
 		if (name == "loader") Loader();
 		else if (name.StartsWith("vr")) VrLevel(name);
+		else if (name == "friendsboard") Add<Test_FriendsBoard>(Root("FriendsBoardTest")).FriendsBoardServiceURL = FriendsBoardURL;
+		else if (name == "questharness") Add<TestStatistics_DistanceDrivenGenerator>(Root("QuestHarness"));
 		else MainLevel();
 		Wire();
 		if (name == "mainscene") Settle();

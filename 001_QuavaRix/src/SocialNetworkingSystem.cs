@@ -15,6 +15,8 @@ public class SocialNetworkingSystem {
 
 	public static string fbID = string.Empty;
 	public static List<FBEntry> FriendsLeaderboard = new List<FBEntry>();
+	/// <summary>The player's Facebook friends, as a Facebook session hands them (none here: no sign-in).</summary>
+	public static List<string> FacebookFriends = new List<string>();
 
 	public static void GetLeaderBoard () {
 		FriendsBoard board = Object.FindObjectOfType<FriendsBoard>();
@@ -27,6 +29,8 @@ public class SocialNetworkingSystem {
 	public static void SaveScore () {
 		FriendsBoard board = Object.FindObjectOfType<FriendsBoard>();
 		if (!FacebookCombo.isSessionValid() || board == null) return;
+		board.OnExecuteCompletedEvent -= fillLeaderboard;
+		board.OnExecuteCompletedEvent += fillLeaderboard;
 		board.Execute(fbID, (int)PlayerStatistics.getValue("Best_Score"), friendIds(), fbID);
 	}
 
@@ -43,7 +47,7 @@ public class SocialNetworkingSystem {
 	}
 
 	private static List<string> friendIds () {
-		return FriendsLeaderboard.ConvertAll(entry => entry.fbid);
+		return FacebookFriends;
 	}
 
 	private static void fillLeaderboard (Dictionary<string, int> result) {

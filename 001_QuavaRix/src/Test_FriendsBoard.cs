@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class Test_FriendsBoard : MonoBehaviour 
 {
+	public string FriendsBoardServiceURL = "http://friendsboard.example:80/friendsboard";
 	private FriendsBoard gameBoard;
 	private int bestScoreSoFar = 250;
 	private List<string> myfriends = new List<string>();
@@ -12,7 +13,7 @@ public class Test_FriendsBoard : MonoBehaviour
         gameBoard = gameObject.AddComponent<FriendsBoard>();
 	    gameBoard.OnExecuteCompletedEvent += HandleGameBoardOnExecuteCompletedEvent;
 		gameBoard.SetPlayerIDs("PlayerOne", "PlayerOneOnFacebook");
-		gameBoard.FriendsBoardServiceURL = "http://friendsboard.example:80/friendsboard";
+		gameBoard.FriendsBoardServiceURL = FriendsBoardServiceURL;
         myfriends.Add("PlayerOneOnFacebook");
         myfriends.Add("PlayerTwoOnFacebook");
 	}

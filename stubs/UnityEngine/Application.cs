@@ -195,7 +195,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A real HTTP POST of the form, url-encoded; a coroutine that yields it waits until it is done.</summary>
+	/// <summary>
+	/// A real HTTP POST of the form, url-encoded. A coroutine that yields it goes on the next frame, and reading its
+	/// answer waits for it (10 s at most), so the answer comes within a frame of game time.
+	/// </summary>
 	public sealed class WWW
 	{
 		static HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -222,7 +225,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal bool isDone { get { return task.IsCompleted; } }
 		public string error { get { task.Wait(); return _error; } }
 		public string text { get { task.Wait(); return _text; } }
 	}

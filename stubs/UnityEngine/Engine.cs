@@ -255,7 +255,6 @@ namespace UnityEngine
 			}
 			else if (waitingFor is Coroutine && !((Coroutine)waitingFor).done) return;
 			else if (waitingFor is AsyncOperation && !((AsyncOperation)waitingFor).isDone) return;
-			else if (waitingFor is WWW && !((WWW)waitingFor).isDone) return;
 			Step();
 		}
 

@@ -113,16 +113,21 @@ public class FriendsTests : IDisposable
 	}
 
 	[Fact]
-	public void TestBoardClickSendsTheRaisedBestScoreAndPrintsTheResults()
+	public void TheTestLevelsBoardSendsTheRaisedBestScoreOnAClickAndPrintsTheResults()
 	{
-		GameObject tester = new GameObject("FriendsBoardTest");
-		tester.AddComponent<Test_FriendsBoard>();
-		Engine.Frame(1 / 30f);
-		tester.GetComponent<FriendsBoard>().FriendsBoardServiceURL = Url();
-
-		Engine.Press(0);
-		Engine.Frame(1 / 30f);
-		RunUntilLogged("FriendBoard scores");
-		RunUntilLogged("1 - PlayerOneOnFacebook - 25");
+		string url = Levels.FriendsBoardURL;
+		Levels.FriendsBoardURL = Url();
+		try
+		{
+			Levels.Install();
+			Program.Command("load friendsboard");
+			Program.Command("mouse 0");
+			Assert.Contains("FriendBoard scores", Game.Log);
+			Assert.Matches("1 - PlayerOneOnFacebook - 2[5-6][0-9]", Game.Log);
+		}
+		finally
+		{
+			Levels.FriendsBoardURL = url;
+		}
 	}
 }

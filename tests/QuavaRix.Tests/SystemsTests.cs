@@ -37,34 +37,25 @@ public class SystemsTests
 	public void QuestHarnessCountsARunSavesTheHighScoreAndAdvancesACompletedQuest()
 	{
 		Game.Fresh();
-		GameObject harness = new GameObject("Harness");
-		harness.AddComponent<TestStatistics_DistanceDrivenGenerator>();
-		Engine.Frame(1 / 30f);
+		Levels.Install();
+		Program.Command("load questharness");
 		Assert.Contains("Your open Quest 1's goal is:", Game.Log);
 		PlayerStatistics.updateValue("Total_Score", 1000);
 		PlayerStatistics.updateValue("Total_CollectiblesCollected", 8);
 		PlayerStatistics.updateValue("Total_Run_Coins", 499);
 
-		Engine.Press(2);
-		Engine.Frame(1 / 30f);
-		for (int i = 0; i < 3; i++)
-		{
-			Engine.Press(0);
-			Engine.Frame(1 / 30f);
-		}
-		Engine.Press(1);
-		Engine.Frame(1 / 30f);
+		foreach (string button in new[] { "2", "0", "0", "0", "1" })
+			Program.Command("mouse " + button);
 		Assert.Equal(3, Game.Stat("Run_Score"));
 		Assert.Equal(1, Game.Stat("Run_Coins"));
-		Engine.Press(2);
-		Engine.Frame(1 / 30f);
+		Program.Command("mouse 2");
 		Assert.Equal(3, Game.Stat("Best_Score"));
 		Assert.Equal(0, Game.Stat("Run_Score"));
 		Assert.Equal(1, OpenQuest.questID);
 		Assert.Contains("Congrats, you have successfully completed Quest 1", Game.Log);
 
-		UnityEngine.Object.Destroy(harness);
-		Engine.Frame(1 / 30f);
+		// Leaving the harness saves
+		Program.Command("load friendsboard");
 		PlayerStatistics.defaultData();
 		PlayerStatistics.DeserializeStatistics();
 		Assert.Equal(3, Game.Stat("Best_Score"));
