@@ -18,8 +18,6 @@ public static class Levels
 	/// <summary>Where the friends-board test level sends its scores: FRIENDSBOARD_URL, else FriendsBoard's own default.</summary>
 	public static string FriendsBoardURL = Environment.GetEnvironmentVariable("FRIENDSBOARD_URL") ?? "localhost:3000/friendsboard";
 
-	/// <summary>A field the level leaves empty: without a RoadLabel the countdown floats up as HUD text.</summary>
-	static readonly HashSet<string> Unset = new HashSet<string> { "RoadLabel" };
 
 	static Dictionary<Type, Component> made;
 	/// <summary>Whether a field of a game script's type the level does not hold gets a stand-in object (the main level) or stays empty.</summary>
@@ -314,9 +312,9 @@ public static class Levels
 	static GameObject Row(string name)
 	{
 		GameObject row = GameObject.Prefab(name);
-		GameObject inner = Part("Row", row);
-		Part("Name", inner).AddComponent<UILabel>();
-		Part("Value", inner).AddComponent<UILabel>();
+		GameObject inner = Child("Row", row);
+		Child("Name", inner).AddComponent<UILabel>();
+		Child("Value", inner).AddComponent<UILabel>();
 		return row;
 	}
 
@@ -584,16 +582,8 @@ public static class Levels
 		handBack.BlockLength = -60;
 		SerializedObjectsSpawner objects = block.AddComponent<SerializedObjectsSpawner>();
 		objects.filename = name;
-		objects.Parents = new[] { "StreetObjects", "Collectibles", "Coins" }.Select(part => Part(part, block).transform).ToArray();
+		objects.Parents = new[] { "StreetObjects", "Collectibles", "Coins" }.Select(part => Child(part, block).transform).ToArray();
 		return block;
-	}
-
-	static GameObject Part(string name, GameObject parent, int layer = 0)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.layer = layer;
-		return go;
 	}
 
 	/// <summary>What the blocks place: coins, star groups, power-up pick-ups, obstacles and the scenery.</summary>
@@ -605,17 +595,18 @@ public static class Levels
 
 		// A star group: five coins of one fire group
 		GameObject stars = GameObject.Prefab("starGroup");
-		for (int i = 0; i < 5; i++) Coin(Part("star", stars), 1).transform.localPosition = new Vector3(0, 0, 2 * i);
+		for (int i = 0; i < 5; i++) Coin(Child("star", stars), 1).transform.localPosition = new Vector3(0, 0, 2 * i);
 		yield return stars;
 
 		// The power-ups, each in a Collectible3DItem holder beside its light
 		foreach (string pickUp in new[] { "x2Collect", "Magnet", "Armor", "Rocket", "EggCollect", "HeadStart", "GasTank", "Ghost", "Nitro", "Airplane" })
 		{
 			GameObject holder = GameObject.Prefab("pick" + pickUp);
-			Part("Light", holder);
-			GameObject item = Part(pickUp, holder, 9);
+			Child("Light", holder);
+			GameObject item = Child(pickUp, holder);
+			item.layer = 9;
 			Box<Collider>(item, Vector3.one, new Vector3(0, 1, 0), true);
-			Part("mesh", item).AddComponent<MeshRenderer>();
+			Child("mesh", item).AddComponent<MeshRenderer>();
 			Collectible3DItem pick = holder.AddComponent<Collectible3DItem>();
 			pick.collectiblesList = new[] { item };
 			pick.percents = new[] { 100 };
@@ -636,20 +627,20 @@ public static class Levels
 
 		// A low hurdle to jump, with the box above it that counts the jump; a bar to duck under, with the box behind it
 		GameObject hurdle = Obstacle("Hurdle", new Vector3(2, 1, 1), 0.5f);
-		Box<Collider>(Part("JumpBox", hurdle), new Vector3(2, 1, 1), new Vector3(0, 2.7f, 0), true).gameObject.AddComponent<triggerStat>().statName = "Run_JumpObstacles";
+		Box<Collider>(Child("JumpBox", hurdle), new Vector3(2, 1, 1), new Vector3(0, 2.7f, 0), true).gameObject.AddComponent<triggerStat>().statName = "Run_JumpObstacles";
 		yield return hurdle;
 		GameObject bar = Obstacle("DuckBar", new Vector3(2, 1.2f, 1), 2);
-		Box<Collider>(Part("DuckBox", bar), new Vector3(2, 1, 0.5f), new Vector3(0, 0.5f, 1.5f), true).gameObject.AddComponent<triggerStat>().statName = "Run_DuckObstacles";
+		Box<Collider>(Child("DuckBox", bar), new Vector3(2, 1, 0.5f), new Vector3(0, 0.5f, 1.5f), true).gameObject.AddComponent<triggerStat>().statName = "Run_DuckObstacles";
 		yield return bar;
 
 		// A jumper, and an AI rider that drifts into one
 		GameObject jumper = GameObject.Prefab("Jumper");
-		Box<Collider>(Part("Spring", jumper), new Vector3(2, 0.3f, 1), new Vector3(0, 0.15f, 0), true).gameObject.AddComponent<extraJump>().extraSpeed = 2;
+		Box<Collider>(Child("Spring", jumper), new Vector3(2, 0.3f, 1), new Vector3(0, 0.15f, 0), true).gameObject.AddComponent<extraJump>().extraSpeed = 2;
 		yield return jumper;
 		GameObject aiRider = GameObject.Prefab("AIRider");
 		aiRider.AddComponent<AI_Rider>();
 		aiRider.AddComponent<movingObject>();
-		GameObject aiController = Part("Controller", aiRider);
+		GameObject aiController = Child("Controller", aiRider);
 		Box<CharacterController>(aiController, new Vector3(1, 2, 1), new Vector3(0, 1, 0));
 		aiController.AddComponent<MoveActions>();
 		yield return aiRider;
@@ -682,7 +673,7 @@ public static class Levels
 		yield return balloon;
 		GameObject bonus = GameObject.Prefab("Bonus");
 		bonusLogic bonuses = bonus.AddComponent<bonusLogic>();
-		bonuses.bonuses = new[] { "Rate", "Follow", "Like" }.Select(b => Part(b, bonus)).ToArray();
+		bonuses.bonuses = new[] { "Rate", "Follow", "Like" }.Select(b => Child(b, bonus)).ToArray();
 		bonuses.chances = new[] { 34, 33, 33 };
 		yield return bonus;
 	}
@@ -692,7 +683,7 @@ public static class Levels
 	{
 		coin.layer = 12;
 		Box<Collider>(coin, new Vector3(0.5f, 0.5f, 0.5f), new Vector3(0, 0.5f, 0), true);
-		GameObject mesh = Part("coinMesh", coin);
+		GameObject mesh = Child("coinMesh", coin);
 		mesh.transform.localPosition = new Vector3(0, 0.5f, 0);
 		mesh.AddComponent<MeshRenderer>();
 		coinFlip flip = mesh.AddComponent<coinFlip>();
@@ -728,7 +719,8 @@ public static class Levels
 			if (mb.GetType().Assembly != game) continue;
 			foreach (FieldInfo f in mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
-				if (Unset.Contains(f.Name)) continue;
+				// Left empty: without a RoadLabel the countdown floats up as HUD text
+				if (f.Name == "RoadLabel") continue;
 				if (f.GetValue(mb) != null && !(f.GetValue(mb) is UnityEngine.Object && !(UnityEngine.Object)f.GetValue(mb))) continue;
 				object value = Make(f.FieldType, f.Name, mb.gameObject, todo);
 				if (value != null) f.SetValue(mb, value);

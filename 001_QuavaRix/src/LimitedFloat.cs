@@ -4,12 +4,8 @@
 public class LimitedFloat {
 
 	private float current;
-	private float min;
-	private float max;
 
 	public LimitedFloat (float current, float min, float max) {
-		this.min = min;
-		this.max = max;
 		this.current = current < min ? min : current > max ? max : current;
 	}
 

@@ -2,11 +2,11 @@ using System;
 using QuavaRix.StatsSystem;
 
 /// <summary>
-/// Gas cans: a run costs one (none with IAP_No_Gas); one comes back every RefillSeconds up to Game_GasMax.
+/// Gas cans: a run costs one (none with IAP_No_Gas); one comes back every refillSeconds up to Game_GasMax.
 /// </summary>
 public class TimedReward {
 
-	private const double RefillSeconds = 600;
+	private const double refillSeconds = 600;
 
 	public static bool CanUserPlay () {
 		if (PlayerStatistics.getValue("IAP_No_Gas") > 0) return true;
@@ -24,14 +24,14 @@ public class TimedReward {
 		float cans = PlayerStatistics.getValue("User_GasCans");
 		float max = PlayerStatistics.getValue("Game_GasMax");
 
-		if (last <= 0 || left <= 0) left = RefillSeconds;
+		if (last <= 0 || left <= 0) left = refillSeconds;
 		if (last > 0) left -= now - last;
 		while (left <= 0 && cans < max)
 		{
 			cans++;
-			left += RefillSeconds;
+			left += refillSeconds;
 		}
-		if (cans >= max) left = RefillSeconds;
+		if (cans >= max) left = refillSeconds;
 
 		PlayerStatistics.updateValue("User_GasCans", cans);
 		PlayerStatistics.setDoubleValue("Game_RewardSeconds", left);

@@ -1,11 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Eases Time.timeScale back to 1 over a short real time.
+/// Brings Time.timeScale back to 1 in even steps over half a second of real time.
 /// </summary>
 public class UnfreezeTime : MonoBehaviour {
 
-	private const float Seconds = 0.5f;
+	private const float seconds = 0.5f;
+
+	private float from;
+	private float elapsed;
 
 	public static void Now () {
 		UnfreezeTime unfreeze = FindObjectOfType<UnfreezeTime>();
@@ -15,9 +18,14 @@ public class UnfreezeTime : MonoBehaviour {
 		}
 	}
 
+	void Awake () {
+		from = Time.timeScale;
+	}
+
 	void Update () {
-		Time.timeScale = Mathf.Lerp(Time.timeScale, 1, Time.unscaledDeltaTime / Seconds + 0.0001f);
-		if (Time.timeScale >= 0.999f)
+		elapsed += Time.unscaledDeltaTime;
+		Time.timeScale = Mathf.Lerp(from, 1, elapsed / seconds);
+		if (elapsed >= seconds)
 		{
 			Time.timeScale = 1;
 			Destroy(gameObject);

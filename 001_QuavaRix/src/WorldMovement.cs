@@ -18,8 +18,8 @@ public class WorldMovement : MonoBehaviour {
 
 	public Transform Character;
 
-	private const float MaxSpeed = 35;
-	private const float SpeedUpPerSecond = 0.1f;
+	private const float maxSpeed = 35;
+	private const float speedUpPerSecond = 0.1f;
 
 	private Vector3 startPosition;
 	private float metresNotCounted;
@@ -35,9 +35,9 @@ public class WorldMovement : MonoBehaviour {
 		transform.position = transform.position - new Vector3(0, 0, metres);
 		Distance += metres * userLevel;
 
-		if (!DoNotSpeedUp && Speed < MaxSpeed)
+		if (!DoNotSpeedUp && Speed < maxSpeed)
 		{
-			Speed = System.Math.Min(MaxSpeed, Speed + SpeedUpPerSecond * Time.deltaTime);
+			Speed = System.Math.Min(maxSpeed, Speed + speedUpPerSecond * Time.deltaTime);
 		}
 
 		metresNotCounted += metres;

@@ -21,9 +21,9 @@ public class eggSurpriseLogic : MonoBehaviour
     public UIPlayTween giftCoinsBtn;
     public void clickOpenEgg()
     {
-        // A tap is taken only once the open clip is past 3.5 s with eggs left, or when the clip is
-        // back at its start, so taps during an opening are ignored.
-        if ((PlayerStatistics.getValue("User_Eggs") > 0f && eggOpenAnim["EggOpenAnim"].time > 3.5f) || (eggOpenAnim["EggOpenAnim"].time < (0.01f)))
+        // A tap is taken only with eggs left, once the open clip is past 3.5 s or back at its start,
+        // so taps during an opening are ignored.
+        if (PlayerStatistics.getValue("User_Eggs") > 0f && (eggOpenAnim["EggOpenAnim"].time > 3.5f || eggOpenAnim["EggOpenAnim"].time < (0.01f)))
         {
             eggsToOpen--;
             // Writes the remaining count, while the prize branches below pass true with

@@ -1,23 +1,20 @@
 using UnityEngine;
 
 /// <summary>
-/// The platform's leaderboards (Game Center or Google Play). No platform answers here, so the
-/// player stays unauthenticated.
+/// The platform's leaderboards (Game Center or Google Play), through Unity's Social API.
 /// </summary>
 public class socialPlatform {
 
 	private static bool authenticated;
 
 	public static void Authenticate () {
-		Debug.Log("Social platform: sign-in refused");
-		authenticated = false;
+		Social.localUser.Authenticate(success => authenticated = success);
 	}
 
 	/// <summary>
-	/// The player's percentile for the score; -1 until authenticated.
+	/// The player's percentile for the score; -1 until authenticated, 0 (no leaderboard answer yet) after.
 	/// </summary>
 	public static float Percentile (double score) {
-		if (!authenticated) return -1;
-		return 0;
+		return authenticated ? 0 : -1;
 	}
 }

@@ -20,11 +20,8 @@ public class FriendsBoardServer : IDisposable
 	readonly Dictionary<string, int> scores = new Dictionary<string, int>();
 	Thread thread;
 
-	public int Port { get; private set; }
-
 	public FriendsBoardServer(int port)
 	{
-		Port = port;
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 	}
 

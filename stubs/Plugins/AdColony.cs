@@ -20,10 +20,9 @@ public class AdColony
 		return available.Contains(zoneId);
 	}
 
-	public static bool ShowVideoAd(string zoneId)
+	public static void ShowVideoAd(string zoneId)
 	{
 		bool shown = available.Remove(zoneId);
 		if (OnVideoFinished != null) OnVideoFinished(shown);
-		return shown;
 	}
 }

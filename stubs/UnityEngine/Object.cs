@@ -60,20 +60,14 @@ namespace UnityEngine
 			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		}
 
+		/// <summary>Clones a GameObject, or a component's object (returning the clone's component).</summary>
 		public static Object Instantiate(Object original)
 		{
 			if (original is GameObject)
 				return Cloner.Clone((GameObject)original);
-			Component c = original as Component;
-			if (c != null)
-			{
-				Dictionary<object, object> map;
-				Cloner.Clone(c.gameObject, out map);
-				return (Object)map[c];
-			}
-			Object copy = (Object)Activator.CreateInstance(original.GetType());
-			copy.name = original.name;
-			return copy;
+			Dictionary<object, object> map;
+			Cloner.Clone(((Component)original).gameObject, out map);
+			return (Object)map[original];
 		}
 
 		public static void Destroy(Object o)
@@ -197,8 +191,6 @@ namespace UnityEngine
 		string _tag = "Untagged";
 		int _layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -263,11 +255,9 @@ namespace UnityEngine
 					mb.awoken = true;
 					Messages.Call(mb, "Awake");
 				}
-				if (mb.enabled && go_active()) Messages.Call(mb, "OnEnable");
+				if (mb.enabled && activeInHierarchy) Messages.Call(mb, "OnEnable");
 			}
 		}
-
-		bool go_active() { return activeInHierarchy; }
 
 		internal void SetActiveQuiet(bool value)
 		{

@@ -162,6 +162,11 @@ public class SceneryTests
 		Game.Find<armorSound>().armorSound1();
 		Assert.Contains("armorLand", Camera.main.GetComponent<AudioSource>().Played);
 
+		Time.timeScale = 0.3f;
+		UnfreezeTime.Now();
+		Engine.Run(0.5f);
+		Assert.Equal(1, Time.timeScale);
+
 		cloudtween cloud = new GameObject("Cloud").AddComponent<cloudtween>();
 		cloud.tween = cloud.gameObject.AddComponent<TweenScale>();
 		cloud.playTween();

@@ -162,7 +162,12 @@ public class EggAndSelectionTests
 		Assert.Equal(0, Game.Stat("User_Eggs"));
 		Assert.Equal(8, Game.Stat("User_Hearts"));
 		Assert.Equal(2, Game.Stat("Total_EggsOpen"));
-		Engine.Run(6.5f);
+		// A tap after the last egg, before the panel closes, opens nothing
+		Engine.Run(1.5f);
+		Game.Click("TapEgg");
+		Assert.Equal(0, Game.Stat("User_Eggs"));
+		Assert.Equal(2, Game.Stat("Total_EggsOpen"));
+		Engine.Run(5);
 		Assert.False(eggs.gameObject.activeSelf);
 	}
 

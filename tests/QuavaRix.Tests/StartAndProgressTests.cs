@@ -6,26 +6,6 @@ using Xunit;
 
 public class StartAndProgressTests
 {
-	static void BuildLevels()
-	{
-		Engine.Levels = new List<string> { "loader", "main" };
-		Engine.LevelBuilder = name =>
-		{
-			if (name != "loader")
-			{
-				new GameObject("MainLevel");
-				return;
-			}
-			GameCoreLogic core = Game.Make<GameCoreLogic>("GameCore");
-			core.autoload = true;
-			core.loaderText = Game.Make<UILabel>("LoaderText");
-			core.loaderBar = Game.Make<UISprite>("LoaderBar");
-			core.loaderText.gameObject.SetActive(true);
-			core.loaderBar.gameObject.SetActive(true);
-			core.gameObject.SetActive(true);
-		};
-	}
-
 	[Fact]
 	public void LoaderBringsBackSavedStatsAndOpensTheMainLevel()
 	{
@@ -34,7 +14,7 @@ public class StartAndProgressTests
 		PlayerStatistics.updateValue("firstpopup", 1);
 		PlayerStatistics.SerializeStatistics();
 		PlayerStatistics.defaultData();
-		BuildLevels();
+		Levels.Install();
 
 		Application.LoadLevel("loader");
 		UILabel comments = GameObject.Find("LoaderText").GetComponent<UILabel>();
@@ -43,8 +23,8 @@ public class StartAndProgressTests
 
 		Assert.NotEqual("", comments.text);
 		Engine.Run(1);
-		Assert.Equal("main", Application.loadedLevelName);
-		Assert.NotNull(GameObject.Find("MainLevel"));
+		Assert.Equal("mainscene", Application.loadedLevelName);
+		Assert.NotNull(Game.Find<HUDControl>());
 		Assert.Equal(1234, Game.Stat("User_Coins"));
 	}
 
@@ -53,7 +33,7 @@ public class StartAndProgressTests
 	{
 		Game.Fresh();
 		Application.systemLanguage = SystemLanguage.Spanish;
-		BuildLevels();
+		Levels.Install();
 		try
 		{
 			Application.LoadLevel("loader");
