@@ -92,7 +92,7 @@ public static class Levels
 		GameCoreLogic logic = Add<GameCoreLogic>(core);
 		logic.autoload = true;
 		logic.levelToLoad = 1;
-		logic.loaderText = Add<UILabel>(Child("LoaderText", core));
+		logic.loaderText = Label("LoaderText", core);
 		logic.loaderBar = Add<UISprite>(Child("LoaderBar", core));
 	}
 
@@ -119,14 +119,8 @@ public static class Levels
 		PoolManager pool = Add<PoolManager>(poolObject);
 		pool.prefabs = spawner.blockNames.Select(block => Block(block, spawner)).Concat(Pieces()).ToArray();
 
-		// The HUD, with the labels the scripts find by tag
-		GameObject hudObject = Root("HUD");
-		hudObject.tag = "hud";
-		hudObject.transform.position = new Vector3(0, 1000, 0);
-		HUDControl hud = Add<HUDControl>(hudObject);
-		GameObject multi = Child("ScoreMulti", hudObject);
-		multi.tag = "score_multi";
-		multi.AddComponent<UILabel>();
+		HUDControl hud = Hud();
+		GameObject hudObject = hud.gameObject;
 		hud.Elements = Enumerable.Range(0, 4).Select(i => Child("Element" + i, hudObject)).ToArray();
 		hud.startPos = new Vector3[4];
 		HUDText text = Add<HUDText>(Child("HUDText", hudObject));
@@ -141,7 +135,7 @@ public static class Levels
 		hud.Tween_Menu.duration = 0.5f;
 		hud.Panel_GameHUD = Child("Panel_GameHUD", hudObject, false);
 		foreach (string label in new[] { "GUI_Score", "GUI_Coins", "GUI_UserLevel" })
-			typeof(HUDControl).GetField(label).SetValue(hud, Add<UILabel>(Child(label, hud.Panel_GameHUD)));
+			typeof(HUDControl).GetField(label).SetValue(hud, Label(label, hud.Panel_GameHUD));
 
 		ghostControler rider = Rider();
 		GameObject ghost = rider.gameObject;
@@ -190,14 +184,13 @@ public static class Levels
 		rider.GameLogic = logic;
 		Add<MarkersSystem>(logic);
 		Add<CurvedControls>(logic);
-		Add<NotificationSystem>(logic).label = Add<UILabel>(Child("Notification", logic, false));
-		Add<TutorialSystem>(logic).label = Add<UILabel>(Child("Tutorial", logic, false));
+		Messages(logic);
 		GameObject dialogPanel = Child("Dialog", logic, false);
 		DialogSystem dialog = Add<DialogSystem>(logic);
 		dialog.panel = dialogPanel;
-		dialog.label = Add<UILabel>(Child("DialogText", dialogPanel));
-		dialog.button1 = Add<UILabel>(Child("DialogButton1", dialogPanel));
-		dialog.button2 = Add<UILabel>(Child("DialogButton2", dialogPanel));
+		dialog.label = Label("DialogText", dialogPanel);
+		dialog.button1 = Label("DialogButton1", dialogPanel);
+		dialog.button2 = Label("DialogButton2", dialogPanel);
 		Button("Select1", dialogPanel, dialog, "Select1");
 		Button("Select2", dialogPanel, dialog, "Select2");
 		Add<AdsSystem>(logic);
@@ -318,9 +311,26 @@ public static class Levels
 		return row;
 	}
 
-	static UILabel Label(string name, GameObject parent)
+	static UILabel Label(string name, GameObject parent, bool active = true)
 	{
-		return Add<UILabel>(Child(name, parent));
+		return Add<UILabel>(Child(name, parent, active));
+	}
+
+	/// <summary>The HUD root, with the multiplier label HUDControl finds by its tag.</summary>
+	static HUDControl Hud()
+	{
+		GameObject hudObject = Root("HUD");
+		hudObject.tag = "hud";
+		hudObject.transform.position = new Vector3(0, 1000, 0);
+		Label("ScoreMulti", hudObject).gameObject.tag = "score_multi";
+		return Add<HUDControl>(hudObject);
+	}
+
+	/// <summary>The notifications and power-up tutorials, each shown on a label of its own.</summary>
+	static void Messages(GameObject logic)
+	{
+		Add<NotificationSystem>(logic).label = Label("Notification", logic, false);
+		Add<TutorialSystem>(logic).label = Label("Tutorial", logic, false);
 	}
 
 	/// <summary>Three challenge boxes under the parent, each holding labels of the given names.</summary>
@@ -473,19 +483,13 @@ public static class Levels
 		tutorial.challengeEndPanel.transform.localScale = new Vector3(0, 1, 1);
 		Buttons(tutorial.challengeEndPanel, tutorial, "Return", "Reload");
 		Button("Next", tutorial.challengeEndPanel, tutorial, "loadNext");
-		Add<NotificationSystem>(logic).label = Add<UILabel>(Child("Notification", logic, false));
-		Add<TutorialSystem>(logic).label = Add<UILabel>(Child("Tutorial", logic, false));
+		Messages(logic);
 
 		// What a double tap's ghosting goes through: the HUD's multiplier, the rider's look, the power-ups
-		GameObject hudObject = Root("HUD");
-		hudObject.transform.position = new Vector3(0, 1000, 0);
-		HUDControl hud = Add<HUDControl>(hudObject);
-		GameObject multi = Child("ScoreMulti", hudObject);
-		multi.tag = "score_multi";
-		multi.AddComponent<UILabel>();
+		HUDControl hud = Hud();
 		hud.Elements = new GameObject[0];
 		characterSelection selection;
-		Ghosting(logic, hudObject, rider.gameObject, out selection);
+		Ghosting(logic, hud.gameObject, rider.gameObject, out selection);
 		Add<CurvedControls>(logic);
 		Add<HQSystem>(logic);
 	}

@@ -160,8 +160,8 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time;
-		public float value;
+		internal float time;
+		internal float value;
 
 		public Keyframe(float time, float value)
 		{
@@ -173,14 +173,14 @@ namespace UnityEngine
 	/// <summary>Steps from key to key (no easing between them).</summary>
 	public sealed class AnimationCurve
 	{
-		public Keyframe[] keys;
+		Keyframe[] keys;
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			this.keys = keys;
 		}
 
-		public float Evaluate(float time)
+		internal float Evaluate(float time)
 		{
 			float value = keys.Length > 0 ? keys[0].value : 0;
 			foreach (Keyframe key in keys)
