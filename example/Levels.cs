@@ -176,6 +176,7 @@ public static class Levels
 		ClickableCollectiblesLogic collectibles = Ghosting(logic, hud.Panel_GameHUD, ghost, out selection);
 		collectibles.Spawner = course.transform;
 		ArmorScript armor = Add<ArmorScript>(logic);
+		armor.armorTimer = collectibles.ArmorTimer;
 		armor.Armor = Child("Armor", ghost);
 		armor.Armor.AddComponent<Animation>();
 		armor.Armor.AddComponent<armorSound>();
@@ -382,8 +383,15 @@ public static class Levels
 
 		endPanelLogic endPanel = Add<endPanelLogic>(hud.Panel_Stats);
 		hud.endPanelLogic = endPanel;
-		foreach (string handler in new[] { "giftRocketClick", "giftGhostClick", "giftGasClick", "giftEggClick", "giftHeartClick", "EndButton1", "EndButton2", "buyDoubleCoins", "socialAuthenticate", "fastForwardStats" })
+		foreach (string handler in new[] { "EndButton1", "EndButton2", "buyDoubleCoins", "socialAuthenticate", "fastForwardStats" })
 			Button(handler, hud.Panel_Stats, endPanel, handler);
+		// Each gift is clicked on its own object, hidden until the gift bar reaches it
+		foreach (string gift in new[] { "giftRocket", "giftGhost", "giftGas", "giftEgg", "giftHeart" })
+		{
+			GameObject giftObject = Button(gift + "Click", hud.Panel_Stats, endPanel, gift + "Click").gameObject;
+			giftObject.SetActive(false);
+			typeof(endPanelLogic).GetField(gift).SetValue(endPanel, giftObject);
+		}
 	}
 
 	/// <summary>
@@ -522,6 +530,12 @@ public static class Levels
 			.Split(',').Select(clip => new AudioClip(clip)).ToArray();
 		foreach (string source in new[] { "musicAudioSource", "ambientAudioSource", "bikeAudioSource", "sirenAudioSource", "sirenBackAudioSource", "nitroAudioSource" })
 			typeof(AudioSystem).GetField(source).SetValue(sound, Child(source, audio).AddComponent<AudioSource>());
+		sound.sirenAudioSource.clip = new AudioClip("siren");
+		sound.sirenBackAudioSource.clip = new AudioClip("sirenBack");
+		sound.nitroAudioSource.clip = new AudioClip("nitro");
+		// The siren fades in and out through the tween on its source
+		sound.sirenTWeen = sound.sirenAudioSource.gameObject.AddComponent<TweenVolume>();
+		sound.sirenTWeen.from = 0;
 
 		// The ground the rider rides on, on the ground layer
 		GameObject ground = Root("Ground");
@@ -537,11 +551,13 @@ public static class Levels
 		GameObject player = Root("Player");
 		GameObject riderHolder = Child("RiderHolder", player);
 		GameObject ghost = Child("Ghost", riderHolder);
-		CharacterController controller = Box<CharacterController>(ghost, new Vector3(1, 2, 1), new Vector3(0, 1, 0));
+		// The controller's size is the one the game gives back after a headstart
+		CharacterController controller = Box<CharacterController>(ghost, new Vector3(1, 1.14f, 1), new Vector3(0, 0.57f, 0));
 		ghost.AddComponent<AudioSource>();
 		ghost.AddComponent<Animation>();
 		ghostControler rider = Add<ghostControler>(ghost);
 		rider.controller = controller;
+		rider.thisGameObjectChild = ghost;
 		rider.lanes = new[] { -2.5f, 0f, 2.5f };
 		rider.vertLanes = new[] { 0f, 3f, 6f };
 		rider.ActiveLane = 1;
@@ -631,7 +647,7 @@ public static class Levels
 
 		// A low hurdle to jump, with the box above it that counts the jump; a bar to duck under, with the box behind it
 		GameObject hurdle = Obstacle("Hurdle", new Vector3(2, 1, 1), 0.5f);
-		Box<Collider>(Child("JumpBox", hurdle), new Vector3(2, 1, 1), new Vector3(0, 2.7f, 0), true).gameObject.AddComponent<triggerStat>().statName = "Run_JumpObstacles";
+		Box<Collider>(Child("JumpBox", hurdle), new Vector3(2, 1, 1), new Vector3(0, 2.1f, 0), true).gameObject.AddComponent<triggerStat>().statName = "Run_JumpObstacles";
 		yield return hurdle;
 		GameObject bar = Obstacle("DuckBar", new Vector3(2, 1.2f, 1), 2);
 		Box<Collider>(Child("DuckBox", bar), new Vector3(2, 1, 0.5f), new Vector3(0, 0.5f, 1.5f), true).gameObject.AddComponent<triggerStat>().statName = "Run_DuckObstacles";

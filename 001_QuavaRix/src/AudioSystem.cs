@@ -312,6 +312,7 @@ public class AudioSystem : MonoBehaviour {
 		AudioClipsID.Add("woodbreak", 49);
 		AudioClipsID.Add("glass-break", 50);
 
+		setMusicState(PlayerStatistics.getValue("Option_Sound"));
 	}
 	
 	public static void BikeVolume(float volume)

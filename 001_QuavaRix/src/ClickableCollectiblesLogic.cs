@@ -401,9 +401,9 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
                 }
                 else { StopCoroutine("startTimedNitro"); }
 
-				// The current speed is saved before nitro forces the speed to 30. startTimedNitro
-				// restores the saved value when nitro ends.
-				Player.tempSpeed=WorldMovement.Speed;
+				// The current speed is saved before nitro forces the speed to 30, on the first
+				// activation only. startTimedNitro restores the saved value when nitro ends.
+				if(Player.is_nitroing == 0) Player.tempSpeed=WorldMovement.Speed;
 				WorldMovement.Speed=30;
 				
 				upp = PlayerStatistics.getValue("Collectible_Nitro_Level");

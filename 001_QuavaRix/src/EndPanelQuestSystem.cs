@@ -60,12 +60,9 @@ public class EndPanelQuestSystem : MonoBehaviour
         QuavaRix.StatsSystem.PlayerStatistics.updateValue("Total_Score", (float)(int)QuavaRix.StatsSystem.PlayerStatistics.getValue("Run_Score"), true);
 
         //Do not use cumulative "Run_" triggers; use the existing "Total_" triggers instead               
-        BedbugAchievements.reportProgressOn("Total_CloseCalls", QuavaRix.StatsSystem.PlayerStatistics.getValue("Run_CloseCalls"), true);
         BedbugAchievements.reportProgressOn("Total_Bump", QuavaRix.StatsSystem.PlayerStatistics.getValue("Run_Bump"), true);
         BedbugAchievements.reportProgressOn("Total_CarClimbs", QuavaRix.StatsSystem.PlayerStatistics.getValue("Run_CarClimbs"), true);
         BedbugAchievements.reportProgressOn("Total_AirClimbs", QuavaRix.StatsSystem.PlayerStatistics.getValue("Run_AirClimbs"), true);
-        BedbugAchievements.reportProgressOn("Total_RocketJumps", QuavaRix.StatsSystem.PlayerStatistics.getValue("Run_RocketJumps"), true);
-        BedbugAchievements.reportProgressOn("Total_FireCoinsCompleted", QuavaRix.StatsSystem.PlayerStatistics.getValue("Run_FireCoinsCompleted"), true);
        
 
         //B) Check the unlockables

@@ -8,7 +8,8 @@ using QuavaRix.StatsSystem;
 public class WorldMovement : MonoBehaviour {
 
 	public static float StartSpeed = 20;
-	public static float Speed = 20;
+	/// <summary>The world's speed: 0 while it stands (before a run, crashed, paused), unless a VR street moves.</summary>
+	public static float Speed { get { return timeStopped == 0 || TutorialMovement.SetMove ? speed : 0; } set { speed = value; } }
 	public static float timeStopped = 1;
 	public static float startTime;
 	public static float Distance;
@@ -21,6 +22,7 @@ public class WorldMovement : MonoBehaviour {
 	private const float maxSpeed = 35;
 	private const float speedUpPerSecond = 0.1f;
 
+	private static float speed = 20;
 	private Vector3 startPosition;
 	private float metresNotCounted;
 
@@ -31,13 +33,13 @@ public class WorldMovement : MonoBehaviour {
 	void Update () {
 		if (timeStopped != 0) return;
 
-		float metres = Speed * Time.deltaTime;
+		float metres = speed * Time.deltaTime;
 		transform.position = transform.position - new Vector3(0, 0, metres);
 		Distance += metres * userLevel;
 
-		if (!DoNotSpeedUp && Speed < maxSpeed)
+		if (!DoNotSpeedUp && speed < maxSpeed)
 		{
-			Speed = System.Math.Min(maxSpeed, Speed + speedUpPerSecond * Time.deltaTime);
+			speed = System.Math.Min(maxSpeed, speed + speedUpPerSecond * Time.deltaTime);
 		}
 
 		metresNotCounted += metres;

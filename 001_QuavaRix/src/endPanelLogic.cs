@@ -386,7 +386,7 @@ public class endPanelLogic : MonoBehaviour {
 			points -= 2;
 			yield return new WaitForSeconds(0.001f);
 		}
-		Tallying.Stop();
+		if(Tallying != null){Tallying.Stop();}
 		Tallying = null;
 		yield return new WaitForSeconds(0.2f);
 	}
@@ -405,7 +405,7 @@ public class endPanelLogic : MonoBehaviour {
 			totalGiftPoints.text = textPoints.ToString();
 			yield return new WaitForSeconds(0.001f);
 		}
-		Tallying.Stop();
+		if(Tallying != null){Tallying.Stop();}
 		StartCoroutine(checkGifts());
 		
 		yield return new WaitForSeconds(2f);

@@ -12,8 +12,11 @@ public class triggerStat : MonoBehaviour {
 
 	public string statName;
 
+	/// <summary>Run_X counts its total, Total_X, where the statistics hold one.</summary>
 	public static void fireOnTriggered (string stat) {
-		PlayerStatistics.updateValue(stat, true, 1, true);
+		PlayerStatistics.updateValue(stat, 1, true);
+		string total = stat.Replace("Run_", "Total_");
+		if (PlayerStatistics.hasKey(total)) PlayerStatistics.updateValue(total, 1, true);
 		if (OnTriggered != null) OnTriggered(stat);
 	}
 

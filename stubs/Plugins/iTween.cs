@@ -115,8 +115,15 @@ public class iTween : MonoBehaviour
 		return v;
 	}
 
+	/// <summary>Starts; a running tween of the same kind on the object stops.</summary>
 	void Begin()
 	{
+		foreach (iTween running in transform.GetComponentsInChildren<iTween>(true))
+			if (running.gameObject == gameObject && running != this && running.kind == kind && running.begun)
+			{
+				running.enabled = false;
+				Destroy(running);
+			}
 		begun = true;
 		start = Current();
 		switch (kind)

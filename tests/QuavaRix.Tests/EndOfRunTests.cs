@@ -10,10 +10,11 @@ public class EndOfRunTests
 	/// A run in the middle lane that crashes; the continue timer runs out into the quest panel, whose Next leads to
 	/// the stats panel. The coins the run collected.
 	/// </summary>
-	static endPanelLogic EndRun(out float coins, float coinsMultiplier = 1)
+	static endPanelLogic EndRun(out float coins, float coinsMultiplier = 1, float giftBar = 0)
 	{
 		Game.Run();
 		PlayerStatistics.updateValue("IAP_Double_Coins", coinsMultiplier);
+		PlayerStatistics.updateValue("User_SP", giftBar);
 		Game.RideTo(8, 17);
 		coins = Game.Stat("Run_Coins");
 		Game.WaitFor("Next");
@@ -48,11 +49,10 @@ public class EndOfRunTests
 	public void StatsRules_DoubleCoinsDoublesTheCreditAndAClaimedGiftPaysAndEmptiesTheBar()
 	{
 		float coins;
-		endPanelLogic panel = EndRun(out coins, 2);
+		endPanelLogic panel = EndRun(out coins, 2, 0.5f);
 		Assert.Equal(2 * coins, Game.Stat("User_Coins"));
 
 		Engine.Run(30);
-		PlayerStatistics.updateValue("User_SP", 0.5f);
 		float headstarts = Game.Stat("User_Headstarts");
 		Game.Click("giftGhostClick");
 		Engine.Run(5);

@@ -25,6 +25,7 @@ static class Game
 		WorldMovement.Distance = 0;
 		WorldMovement.AddedScore = 0;
 		WorldMovement.timeStopped = 1;
+		TutorialMovement.SetMove = false;
 		WorldMovement.userLevel = 1;
 		ghostControler.death = 0;
 		Time.timeScale = 1;

@@ -7,13 +7,45 @@ using Xunit;
 public class MendTests
 {
 	[Fact]
-	public void DoubleTapGhostingFillsItsRingByTheGhostingUpgrade()
+	public void TheMenuDoesNotGhost_ASecondNitroKeepsTheSpeedBefore_AJumpCountsItsTotal_SoundOffEndsTheRun_NoGiftUnearned()
 	{
-		ghostControler rider = Game.Run();
-		PlayerStatistics.updateValue("Collectible_Ghosting_Level", 6);
+		// The world stands on the menu, so a double tap spends no ghosting
+		Game.MainLevel();
 		EasyTouch.Raise("doubletap");
-		Assert.True(Game.Find<ClickableCollectiblesLogic>().GhostTimer.fillAmount > 0.95f);
-		Assert.Equal(1, Game.Stat("Run_Chostings"));
+		Assert.Equal(10, Game.Stat("User_Ghostings"));
+		Game.Click("openPanelOptions");
+		Game.Click("toggleSound");
+		Game.Click("closePanelOptions");
+		Game.Click("FastPlay");
+		Engine.Run(2);
+		ghostControler rider = Game.Find<ghostControler>();
+
+		Engine.Press("left");
+		Game.RideTo(3, 6);
+		Engine.Press("up");
+		Game.RideTo(3, 14);
+		Assert.Equal(1, Game.Stat("Total_JumpObstacles"));
+
+		// A ghost begun in nitro passes the crash to the next round's nitro; each comes back to the speed before nitro
+		Engine.Press("right");
+		Game.RideTo(7, 9);
+		EasyTouch.Raise("doubletap");
+		Game.RideTo(15, 9);
+		Assert.Equal(2, Game.Stat("Run_PickNitro"));
+		for (int frames = 0; frames < 900 && rider.is_nitroing == 1; frames++) Engine.Frame(Program.Step);
+		Engine.Run(4);
+		Assert.InRange(WorldMovement.Speed, 20, 25);
+
+		// The run ends with the sound off and the stats panel comes to its buttons, with no gift earned
+		Game.RideTo(16, 17);
+		Game.WaitFor("Next");
+		Game.Click("Next");
+		Engine.Run(30);
+		Assert.DoesNotContain("Exception", Game.Log);
+		Assert.True(Game.Find<HUDControl>().endPanelLogic.heroicsBtn.activeSelf);
+		float hearts = Game.Stat("User_Hearts");
+		Assert.False(Program.Click("giftHeartClick"));
+		Assert.Equal(hearts, Game.Stat("User_Hearts"));
 	}
 
 	[Fact]

@@ -172,8 +172,14 @@ public class RunTests
 		Game.RideTo(7, 9);
 		Assert.InRange(WorldMovement.Speed, 30, 30.5f);
 		Assert.Equal(1, rider.is_nitroing);
-		Game.RideTo(7, 13);
+		// The airplane waits in the right lane of the next block; up lifts it a height lane
+		Engine.Press("right");
+		Game.RideTo(8, 13);
 		Assert.Equal(1, rider.is_Airplane);
+		Engine.Run(1.5f);
+		Engine.Press("up");
+		Engine.Run(1);
+		Assert.Equal(6, rider.transform.position.y, 1);
 
 		Engine.Run(15);
 		Assert.Equal(1, WorldMovement.userLevel);

@@ -16,15 +16,14 @@ public class SceneryTests
 	[Fact]
 	public void TheCourseSceneryPlays_TrafficGlassPoliceJumpersAIRidersDriftingCameraEffectsAndAnimations()
 	{
-		// The second block, laid at the start, holds a car: it waits while the world stands and drives once it moves
+		// The second block, laid at the start, holds a car: seen while the world stands (speed 0), it waits; laid
+		// again in the next round, it drives
 		Game.MainLevel();
 		vehicle car = Game.Find<vehicle>();
 		float carZ = car.transform.localPosition.z;
-		Engine.Run(1);
-		Assert.Equal(carZ, car.transform.localPosition.z);
 		Game.Click("FastPlay");
 		Engine.Run(2);
-		Assert.True(car.transform.localPosition.z > carZ + 5);
+		Assert.Equal(carZ, car.transform.localPosition.z);
 
 		ghostControler rider = Game.Find<ghostControler>();
 		Game.RideTo(3, 14);
@@ -52,7 +51,9 @@ public class SceneryTests
 		Game.RideTo(6, 3);
 		Transform balloon = GameObject.Find("Balloon").transform;
 		float balloonZ = balloon.localPosition.z;
+		float laidZ = car.transform.localPosition.z;
 		Game.RideTo(6, 17);
+		Assert.True(car.transform.localPosition.z > laidZ + 1);
 		Assert.True(Time.timeScale < 1);
 		Assert.True(balloon.localPosition.z > balloonZ);
 		Game.RideTo(7, 4);

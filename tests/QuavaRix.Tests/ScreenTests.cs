@@ -214,12 +214,15 @@ public class EggAndSelectionTests
 	{
 		ghostControler rider = Game.Run();
 		WorldMovement.Speed = 25;
+		PlayerStatistics.updateValue("Collectible_Ghosting_Level", 6);
 		EasyTouch.Raise("doubletap");
 		Assert.Equal(1, rider.is_Ghost);
 		Assert.Equal(9, Game.Stat("User_Ghostings"));
+		Assert.Equal(1, Game.Stat("Run_Chostings"));
+		Assert.True(Game.Find<ClickableCollectiblesLogic>().GhostTimer.fillAmount > 0.95f);
 		Assert.Equal(20, WorldMovement.Speed);
 		Assert.Equal(2, WorldMovement.userLevel);
-		Engine.Run(20);
+		Engine.Run(40);
 		Assert.Equal(0, rider.is_Ghost);
 		Assert.Equal(1, WorldMovement.userLevel);
 	}
@@ -338,6 +341,7 @@ public class StatsMenuSoundTests
 		Assert.Equal(0, sound.sirenBackAudioSource.volume);
 
 		WorldMovement.Speed = 40;
+		WorldMovement.timeStopped = 0;
 		AudioSystem.RevBike(1f, true);
 		Engine.Run(2);
 		Assert.InRange(sound.bikeAudioSource.pitch, 1.15f, 1.25f);

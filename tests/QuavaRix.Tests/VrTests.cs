@@ -81,8 +81,8 @@ public class VrTests
 
 		Game.Click("Reload");
 		Engine.Run(1.5f);
-		EasyTouch.Raise("doubletap");
 		EasyTouch.Raise("tap");
+		EasyTouch.Raise("doubletap");
 		Engine.Run(10);
 		Assert.Equal(0, ghostControler.death);
 		Assert.Equal("2/2", Game.Find<TutorialLogic>().counter_label.text);

@@ -512,6 +512,11 @@ namespace QuavaRix.StatsSystem
 	}
 
 //-----------------------
+	public static bool hasKey(string key)
+	{
+		return _map.ContainsKey(key);
+	}
+
     public static float getValue(string keyToLookFor)
     {
         if (!_map.ContainsKey(keyToLookFor))
