@@ -15,7 +15,7 @@ public static class Levels
 {
 	public static readonly List<string> Names = new List<string> { "loader", "mainscene", "friendsboard", "questharness", "vr1", "vr2" };
 
-	/// <summary>Where the friends-board test level sends its scores: FRIENDSBOARD_URL, else FriendsBoard's own default.</summary>
+	/// <summary>Where the friends boards send their scores: FRIENDSBOARD_URL, else FriendsBoard's own default.</summary>
 	public static string FriendsBoardURL = Environment.GetEnvironmentVariable("FRIENDSBOARD_URL") ?? "localhost:3000/friendsboard";
 
 
@@ -444,6 +444,9 @@ public static class Levels
 		Child("Picture", portrait).AddComponent<UITexture>();
 		markers.FBMarker = GameObject.Prefab("FBMarker");
 		markers.FBMarker.AddComponent<Rigidbody>();
+
+		// The friends board sends to the address the friends-board test level uses
+		((FriendsBoard)made[typeof(FriendsBoard)]).FriendsBoardServiceURL = FriendsBoardURL;
 	}
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -12,9 +13,15 @@ public class socialPlatform {
 	}
 
 	/// <summary>
-	/// The player's percentile for the score; -1 until authenticated, 0 (no leaderboard answer yet) after.
+	/// The player's percentile for the score: the share of the best-score leaderboard's scores below it; -1 until
+	/// authenticated.
 	/// </summary>
 	public static float Percentile (double score) {
-		return authenticated ? 0 : -1;
+		if (!authenticated) return -1;
+		float percentile = 0;
+		Social.LoadScores("Best_Score", scores => {
+			if (scores.Length > 0) percentile = 100f * scores.Count(s => s.value < score) / scores.Length;
+		});
+		return percentile;
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game's friends-board server: not the real service. It keeps the players' scores in memory
-// and answers FriendsBoard's requests on 127.0.0.1.
+// and answers FriendsBoard's requests on this machine's loopback names, 127.0.0.1 and localhost.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +23,7 @@ public class FriendsBoardServer : IDisposable
 	public FriendsBoardServer(int port)
 	{
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Prefixes.Add("http://localhost:" + port + "/");
 	}
 
 	public void Start()

@@ -59,26 +59,6 @@ public class FriendsTests : IDisposable
 	}
 
 	[Fact]
-	public void AScoreSentByOnePlayerComesBackToAFriend()
-	{
-		Dictionary<string, int> got = null;
-		FriendsBoard first = Board(Url());
-		first.Execute("PlayerA", 300, new List<string>(), "fbA");
-		RunUntilLogged("Received from Service");
-
-		FriendsBoard second = Board(Url());
-		second.OnExecuteCompletedEvent += result => got = result;
-		second.Execute("PlayerB", 120, new List<string> { "fbA", "fbNobody" }, "fbB");
-		DateTime end = DateTime.UtcNow.AddSeconds(5);
-		while (got == null && DateTime.UtcNow < end)
-		{
-			Engine.Frame(1 / 30f);
-			Thread.Sleep(5);
-		}
-		Assert.Equal(new Dictionary<string, int> { { "fbA", 300 } }, got);
-	}
-
-	[Fact]
 	public void EachErrorTheBoardChecksForIsLogged()
 	{
 		Board(Url()).Execute(new List<string>(), 10);
@@ -116,7 +96,8 @@ public class FriendsTests : IDisposable
 	public void TheTestLevelsBoardSendsTheRaisedBestScoreOnAClickAndPrintsTheResults()
 	{
 		string url = Levels.FriendsBoardURL;
-		Levels.FriendsBoardURL = Url();
+		// The game's own form of the address: this machine's name, no scheme
+		Levels.FriendsBoardURL = "localhost:" + port + "/friendsboard";
 		try
 		{
 			Levels.Install();

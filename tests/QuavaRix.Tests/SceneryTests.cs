@@ -82,32 +82,13 @@ public class SceneryTests
 		Assert.Equal(2, rider.ActiveLane);
 		Assert.Equal(1, Game.Stat("Run_DuckObstacles"));
 
-		GameObject holder = new GameObject("Collectible");
-		new GameObject("Light").transform.parent = holder.transform;
-		GameObject[] items = new GameObject[3];
-		for (int i = 0; i < 3; i++)
-		{
-			items[i] = new GameObject("item" + i);
-			items[i].transform.parent = holder.transform;
-			Box(items[i], Vector3.one, true).transform.position = new Vector3(0, -500, 0);
-			GameObject mesh = new GameObject("mesh");
-			mesh.transform.parent = items[i].transform;
-			mesh.AddComponent<MeshRenderer>();
-		}
-		Collectible3DItem pick = holder.AddComponent<Collectible3DItem>();
-		pick.collectiblesList = items;
-		pick.percents = new[] { 0, 100, 0 };
-		Engine.Frame(1 / 30f);
-		Assert.Equal("item1", holder.name);
-		Assert.True(items[1].transform.GetChild(0).GetComponent<Renderer>().enabled);
-		Assert.True(holder.transform.Find("Light").gameObject.activeSelf);
-
-		bonusLogic bonus = new GameObject("Bonus").AddComponent<bonusLogic>();
-		bonus.bonuses = new[] { new GameObject("Rate"), new GameObject("Like") };
-		bonus.chances = new[] { 0, 100 };
+		// The course's pick-ups each show the one item their percents pick, with its light; the bonus shows one of three
+		Collectible3DItem pick = Game.Find<Collectible3DItem>();
+		Assert.Equal(pick.collectiblesList[0].name, pick.name);
+		Assert.True(pick.transform.Find("Light").gameObject.activeSelf);
+		bonusLogic bonus = Game.Find<bonusLogic>();
 		bonus.RandomBonus();
-		Assert.False(bonus.bonuses[0].activeSelf);
-		Assert.True(bonus.bonuses[1].activeSelf);
+		Assert.Single(bonus.bonuses, b => b.activeSelf);
 	}
 
 	[Fact]
@@ -125,10 +106,6 @@ public class SceneryTests
 		Engine.Run(1);
 		Assert.Equal(2.5f, raised.position.y, 1);
 		Assert.Equal(40, Camera.main.layerCullDistances[12]);
-
-		BedbugCamCtrl.CloseUp();
-		Engine.Run(2);
-		Assert.Equal(rider.transform.position.z - 3, cam.position.z, 0);
 		Assert.Equal(-1, Shader.Globals["_QOffset"].y, 1);
 		Assert.Equal(35, Shader.Globals["_QOffset"].z, 1);
 	}

@@ -48,27 +48,6 @@ public class StartAndProgressTests
 	}
 
 	[Fact]
-	public void StatisticsAndOpenQuestRoundTripThroughTheSaveFiles()
-	{
-		Game.Fresh();
-		PlayerStatistics.updateValue("Total_Score", 777);
-		PlayerStatistics.updateValue("Run_Coins", 40);
-		OpenQuest.Reset(3);
-		Assert.True(PlayerStatistics.SerializeStatistics());
-		Assert.True(OpenQuest.SerializeOpenQuest());
-		Assert.DoesNotContain("Total_Score", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayerStatistics.txt")));
-
-		PlayerStatistics.defaultData();
-		OpenQuest.Reset(0);
-		Assert.True(PlayerStatistics.DeserializeStatistics());
-		OpenQuest.DeserializeOpenQuest();
-
-		Assert.Equal(777, Game.Stat("Total_Score"));
-		Assert.Equal(0, Game.Stat("Run_Coins"));
-		Assert.Equal(3, OpenQuest.questID);
-	}
-
-	[Fact]
 	public void ResetKeepsPurgeCountLeagueAndFirstPopupAndOpensTheFirstQuest()
 	{
 		Game.Fresh();

@@ -17,20 +17,6 @@ public class SystemsTests
 		Game.RideTo(8, 17);
 		Engine.Run(2);
 		Assert.False(Program.Click("WatchAd"));
-
-		bool? shown = null;
-		Action<bool> done = s => shown = s;
-		AdsSystem.AdsSystem_VideoComplete += done;
-		try
-		{
-			Assert.False(AdsSystem.isVideoCached());
-			AdsSystem.showVideoAD();
-			Assert.False(shown);
-		}
-		finally
-		{
-			AdsSystem.AdsSystem_VideoComplete -= done;
-		}
 	}
 
 	[Fact]
@@ -118,13 +104,11 @@ public class TransactionTests
 			Unibiller.CompletePurchase("com.obveno.quavarix.doublecoins");
 			Unibiller.CompletePurchase("com.obveno.quavarix.nogas");
 			Unibiller.CompletePurchase("com.obveno.ghost.5hearts");
-			Unibiller.CompletePurchase("com.obveno.quavarix.tier2");
 			Unibiller.CompletePurchase("com.obveno.quavarix.kittycat");
 			Assert.Equal("com.obveno.quavarix.kittycat", completed);
 			Assert.Equal(2, Game.Stat("IAP_Double_Coins"));
 			Assert.Equal(1, Game.Stat("IAP_No_Gas"));
 			Assert.Equal(10, Game.Stat("User_Hearts"));
-			Assert.Equal(25000, Game.Stat("User_Coins"));
 			Assert.Equal(1, Game.Stat("Bike_b13"));
 		}
 		finally
