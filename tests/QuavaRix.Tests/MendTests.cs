@@ -7,7 +7,7 @@ using Xunit;
 public class MendTests
 {
 	[Fact]
-	public void TheMenuDoesNotGhost_ASecondNitroKeepsTheSpeedBefore_AJumpCountsItsTotal_SoundOffEndsTheRun_NoGiftUnearned()
+	public void TheMenuDoesNotGhost_ASecondNitroKeepsTheSpeedBefore_SoundOffEndsTheRun_NoGiftUnearned()
 	{
 		// The world stands on the menu, so a double tap spends no ghosting
 		Game.MainLevel();
@@ -20,14 +20,7 @@ public class MendTests
 		Engine.Run(2);
 		ghostControler rider = Game.Find<ghostControler>();
 
-		Engine.Press("left");
-		Game.RideTo(3, 6);
-		Engine.Press("up");
-		Game.RideTo(3, 14);
-		Assert.Equal(1, Game.Stat("Total_JumpObstacles"));
-
 		// A ghost begun in nitro passes the crash to the next round's nitro; each comes back to the speed before nitro
-		Engine.Press("right");
 		Game.RideTo(7, 9);
 		EasyTouch.Raise("doubletap");
 		Game.RideTo(15, 9);

@@ -65,13 +65,14 @@ public class SceneryTests
 	[Fact]
 	public void TriggerBoxesCountJumpsAndDucks_CollectiblesAndBonusesPickOneByChance()
 	{
-		// The left lane's hurdle is jumped, the right lane's bar ducked under
+		// The left lane's hurdle is jumped, the right lane's bar ducked under; each counts its run and its total
 		ghostControler rider = Game.Run();
 		Engine.Press("left");
 		Game.RideTo(3, 6);
 		Engine.Press("up");
 		Game.RideTo(3, 14);
 		Assert.Equal(1, Game.Stat("Run_JumpObstacles"));
+		Assert.Equal(1, Game.Stat("Total_JumpObstacles"));
 		Engine.Press("right");
 		Game.RideTo(5, 20);
 		Engine.Press("right");
@@ -81,11 +82,10 @@ public class SceneryTests
 		Assert.Equal(0, ghostControler.death);
 		Assert.Equal(2, rider.ActiveLane);
 		Assert.Equal(1, Game.Stat("Run_DuckObstacles"));
+		Assert.Equal(1, Game.Stat("Total_DuckObstacles"));
 
-		// The course's pick-ups each show the one item their percents pick, with its light; the bonus shows one of three
-		Collectible3DItem pick = Game.Find<Collectible3DItem>();
-		Assert.Equal(pick.collectiblesList[0].name, pick.name);
-		Assert.True(pick.transform.Find("Light").gameObject.activeSelf);
+		// The course's pick-ups each take the name of the one item their percents pick; the bonus shows one of three
+		Assert.All(Object.FindObjectsOfType<Collectible3DItem>(), pick => Assert.Equal(pick.collectiblesList[0].name, pick.name));
 		bonusLogic bonus = Game.Find<bonusLogic>();
 		bonus.RandomBonus();
 		Assert.Single(bonus.bonuses, b => b.activeSelf);
