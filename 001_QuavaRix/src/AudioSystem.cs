@@ -111,11 +111,13 @@ public class AudioSystem : MonoBehaviour {
 			ambientAudioSource.enabled =false;
 			bikeAudioSource.enabled =false;
 			sirenAudioSource.enabled=false;
+			sirenBackAudioSource.enabled=false;
 			nitroAudioSource.enabled=false;
 		}else{
 			ambientAudioSource.enabled =true;
 			bikeAudioSource.enabled =true;
 			sirenAudioSource.enabled=true;
+			sirenBackAudioSource.enabled=true;
 			nitroAudioSource.enabled=true;
 		}
 

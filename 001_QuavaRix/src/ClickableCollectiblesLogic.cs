@@ -401,9 +401,9 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
                 }
                 else { StopCoroutine("startTimedNitro"); }
 
-				// The current speed is saved before nitro forces the speed to 30, on the first
-				// activation only. startTimedNitro restores the saved value when nitro ends.
-				if(Player.is_nitroing == 0) Player.tempSpeed=WorldMovement.Speed;
+				// The current speed is saved before nitro forces the speed to 30, only when no nitro,
+				// ghost or airplane has a saved speed still to restore. startTimedNitro restores it.
+				if(Player.is_nitroing == 0 && Player.is_Ghost == 0 && Player.is_Airplane == 0) Player.tempSpeed=WorldMovement.Speed;
 				WorldMovement.Speed=30;
 				
 				upp = PlayerStatistics.getValue("Collectible_Nitro_Level");
@@ -430,6 +430,8 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
 				}
 				else { StopCoroutine("startTimedAirplane"); }
 				
+				// The speed unGhost restores when the flight ends is saved as nitro saves it.
+				if(Player.is_nitroing == 0 && Player.is_Ghost == 0 && Player.is_Airplane == 0) Player.tempSpeed=WorldMovement.Speed;
 				Player.is_Airplane = 1;
 				Player.planeSmoke.enableEmission =true;
 				// The plane flies in the centre lane. startTimedAirplane calls

@@ -42,7 +42,9 @@ public class PoolManager : MonoBehaviour {
 		go.SetActive(false);
 	}
 
+	/// <summary>As BroadcastMessage, reaches active objects only: a block's put-away copies wait for their own Spawn.</summary>
 	private static void Broadcast (Transform t, string message) {
+		if (!t.gameObject.activeSelf) return;
 		t.gameObject.SendMessage(message);
 		foreach (Transform child in t)
 		{

@@ -17,6 +17,10 @@ public class bonusLogic : MonoBehaviour {
 
 	public HQSystem HQSystem;
 
+	void OnSpawned(){
+		RandomBonus();
+	}
+
 	public void RandomBonus(){
 		// Picks 0 to 99, each bonus owning the range [running sum, running sum + chance); if
 		// chances total under 100, some rolls show no bonus.

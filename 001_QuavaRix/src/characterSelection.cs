@@ -516,9 +516,9 @@ public class characterSelection : MonoBehaviour
 	public void GoGhost(){
 		this.ghostControler.is_Ghost = 1;
 		this.ghostControler.coinsNum = 2;
-		// Speed is saved only when positive and not during nitro, so unGhost restores the last
-		// positive speed before nitro rather than 0 or 30.
-		if(WorldMovement.Speed>0 && this.ghostControler.is_nitroing == 0){
+		// Speed is saved only when positive and not during nitro or a flight, so unGhost restores
+		// the last positive speed before them rather than 0 or 30.
+		if(WorldMovement.Speed>0 && this.ghostControler.is_nitroing == 0 && this.ghostControler.is_Airplane == 0){
 			this.ghostControler.tempSpeed = WorldMovement.Speed;
 		}
 		print("TempSpeed "+this.ghostControler.tempSpeed);

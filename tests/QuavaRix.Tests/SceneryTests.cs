@@ -84,11 +84,9 @@ public class SceneryTests
 		Assert.Equal(1, Game.Stat("Run_DuckObstacles"));
 		Assert.Equal(1, Game.Stat("Total_DuckObstacles"));
 
-		// The course's pick-ups each take the name of the one item their percents pick; the bonus shows one of three
+		// The course's pick-ups each take the name of the one item their percents pick; the laid bonus shows one of three
 		Assert.All(Object.FindObjectsOfType<Collectible3DItem>(), pick => Assert.Equal(pick.collectiblesList[0].name, pick.name));
-		bonusLogic bonus = Game.Find<bonusLogic>();
-		bonus.RandomBonus();
-		Assert.Single(bonus.bonuses, b => b.activeSelf);
+		Assert.Single(Game.Find<bonusLogic>().bonuses, b => b.activeSelf);
 	}
 
 	[Fact]
