@@ -12,10 +12,9 @@ public class Collectible3DItem : MonoBehaviour {
 	
 	void Start ()
 	{
+		LightAnim = transform.Find("Light").gameObject;
 		if (Application.isPlaying)
 			RandomSpawn();
-		
-		LightAnim = transform.Find("Light").gameObject;
 	}
 
 	void RandomSpawn()

@@ -166,20 +166,23 @@ public class FriendsBoard : MonoBehaviour {
                             }
                         }
 
-                        OnExecuteCompletedEvent(result);
+                        if (OnExecuteCompletedEvent != null)
+                            OnExecuteCompletedEvent(result);
                     }
                 }
             }
             catch (Exception ex)
             {
                 Debug.LogError("FriendsBoard:GetData - Error: The service response could not be parsed, it may not be a valid JSON string. \nDetails:" + ex.Message);
-                OnExecuteCompletedEvent(result);
+                if (OnExecuteCompletedEvent != null)
+                    OnExecuteCompletedEvent(result);
             }
         }
         else
         {
             Debug.LogError("FriendsBoard:GetData - Error in connecting to the store service:" + boardWWW.error);
-            OnExecuteCompletedEvent(null);
+            if (OnExecuteCompletedEvent != null)
+                OnExecuteCompletedEvent(null);
         }
 
         result = null;

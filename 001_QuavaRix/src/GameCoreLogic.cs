@@ -43,7 +43,10 @@ public class GameCoreLogic : MonoBehaviour
 	{
 		GameCoreLogic[] objs = FindObjectsOfType<GameCoreLogic>();
         if (objs.Length > 1)
+        {
             DestroyImmediate(this);
+            return;
+        }
         
         Application.targetFrameRate = targetFps;
         PlayerStatistics.DeserializeStatistics();
@@ -102,7 +105,7 @@ public class GameCoreLogic : MonoBehaviour
 		{
 			yield return new WaitForSeconds(.5f);
 				
-			asyncOperation = Application.LoadLevelAsync(1);
+			asyncOperation = Application.LoadLevelAsync(levelToLoad);
 			yield return asyncOperation;
 		}
 		
@@ -118,7 +121,7 @@ public class GameCoreLogic : MonoBehaviour
 
 	public void Update()
 	{
-		if (asyncOperation != null && !asyncOperation.isDone)
+		if (asyncOperation != null && !doneLoadingScene)
 		{
 			curProgress = asyncOperation.progress * 100;
 			if (oldProgress + 10f < curProgress)

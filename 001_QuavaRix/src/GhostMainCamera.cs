@@ -12,7 +12,7 @@ public class GhostMainCamera : MonoBehaviour
 	private int cameraDrop;
 	void LateUpdate ()
 	{
-		Vector3 wantedPosition2 = Target.TransformPoint(Target.position.x, Height, -Distance);
+		Vector3 wantedPosition2 = Target.TransformPoint(0, Height, -Distance);
 		
 		Vector3 currentPosition = transform.position;
 		

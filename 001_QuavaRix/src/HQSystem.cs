@@ -448,8 +448,8 @@ public class HQSystem : MonoBehaviour {
 	}
 	
 	public void playVideoAd(){
-		// Each call subscribes again, and rewardFromAd removes one subscription per callback.
-		// Tapping twice before the first video ends would pay twice.
+		// Subscribed once however often it is tapped; rewardFromAd removes it on the callback.
+		AdsSystem.AdsSystem_VideoComplete -= rewardFromAd;
 		AdsSystem.AdsSystem_VideoComplete += rewardFromAd;
 		AdsSystem.showVideoAD();	
 	}

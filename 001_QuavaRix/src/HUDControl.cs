@@ -158,6 +158,7 @@ public class HUDControl : MonoBehaviour{
 		if(Input.GetKeyDown(KeyCode.Escape)&&MenuActive == 1)
 		{
 			DialogSystem.Dialog("Exit Game","Are you sure you want to exit the game?","Yes","No");
+			DialogSystem.OnDialogClicked -= HandleOnDialogClicked;
 			DialogSystem.OnDialogClicked += HandleOnDialogClicked;
 		}
 
@@ -191,12 +192,12 @@ public class HUDControl : MonoBehaviour{
 
 	void HandleOnDialogClicked(string obj)
 	{
-		// Only "Select1" quits. Any other answer subscribes the handler again.
+		// Only "Select1" quits. Any other answer lets go of the handler; the next Escape subscribes it again.
 		if(obj == "Select1")
 		{
 			Application.Quit();
 		}else{
-			DialogSystem.OnDialogClicked += HandleOnDialogClicked;
+			DialogSystem.OnDialogClicked -= HandleOnDialogClicked;
 		}
 	}
 	private void UpdateCoinsGUI()

@@ -59,6 +59,7 @@ public class MarkersSystem : MonoBehaviour
 		foreach(Marker m in ActiveMarkersList)
 		{
 			Destroy(m.sprite);	
+			Destroy(m.streetMarker);
 		}
 		ActiveMarkersList.Clear();
 		MarkersList.Clear();
@@ -283,11 +284,11 @@ public class MarkersSystem : MonoBehaviour
 			foreach(Marker marker in MarkersList)
 			{
 				if(marker.MarkerType == type)
-					exists = newMarker;
+					exists = marker;
 			}
 			
 			if(exists != null)
-				exists = newMarker;
+				exists.Distance = score;
 			else
 				MarkersList.Add(newMarker);
 		}

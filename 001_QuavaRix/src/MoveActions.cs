@@ -96,7 +96,7 @@ public class MoveActions : MonoBehaviour {
 	void Update () {
 		moveDirection.z = runningSpeed;
 		
-		if(targetLane != cachedTransform.position.x) {
+		if(Mathf.Abs(targetLane - cachedTransform.position.x) > 0.01f) {
 			moveDirection.x = MoveToPoint();
 		} else {
 			is_sliding = 0;
@@ -198,9 +198,9 @@ public class MoveActions : MonoBehaviour {
 			rightHit = 0;
 			leftHit = 0;
 			float d = Vector3.Dot(cachedTransform.forward, hit.normal);
-			// Only a normal exactly opposite the forward direction counts as a head-on crash; any
-			// other angle is treated as a side hit.
-			if (d == -1) {
+			// A normal nearly opposite the forward direction counts as a head-on crash; any other
+			// angle is treated as a side hit.
+			if (d < -0.9f) {
 				crashHit = 1;
 			} else {
 				float side = Vector3.Dot(cachedTransform.right, hit.normal);

@@ -30,6 +30,8 @@ public class QuestsGuiSystem : MonoBehaviour {
     {
         NGUITools.SetActive(gameObject, true);
         updateQuestInfo();
+        // A quest completed by skips whose panel was closed before the wait ended goes on now.
+        if (OpenQuest.isCompleted) StartCoroutine(openNextQuest());
     }
 
     public void closeQuestsPanel()
@@ -143,8 +145,8 @@ public class QuestsGuiSystem : MonoBehaviour {
         yield return new WaitForSeconds(2);
         if (OpenQuest.isCompleted)
         {
-            OpenQuest.openNextQuest();
             HandleOpenQuestOnQuestComplete(OpenQuest.questID);
+            OpenQuest.openNextQuest();
 
             // reset bools controling the award texts
             resetAwardBools();
@@ -189,11 +191,11 @@ public class QuestsGuiSystem : MonoBehaviour {
 	            break;
                 case "Heart":
                     PlayerStatistics.updateValue("User_Hearts", false, reward);
-                    NotificationSystem.addSplash(string.Format (Localization.Get("questcomplete"), obj), reward, "hearts");
+                    NotificationSystem.addSplash(string.Format (Localization.Get("questcomplete"), obj + 1), reward, "hearts");
                     break;
 	        case "level":
                     BedbugAchievements.reportProgressOn("User_Level", reward);
-	            NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), obj), reward, "level");
+	            NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), obj + 1), reward, "level");
                 break;
 
 	    }

@@ -25,8 +25,8 @@ public class StatsGUISystem : MonoBehaviour
 		{
 			StringReader reader = new StringReader(StatsList.text);
 			dataAsString = reader.ReadToEnd();
-			// Splits on '\n' only, so any '\r' left at line ends stays in the keys.
-			Items = dataAsString.Split("\n"[0]);
+			// Line ends may be "\r\n"; the '\r' is dropped so that it stays out of the keys.
+			Items = dataAsString.Replace("\r", string.Empty).Split("\n"[0]);
 			 
 			reader.Close();
 		}

@@ -73,9 +73,9 @@ public class TutorialLogic : MonoBehaviour
 			AudioSystem.PlaySound("positive", false);
 		}
 
-		// Fires only on exact equality with statTarget, so the end sequence starts once; if the
-		// stat skips past the target it never starts.
-		if (PlayerStatistics.getValue(statCounting) == statTarget) {
+		// Fires only for the counted stat on exact equality with statTarget, so the end sequence
+		// starts once; if the stat skips past the target it never starts.
+		if (_stat == statCounting && PlayerStatistics.getValue(statCounting) == statTarget) {
 
 			// Jumper hits wait an extra second before ending, so the jump can finish first.
 			if(statCounting=="Run_JumperHits"){

@@ -583,6 +583,8 @@ public class characterSelection : MonoBehaviour
 		Rocket.material.shader = GhostShader;
 		Rocket.material.color = myColor;
 		
+		// A ghost's effect still shown goes, so that unGhost has only this one to destroy.
+		Destroy(createObj);
 		createObj = (GameObject) Instantiate(ParticleEffect);
 		NcEffectBehaviour.PreloadTexture(createObj);
 		createObj.transform.parent = GhostParticle.transform;
@@ -615,7 +617,7 @@ public class characterSelection : MonoBehaviour
 		activeHeadMaterial.color = tmpColor;
 		Rocket.material.color = tmpColor;
 		BikeBody.renderer.material.color = tmpColor;
-		GhostParticle.startColor = new Color(220,220,220,255);
+		GhostParticle.startColor = new Color32(220,220,220,255);
 		GhostParticle.Play();
 		Texture2D mainTexture = Resources.Load("textures/Objects_set1TextureNoGrudge", typeof(Texture2D)) as Texture2D;
 		worldMat.mainTexture = mainTexture;
@@ -624,7 +626,8 @@ public class characterSelection : MonoBehaviour
 
 	private void Update(){
 		if(Ghosted!=isGhost){
-			GoGhost();
+			isGhost = Ghosted;
+			if(isGhost) GoGhost();
 		}
 	}
 	#endregion

@@ -68,7 +68,7 @@ public class eggSurpriseLogic : MonoBehaviour
                 clone.transform.parent = figureHolder.transform;
                 clone.transform.localPosition = new Vector3(0,0,0);
                 clone.transform.localScale = new Vector3(4,4,4);
-                clone.transform.localRotation = new Quaternion(0,0,0,0);
+                clone.transform.localRotation = Quaternion.identity;
                 eggOpenAnim["EggOpenAnim"].time = 0;
                 eggOpenAnim["EggOpenAnim"].speed = 1;
                 eggOpenAnim.Play("EggOpenAnim");
@@ -131,49 +131,49 @@ public class eggSurpriseLogic : MonoBehaviour
                         // Currency and boost models are smaller, so they override the 4x scale set
                         // above.
                         clone.transform.localScale = new Vector3(30,30,30);
-                        clone.transform.localRotation = new Quaternion(0,0,0,0);
+                        clone.transform.localRotation = Quaternion.identity;
                         break;
                     case "c11":
                         collectName.text = "+1000 Coins";
                         PlayerStatistics.updateValue("User_Coins", 1000, true);
                         clone.transform.localScale = new Vector3(30, 30, 30);
-                        clone.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                        clone.transform.localRotation = Quaternion.identity;
                         break;
                     case "c12":
                         collectName.text = "+5 Ghosts";
                         PlayerStatistics.updateValue("User_Ghostings", 5, true);
                         clone.transform.localScale = new Vector3(40, 40, 40);
-                        clone.transform.localRotation = new Quaternion(0, 197, 0, 0);
+                        clone.transform.localRotation = Quaternion.Euler(0, 197, 0);
                         break;
                     case "c13":
                         collectName.text = "+5 Rockets";
                         PlayerStatistics.updateValue("User_Rockets", 5, true);
                         clone.transform.localScale = new Vector3(40, 40, 40);
-                        clone.transform.localRotation = new Quaternion(0, 197, 0, 0);
+                        clone.transform.localRotation = Quaternion.Euler(0, 197, 0);
                         break;
                     case "c14":
                         collectName.text = "+10 Rockets";
                         PlayerStatistics.updateValue("User_Rockets", 10, true);
                         clone.transform.localScale = new Vector3(40, 40, 40);
-                        clone.transform.localRotation = new Quaternion(0, 197, 0, 0);
+                        clone.transform.localRotation = Quaternion.Euler(0, 197, 0);
                         break;
                     case "c15":
                         collectName.text = "+1 Heart";
                         PlayerStatistics.updateValue("User_Hearts", 1, true);
                         clone.transform.localScale = new Vector3(30, 30, 30);
-                        clone.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                        clone.transform.localRotation = Quaternion.identity;
                         break;
                     case "c16":
                         collectName.text = "+3 Hearts";
                         PlayerStatistics.updateValue("User_Hearts", 3, true);
                         clone.transform.localScale = new Vector3(30, 30, 30);
-                        clone.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                        clone.transform.localRotation = Quaternion.identity;
                         break;
                     case "c17":
                         collectName.text = "+5 Gas Cans";
                         PlayerStatistics.updateValue("User_GasCans", 5, true);
                         clone.transform.localScale = new Vector3(40, 40, 40);
-                        clone.transform.localRotation = new Quaternion(0, 197, 0, 0);
+                        clone.transform.localRotation = Quaternion.Euler(0, 197, 0);
                         break;
                     case "c18":
                         // Only sets the label and changes no stat.

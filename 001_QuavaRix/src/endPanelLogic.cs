@@ -290,8 +290,9 @@ public class endPanelLogic : MonoBehaviour {
 		// When the totals panel is active, the per-stat paper sequence runs. Otherwise the table
 		// is cleared, User_SP is recomputed from badges, and the badges are animated.
 		if(badgeTotalPanel.activeSelf == true){
-			StartCoroutine(startBadgeCount());
-			StartCoroutine(playRandomAnimation());
+			statsCounted = 0;
+			StartCoroutine("startBadgeCount");
+			StartCoroutine("playRandomAnimation");
 		}
 		else{
 			emptyBadgeTable();
@@ -305,10 +306,9 @@ public class endPanelLogic : MonoBehaviour {
 		foreach(Heroic _heroic in listOfHeroics){
 			totalBadgePoints += _heroic.getGiftPoints;
 		}
-		// Each gift point is worth 0.001 of bar fill, so 100 points store 0.1. The bar widgets
-		// were already filled from User_SP above, so this new value is saved but not shown until
-		// the next read.
-		float giftBarPoints = totalBadgePoints * 0.001f;
+		// Each gift point is worth 0.0005 of bar fill, as addPointsToGiftBar fills the bar, so 100
+		// points store 0.05.
+		float giftBarPoints = totalBadgePoints * 0.0005f;
 		PlayerStatistics.updateValue("User_SP", giftBarPoints, true);
 	}
 
@@ -378,10 +378,9 @@ public class endPanelLogic : MonoBehaviour {
 		// accumulates across heroics, so it is not reset here.
 		int textPoints = int.Parse(totalGiftPoints.text);
 		Tallying = AudioSystem.PlaySound("tally", true);
-		// The count moves in steps of 2, so an odd amount shows one extra. For example, 25 points
-		// ends the label 26 higher.
+		// The count moves in steps of 2, the last step of an odd amount by 1.
 		while(points>0){
-			textPoints += 2;
+			textPoints += Mathf.Min(points, 2);
 			totalGiftPoints.text = textPoints.ToString();
 			points -= 2;
 			yield return new WaitForSeconds(0.001f);
@@ -397,9 +396,9 @@ public class endPanelLogic : MonoBehaviour {
 		// Each 0.001 of fill consumes 2 label points, so 100 points shown add 0.05 to the bar.
 		float barPoint = 0.001f; //2 on total
 		Tallying = AudioSystem.PlaySound("tally", true);
-		// The loop stops at zero or below. An odd total ends the label at -1.
+		// The loop stops at zero; the last step of an odd total takes 1.
 		while(textPoints>0){
-			textPoints -= 2;
+			textPoints -= Mathf.Min(textPoints, 2);
 			giftBar.fillAmount += barPoint;
 			giftBarShadow.fillAmount += barPoint;
 			totalGiftPoints.text = textPoints.ToString();
@@ -555,12 +554,11 @@ public class endPanelLogic : MonoBehaviour {
 		float pointsToAdd = 0;
 		if(!addToGiftBar){
 			int i=0;
-			// The distance label counts in steps of multi, so with 10 it can overshoot the stat by
-			// up to 9 when the stat is not a multiple of 10.
+			// The label counts in steps of multi and ends at the stat itself.
 			while(i<pointsToCount){
 				pointsToAdd += multi;
 				yield return new WaitForSeconds(0.1f/(pointsToCount-i));
-				labelToAdd.text = pointsToAdd + stringToAdd;
+				labelToAdd.text = Mathf.Min(pointsToAdd, pointsToCount) + stringToAdd;
 				i+= multi;
 			}
 		}
@@ -782,15 +780,14 @@ public class endPanelLogic : MonoBehaviour {
 		iTween.PunchScale(badge_Paper, new Vector3(0.1f, 0.1f, 0.1f), 0.5f);
 		NGUITools.SetActive(badgeTotalPanel, true);			
 		StartCoroutine(addPoints(scoreLabel, "Run_Score", string.Empty, 1, true, false));
-		// This marks that the sequence finished. fastForwardStats then consumes this flag once and
-		// returns without applying the bonus again.
+		// This marks that the bonus is applied. fastForwardStats then returns without applying it
+		// again.
 		statsCounted = 1;
 	}
 	
 	public void fastForwardStats(){
 		if(badgeTotalPanel.activeSelf == true){
 			if(statsCounted == 1){
-				statsCounted = 0;
 				return;
 			}
 			StopCoroutine("startBadgeCount");
@@ -800,6 +797,7 @@ public class endPanelLogic : MonoBehaviour {
 			giftBar.fillAmount += pointsToAdd;
 			giftBarShadow.fillAmount += pointsToAdd;
 			PlayerStatistics.updateValue("User_SP", giftBarShadow.fillAmount, false);
+			statsCounted = 1;
 			StopCoroutine("playRandomAnimation");
 		}
 		else{
@@ -821,6 +819,6 @@ public class endPanelLogic : MonoBehaviour {
 		GhostControler.goDown();
 
 		// The loop restarts itself indefinitely, so it ends only when a coroutine stop is issued.
-		StartCoroutine(playRandomAnimation());
+		StartCoroutine("playRandomAnimation");
 	}
 }

@@ -1384,6 +1384,7 @@ public class ghostControler : MonoBehaviour
 	void OnDestroy() 
 	{
 		EasyTouch.On_Swipe -= FingerGestures_OnFingerSwipe;
+		EasyTouch.On_SwipeEnd -= FingerSwipe_Reset;
 		EasyTouch.On_DoubleTap -= FingerGestures_OnTap;
 		EasyTouch.On_LongTapStart -= FingerGestures_OnFingerLongPress;
 		EasyTouch.On_LongTapEnd -= FingerGestures_OnFingerUp;
@@ -1392,6 +1393,7 @@ public class ghostControler : MonoBehaviour
 	void OnDisable() 
 	{
 		EasyTouch.On_Swipe -= FingerGestures_OnFingerSwipe;
+		EasyTouch.On_SwipeEnd -= FingerSwipe_Reset;
 		EasyTouch.On_DoubleTap -= FingerGestures_OnTap;
 		EasyTouch.On_LongTapStart -= FingerGestures_OnFingerLongPress;	
 		EasyTouch.On_LongTapEnd -= FingerGestures_OnFingerUp;		

@@ -86,9 +86,9 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		internal static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
+		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-		internal static Quaternion Euler(float ex, float ey, float ez)
+		public static Quaternion Euler(float ex, float ey, float ez)
 		{
 			double r = Math.PI / 360.0;
 			double cx = Math.Cos(ex * r), sx = Math.Sin(ex * r);
@@ -257,6 +257,21 @@ namespace UnityEngine
 		public static int RoundToInt(float f)
 		{
 			return (int)Math.Round(f, MidpointRounding.ToEven);
+		}
+
+		public static float Min(float a, float b)
+		{
+			return Math.Min(a, b);
+		}
+
+		public static int Min(int a, int b)
+		{
+			return Math.Min(a, b);
+		}
+
+		public static float Abs(float f)
+		{
+			return Math.Abs(f);
 		}
 	}
 

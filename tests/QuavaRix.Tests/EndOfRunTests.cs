@@ -35,8 +35,11 @@ public class EndOfRunTests
 		Assert.Equal("-1%", Game.Find<bestStatsTruck>().worlddom.text);
 		panel.WorldNotActive.SetActive(false);
 		Engine.Run(30);
-		// The tally counts in tens, up to the run's score
-		Assert.InRange(float.Parse(panel.scoreLabel.text) - Game.Stat("Run_Score"), 0, 9);
+		// The tallies count in tens and end at the run's score and distance; the gift bar shows the fill that is kept
+		Assert.Equal(Game.Stat("Run_Score").ToString(), panel.scoreLabel.text);
+		Assert.Equal(Game.Stat("Run_Distance") + "m", panel.distanceLabel.text);
+		Assert.True(panel.giftBar.fillAmount > 0);
+		Assert.Equal(Game.Stat("User_SP"), panel.giftBar.fillAmount, 2);
 		Assert.True(panel.WorldNotActive.activeSelf, Game.Log);
 		Assert.False(panel.WorldActive.activeSelf, Game.Log);
 

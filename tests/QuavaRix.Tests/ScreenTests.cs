@@ -29,6 +29,11 @@ public class ScreenTests
 		Game.Click("2");
 		Assert.Equal(500, Game.Stat("User_Coins"));
 		Assert.True(OpenQuest.isCompleted);
+		// Closed before the quest goes on, it goes on when the panel is opened again
+		Game.Click("CloseQuests");
+		Engine.Run(2.5f);
+		Assert.Equal(0, OpenQuest.questID);
+		Game.Click("Quests");
 		Engine.Run(2.5f);
 		Assert.Equal(1, OpenQuest.questID);
 		Assert.Equal("Quest 2", panel.questID.text);

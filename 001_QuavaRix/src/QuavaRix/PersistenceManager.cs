@@ -38,9 +38,10 @@ namespace QuavaRix
                 System.Console.WriteLine("PersistenceManager:loadObject - Error trying to open " + fullFilename);
                 return null;
             }
-            string testString = Decrypt(tr.ReadToEnd().ToString());
+            string fileText = tr.ReadToEnd().ToString();
     
             tr.Close();    
+            string testString = Decrypt(fileText);
             
             return testString;
         }
