@@ -28,6 +28,9 @@ public class WorldMovement : MonoBehaviour {
 
 	void Awake () {
 		startPosition = transform.position;
+		// A level left in a ghost keeps its slower, steady speed in these statics; a new world starts afresh.
+		Speed = StartSpeed;
+		DoNotSpeedUp = false;
 	}
 
 	void Update () {

@@ -93,5 +93,12 @@ public class VrTests
 		Engine.Run(0.5f);
 		Assert.Equal("vr2", Application.loadedLevelName);
 		Assert.Contains("couldn't be loaded", Game.Log);
+
+		// The level was left in its ghost; a run on the main level starts at the start speed and speeds up
+		Game.Click("Return");
+		Engine.Run(1.5f);
+		Game.Click("FastPlay");
+		Engine.Run(6);
+		Assert.InRange(WorldMovement.Speed, 20.1f, 22);
 	}
 }
