@@ -358,17 +358,7 @@ public class ghostControler : MonoBehaviour
 				// crashing. Time scale is restored so the crash plays at normal speed.
 				if (closeCallingLeft == 1 || closeCallingRight == 1) 
 				{
-					iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-					{
-						"x",
-						lanes[prevLane],
-						"time",
-						0.1f,
-						"delay",
-						0f,
-						"islocal",
-						true
-					}));
+					iTween.MoveTo(thisGameObject, iTween.Hash("x", lanes[prevLane], "time", 0.1f, "delay", 0f, "islocal", true));
 					Time.timeScale = 1f;
 					unpause = 0;
 					closeCallingLeft = 0;
@@ -377,13 +367,13 @@ public class ghostControler : MonoBehaviour
 				
 				crashCharacter(collName);
 			} else if (armored == 1) {
-				base.StartCoroutine(SlowMo());
+				StartCoroutine(SlowMo());
 				iTween.ShakePosition(Camera.main.gameObject, new Vector3(0.2f, 0.2f, 0.3f),  0.2f);
 				AudioSystem.PlaySound ("Voice_boyCrash",false,0);
 				GameLogic.GetComponent<ArmorScript>().armorEndTime();
 				armored = 0;
 				characterCollisions = false;
-				base.StartCoroutine(turnCollisionOn(3f));
+				StartCoroutine(turnCollisionOn(3f));
 			}
 		}
 	}
@@ -1140,17 +1130,17 @@ public class ghostControler : MonoBehaviour
 			if (collName.IndexOf("ClosedUpDown") > -1) 
 			{
 			
-			base.animation.CrossFade("Death1");
+			animation.CrossFade("Death1");
 			newCrashAnim.Emit(1);
 			
 			}
 			else
 			{
-			base.animation.CrossFade("DeathUnder");
+			animation.CrossFade("DeathUnder");
 			}
 		} else if(collName == "wellCollider"){
 			
-			base.animation.CrossFade("deathByCroc");
+			animation.CrossFade("deathByCroc");
 			
 		} else 
 		{
@@ -1160,7 +1150,7 @@ public class ghostControler : MonoBehaviour
 			// overlap the obstacle.
 			parentTransform.parent.position -= new Vector3(0.0f, 0.0f, 1.0f);
 			
-			base.animation.CrossFade("Death1");
+			animation.CrossFade("Death1");
 
 		}
 		
@@ -1712,26 +1702,8 @@ public class ghostControler : MonoBehaviour
         AudioSystem.PlaySound("Crash1",0.5f, false, 0);
 		AudioSystem.PlaySound("Voice_boyOh", false, 0);
 		
-        iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-        {
-            "x",
-            hitPosition,
-            "time",
-            0.2f,
-            "islocal",
-            true
-        }));
-        iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-        {
-            "x",
-            lanes[ActiveLane],
-            "time",
-            0.4f,
-            "delay",
-            0.1f,
-            "islocal",
-            true
-        }));
+        iTween.MoveTo(thisGameObject, iTween.Hash("x", hitPosition, "time", 0.2f, "islocal", true));
+        iTween.MoveTo(thisGameObject, iTween.Hash("x", lanes[ActiveLane], "time", 0.4f, "delay", 0.1f, "islocal", true));
 		if ( is_Ghost == 1 ) 
 		{
 		
@@ -1760,26 +1732,8 @@ public class ghostControler : MonoBehaviour
         PlayerStatistics.updateValue("Run_Bump", 1f, true);
         AudioSystem.PlaySound("Crash1",0.5f, false, 0);
         AudioSystem.PlaySound("Voice_boyOh", false, 0);
-        iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-        {
-            "x",
-            hitPosition,
-            "time",
-            0.2f,
-            "islocal",
-            true
-        }));
-        iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-        {
-            "x",
-            lanes[ActiveLane],
-            "time",
-            0.4f,
-            "delay",
-            0.1f,
-            "islocal",
-            true
-        }));
+        iTween.MoveTo(thisGameObject, iTween.Hash("x", hitPosition, "time", 0.2f, "islocal", true));
+        iTween.MoveTo(thisGameObject, iTween.Hash("x", lanes[ActiveLane], "time", 0.4f, "delay", 0.1f, "islocal", true));
 		if ( is_Ghost == 1 ) 
 		{
 			return;
@@ -1873,29 +1827,9 @@ public class ghostControler : MonoBehaviour
             ActiveLane++;
             is_falling = 0;
             iTween.Stop(thisGameObject);
-            iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-            {
-                "x",
-                this.lanes[this.ActiveLane],
-                "time",
-                1.2f - speedLevel/50,
-				"easetype",
-				easeTypeChanged,
-                "islocal",
-                true
-            }));
+            iTween.MoveTo(thisGameObject, iTween.Hash("x", this.lanes[this.ActiveLane], "time", 1.2f - speedLevel/50, "easetype", easeTypeChanged, "islocal", true));
 			
-            iTween.MoveTo(GameCamera, iTween.Hash(new object[]
-            {
-                "x",
-                lanes[ActiveLane],
-                "time",
-                1.5f,
-				"easetype",
-				easeTypeChanged,
-                "islocal",
-                true
-            }));
+            iTween.MoveTo(GameCamera, iTween.Hash("x", lanes[ActiveLane], "time", 1.5f, "easetype", easeTypeChanged, "islocal", true));
 			
 			if ( characterTransform.position.y > 0.3f && is_grounded == 1 ) 
 			{
@@ -1982,29 +1916,9 @@ public class ghostControler : MonoBehaviour
             ActiveLane--;
             is_falling = 0;
             iTween.Stop(thisGameObject);
-            iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-            {
-                "x",
-                lanes[this.ActiveLane],
-                "time",
-                1.2f - speedLevel/50,
-				"easetype",
-				easeTypeChanged,
-                "islocal",
-                true
-            }));
+            iTween.MoveTo(thisGameObject, iTween.Hash("x", lanes[this.ActiveLane], "time", 1.2f - speedLevel/50, "easetype", easeTypeChanged, "islocal", true));
 			
-            iTween.MoveTo(GameCamera, iTween.Hash(new object[]
-            {
-                "x",
-                lanes[ActiveLane],
-                "time",
-                1.5f,
-				"easetype",
-				easeTypeChanged,
-                "islocal",
-                true
-            }));
+            iTween.MoveTo(GameCamera, iTween.Hash("x", lanes[ActiveLane], "time", 1.5f, "easetype", easeTypeChanged, "islocal", true));
 			
 			if ( characterTransform.position.y > 0.3f && controller.isGrounded ) 
 			{
@@ -2054,17 +1968,7 @@ public class ghostControler : MonoBehaviour
 		// Vertical lanes run 0 to 2, and vertLanes needs at least 3 entries.
 		if(this.ActiveVertLane != 2){
 			this.ActiveVertLane++;
-			iTween.MoveTo(thisGameObjectChild, iTween.Hash(new object[]
-            {
-                "y",
-                this.vertLanes[this.ActiveVertLane],
-                "time",
-                0.5f,
-				"easetype",
-				"easeOutQuad",
-                "islocal",
-                true
-            }));
+			iTween.MoveTo(thisGameObjectChild, iTween.Hash("y", this.vertLanes[this.ActiveVertLane], "time", 0.5f, "easetype", "easeOutQuad", "islocal", true));
 			
 		}
 	}
@@ -2073,17 +1977,7 @@ public class ghostControler : MonoBehaviour
 	{
 		if(this.ActiveVertLane != 0){
 			this.ActiveVertLane--;
-			iTween.MoveTo(thisGameObjectChild, iTween.Hash(new object[]
-            {
-                "y",
-                this.vertLanes[this.ActiveVertLane],
-                "time",
-                0.5f,
-				"easetype",
-				"easeOutQuad",
-                "islocal",
-                true
-            }));
+			iTween.MoveTo(thisGameObjectChild, iTween.Hash("y", this.vertLanes[this.ActiveVertLane], "time", 0.5f, "easetype", "easeOutQuad", "islocal", true));
 		}
 	}
 	
@@ -2101,29 +1995,9 @@ public class ghostControler : MonoBehaviour
 			if (!CharacterAnimation["AirplaneStart"].enabled) 
 				CharacterAnimation.CrossFade("AirplaneRight");
 			
-            iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-            {
-                "x",
-                newLane,
-                "time",
-                0.5f,
-				"easetype",
-				"easeOutQuad",
-                "islocal",
-                true
-            }));
+            iTween.MoveTo(thisGameObject, iTween.Hash("x", newLane, "time", 0.5f, "easetype", "easeOutQuad", "islocal", true));
 			
-            iTween.MoveTo(GameCamera, iTween.Hash(new object[]
-            {
-                "x",
-                newLane/1.1f,
-                "time",
-                0.6f,
-				"easetype",
-				"easeOutQuad",
-                "islocal",
-                true
-            }));
+            iTween.MoveTo(GameCamera, iTween.Hash("x", newLane/1.1f, "time", 0.6f, "easetype", "easeOutQuad", "islocal", true));
 		}
 	}
 	
@@ -2141,29 +2015,9 @@ public class ghostControler : MonoBehaviour
 			if (!CharacterAnimation["AirplaneStart"].enabled) 
 				CharacterAnimation.CrossFade("AirplaneLeft");
 			
-            iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-            {
-                "x",
-                newLane,
-                "time",
-                0.5f,
-				"easetype",
-				"easeOutQuad",
-                "islocal",
-                true
-            }));
+            iTween.MoveTo(thisGameObject, iTween.Hash("x", newLane, "time", 0.5f, "easetype", "easeOutQuad", "islocal", true));
 			
-            iTween.MoveTo(GameCamera, iTween.Hash(new object[]
-            {
-                "x",
-                newLane/1.1f,
-                "time",
-                0.6f,
-				"easetype",
-				"easeOutQuad",
-                "islocal",
-                true
-            }));
+            iTween.MoveTo(GameCamera, iTween.Hash("x", newLane/1.1f, "time", 0.6f, "easetype", "easeOutQuad", "islocal", true));
 		}
 	}
 	
@@ -2171,39 +2025,9 @@ public class ghostControler : MonoBehaviour
 	{
 		ActiveLane = 1;
 		ActiveVertLane = 1;
-		iTween.MoveTo(thisGameObjectChild, iTween.Hash(new object[]
-        {
-            "y",
-            this.vertLanes[this.ActiveVertLane],
-            "time",
-            0.5f,
-			"easetype",
-			"easeOutQuad",
-            "islocal",
-            true
-        }));
-		iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-        {
-            "x",
-            lanes[ActiveLane],
-            "time",
-            0.5f,
-			"easetype",
-			"easeOutQuad",
-            "islocal",
-            true
-        }));
-		iTween.MoveTo(GameCamera, iTween.Hash(new object[]
-        {
-            "x",
-            lanes[ActiveLane],
-            "time",
-            0.6f,
-			"easetype",
-			"easeOutQuad",
-            "islocal",
-            true
-        }));
+		iTween.MoveTo(thisGameObjectChild, iTween.Hash("y", this.vertLanes[this.ActiveVertLane], "time", 0.5f, "easetype", "easeOutQuad", "islocal", true));
+		iTween.MoveTo(thisGameObject, iTween.Hash("x", lanes[ActiveLane], "time", 0.5f, "easetype", "easeOutQuad", "islocal", true));
+		iTween.MoveTo(GameCamera, iTween.Hash("x", lanes[ActiveLane], "time", 0.6f, "easetype", "easeOutQuad", "islocal", true));
 	}
 	
 	/// <summary>
@@ -2253,39 +2077,9 @@ public class ghostControler : MonoBehaviour
 		CharacterAnimation.Play("AirplaneStart");
 		
         iTween.Stop( thisGameObject );
-        iTween.MoveTo(thisGameObjectChild, iTween.Hash(new object[]
-        {
-            "y",
-            vertLanes[ActiveVertLane],
-            "time",
-            1.5f,
-			"easetype",
-			"easeOutQuad",
-            "islocal",
-            true
-        }));
-        iTween.MoveTo(thisGameObject, iTween.Hash(new object[]
-        {
-            "x",
-            lanes[ActiveLane],
-            "time",
-            1.5f,
-			"easetype",
-			"easeOutQuad",
-            "islocal",
-            true
-        }));
-        iTween.MoveTo(GameCamera, iTween.Hash(new object[]
-        {
-            "z",
-            GameCamera.transform.localPosition.z - 5,
-            "time",
-            1.5f,
-			"easetype",
-			"easeOutQuad",
-            "islocal",
-            true
-        }));
+        iTween.MoveTo(thisGameObjectChild, iTween.Hash("y", vertLanes[ActiveVertLane], "time", 1.5f, "easetype", "easeOutQuad", "islocal", true));
+        iTween.MoveTo(thisGameObject, iTween.Hash("x", lanes[ActiveLane], "time", 1.5f, "easetype", "easeOutQuad", "islocal", true));
+        iTween.MoveTo(GameCamera, iTween.Hash("z", GameCamera.transform.localPosition.z - 5, "time", 1.5f, "easetype", "easeOutQuad", "islocal", true));
         GameCoreLogic.CameraEffectSet = 1;
 
         SmoothCameraAdvanced.Distance = new LimitedFloat( 2.5f, 0, SmoothCameraAdvanced.Distance.Current );
@@ -2437,17 +2231,7 @@ public class ghostControler : MonoBehaviour
 		controller.height = 15;
 		controller.detectCollisions = false;
 		
-		iTween.MoveTo(thisGameObjectChild, iTween.Hash(new object[]
-        {
-            "y",
-            10,
-            "time",
-            1.5f,
-			"easetype",
-			"easeOutQuad",
-            "islocal",
-            true
-        }));
+		iTween.MoveTo(thisGameObjectChild, iTween.Hash("y", 10, "time", 1.5f, "easetype", "easeOutQuad", "islocal", true));
 		
 		CharacterAnimation.Play("headstart2");
 		
