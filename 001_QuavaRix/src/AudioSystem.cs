@@ -327,8 +327,7 @@ public class AudioSystem : MonoBehaviour {
 		if (pitch != bikeAudioSource.pitch)
 		{
 			// Closes 8*deltaTime of the gap each frame, about 13% at 60 fps.
-			float lerped = Mathf.Lerp(bikeAudioSource.pitch, pitch, 8*Time.deltaTime);
-			bikeAudioSource.pitch = lerped;
+			bikeAudioSource.pitch = Mathf.Lerp(bikeAudioSource.pitch, pitch, 8*Time.deltaTime);
 		}
 	}
 

@@ -687,7 +687,7 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
         GameCoreLogic.CameraEffectSet = 1;
         // The field of view rises from the default to 90 over 1 s, and animateFieldOfView moves
         // the camera back in step with it.
-        iTween.ValueTo(gameObject, iTween.Hash("from", (float)BedbugCamCtrl._FOVActiveDefault, "to", 90, "time", 1, "onupdate", "animateFieldOfView", "easetype", iTween.EaseType.easeInOutCubic));
+        iTween.ValueTo(gameObject, iTween.Hash("from", BedbugCamCtrl._FOVActiveDefault, "to", 90, "time", 1, "onupdate", "animateFieldOfView", "easetype", iTween.EaseType.easeInOutCubic));
 
         // The street objects, pick-ups and coins of every spawned block are shrunk to almost zero.
         // Their parents are recorded in ActiveBlocks so that closeNitro can grow them back.
@@ -768,7 +768,7 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
         GameCoreLogic.CameraEffectSet = 0;
         // closeNitro runs only once this 1.5 s zoom-out finishes. Until then, the shrunk objects
         // stay small and ActiveBlocks stays filled.
-        iTween.ValueTo(gameObject, iTween.Hash("from", 90, "to", (float)  BedbugCamCtrl._FOVActiveDefault, "time", 1.5f, "onupdate", "animateFieldOfView", "oncomplete", "closeNitro", "easetype", iTween.EaseType.easeInOutCubic));
+        iTween.ValueTo(gameObject, iTween.Hash("from", 90, "to", BedbugCamCtrl._FOVActiveDefault, "time", 1.5f, "onupdate", "animateFieldOfView", "oncomplete", "closeNitro", "easetype", iTween.EaseType.easeInOutCubic));
         print("From ClickableCollectible CloseNitroCoins");
         BedbugCamCtrl.Defaults();
     }

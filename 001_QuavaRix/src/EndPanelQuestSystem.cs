@@ -26,8 +26,6 @@ public class EndPanelQuestSystem : MonoBehaviour
     float[] lastFills = new float[3];
     float[] currentFills = new float[3];
 
-    static Dictionary<string, int> jp = null;
-
     void OnEnable()
     {
         startUpdate();
@@ -57,7 +55,7 @@ public class EndPanelQuestSystem : MonoBehaviour
     public void startUpdate()
     {
         //A)Update PlayerStatistics
-        QuavaRix.StatsSystem.PlayerStatistics.updateValue("Total_Score", (float)(int)QuavaRix.StatsSystem.PlayerStatistics.getValue("Run_Score"), true);
+        QuavaRix.StatsSystem.PlayerStatistics.updateValue("Total_Score", (int)QuavaRix.StatsSystem.PlayerStatistics.getValue("Run_Score"), true);
 
         //Do not use cumulative "Run_" triggers; use the existing "Total_" triggers instead               
         BedbugAchievements.reportProgressOn("Total_Bump", QuavaRix.StatsSystem.PlayerStatistics.getValue("Run_Bump"), true);
@@ -105,14 +103,14 @@ public class EndPanelQuestSystem : MonoBehaviour
             if (statDif > chItem.target)
             {
                 progress = chItem.target + " / " + chItem.target;
-                currentFills[count] = ((float)statDif / (float)chItem.target);
+                currentFills[count] = (statDif / (float)chItem.target);
 
             }
             else if (statDif > 0.0f)
             {
                 progress = (Mathf.Round(statDif * 100) / 100 + " / " + chItem.target);
                 // Fill is the share of the target reached, e.g. 3 of 4 gives 0.75.
-                currentFills[count] = ((float)statDif / (float)chItem.target);
+                currentFills[count] = (statDif / (float)chItem.target);
             }
             else
             {
@@ -298,7 +296,6 @@ public class EndPanelQuestSystem : MonoBehaviour
 
             case "level":
                 BedbugAchievements.reportProgressOn("User_Level", reward, true);
-                int plWorld = (int)QuavaRix.StatsSystem.PlayerStatistics.getValue("User_Level"); 
                 NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), obj + 1), reward, "level", "loader"); 
                 break;
         }

@@ -397,8 +397,7 @@ public class HUDControl : MonoBehaviour{
 	/// </summary>
 	public void setLevel(float level)
 	{
-		int level2 = (int)level;
-		setLevel(level2);
+		setLevel((int)level);
 	}
 
 	public void setLevel(int level)
@@ -432,7 +431,7 @@ public class HUDControl : MonoBehaviour{
 		foreach(HUDElement el in HUDElements)
 		{
 			// Delays of 1.0, 1.1, 1.2 s and so on make the elements slide in one after another.
-			iTween.MoveTo(el.go,iTween.Hash("x",el.origPos.x,"y",el.origPos.y, "time",1, "delay",(float)1+(count)*0.1f, "islocal",true));
+			iTween.MoveTo(el.go,iTween.Hash("x",el.origPos.x,"y",el.origPos.y, "time",1, "delay",1+count*0.1f, "islocal",true));
 			count++;
 		}
 
@@ -591,14 +590,11 @@ public class HUDControl : MonoBehaviour{
 
 	public void Menu_GUI(bool state)
 	{
-		bool play = true;
-		bool reverse = state;
-
-		if(reverse == false)
+		if(state == false)
 		{
 			Tween_Menu.PlayReverse();
 			MenuActive = 0;
-		}else if(reverse == play)
+		}else
 		{
 			Tween_Menu.PlayForward();
 			MenuActive = 1;

@@ -108,7 +108,7 @@ public class QuestsGuiSystem : MonoBehaviour {
             costs[j].text = skipCost.ToString("#,##0");
         }
         
-        int reward = (int)QuestManager.quests[OpenQuest.questID].reward.rewardValue;
+        int reward = QuestManager.quests[OpenQuest.questID].reward.rewardValue;
         string sprite = QuestManager.quests[OpenQuest.questID].reward.prize;
         setReward(reward, sprite);
     }
@@ -181,7 +181,7 @@ public class QuestsGuiSystem : MonoBehaviour {
 
 	private void HandleOpenQuestOnQuestComplete (int obj)
 	{
-		int reward = (int)QuestManager.quests[OpenQuest.questID].reward.rewardValue;
+		int reward = QuestManager.quests[OpenQuest.questID].reward.rewardValue;
 		string prize = QuestManager.quests[OpenQuest.questID].reward.prize;
 	    switch (prize)
 	    {

@@ -106,7 +106,7 @@ public class TutorialLogic : MonoBehaviour
 		// level is not already at 2, so replays earn nothing.
 		if (PlayerStatistics.getValue(Application.loadedLevelName)<2) {
 			int coinAward = (int)PlayerStatistics.getValue(Application.loadedLevelName+"Reward");
-			NotificationSystem.addSplash(coinAward + " " + Localization.Get("Coins"), default(int), "+"+coinAward+" "+Localization.Get("Coins"), "coin");
+			NotificationSystem.addSplash(coinAward + " " + Localization.Get("Coins"), 0, "+"+coinAward+" "+Localization.Get("Coins"), "coin");
 			PlayerStatistics.updateValue("User_Coins", coinAward, true);
 		}
 

@@ -54,7 +54,7 @@ public class WorldMovement : MonoBehaviour {
 			PlayerStatistics.updateValue("Total_Distance", wholeMetres, true);
 			Statistics.KM_Driven = (int)PlayerStatistics.getValue("Run_Distance");
 		}
-		PlayerStatistics.updateValue("Run_Score", (float)(int)(Distance + AddedScore));
+		PlayerStatistics.updateValue("Run_Score", (int)(Distance + AddedScore));
 	}
 
 	public void reset () {

@@ -116,8 +116,7 @@ public class endPanelLogic : MonoBehaviour {
 				// Gift points are whole badges times the badge value. For example, 12 close calls
 				// with divider 5 and value 50 give 2 badges and 100 points; partial progress
 				// toward a badge earns nothing.
-				int giftPoints = Mathf.FloorToInt(runstat/divider) * badgeValue;
-				return giftPoints;
+				return Mathf.FloorToInt(runstat/divider) * badgeValue;
 			}
 		}
 		public int getBadges{
@@ -125,8 +124,7 @@ public class endPanelLogic : MonoBehaviour {
 				runstat = PlayerStatistics.getValue(stat);
 				// This uses the same floor as getGiftPoints, so the badge count and the gift
 				// points always agree for one stat read.
-				int badges = Mathf.FloorToInt(runstat/divider);
-				return badges;
+				return Mathf.FloorToInt(runstat/divider);
 			}
 		}
 		public float getStatValue{

@@ -38,12 +38,10 @@ namespace QuavaRix
                 System.Console.WriteLine("PersistenceManager:loadObject - Error trying to open " + fullFilename);
                 return null;
             }
-            string fileText = tr.ReadToEnd().ToString();
+            string fileText = tr.ReadToEnd();
     
             tr.Close();    
-            string testString = Decrypt(fileText);
-            
-            return testString;
+            return Decrypt(fileText);
         }
     
         public static string Encrypt(string toEncrypt)

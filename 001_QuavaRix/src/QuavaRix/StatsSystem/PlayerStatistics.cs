@@ -505,8 +505,7 @@ namespace QuavaRix.StatsSystem
 	{
 		if (_statsToCheck.Contains(keyToChange))
         	{
-				bool questCompleted = OpenQuest.checkCompleteness(keyToChange, (float)_map[keyToChange] );
-				return questCompleted;//return true if is completed already
+				return OpenQuest.checkCompleteness(keyToChange, (float)_map[keyToChange] );//return true if is completed already
 			}
 			return false;
 	}
@@ -617,10 +616,8 @@ namespace QuavaRix.StatsSystem
     /// </summary>
     public static void ResetStatistics()
     {
-		// These values are read before defaultData clears the map. User_Coins is read here but
-		// never restored afterwards.
+		// These values are read before defaultData clears the map.
 		float purgeTimes = getValue("purgeTimes");
-		float userCoins = getValue("User_Coins");
 		float league = getValue("The_League");
 		float firstpopup = getValue("firstpopup");
 		
