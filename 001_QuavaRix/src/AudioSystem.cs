@@ -241,7 +241,7 @@ public class AudioSystem : MonoBehaviour {
 	{
 		// Raises the target by 0.02 per frame until it reaches the speed-based pitch. For example,
 		// at Speed 70 the target is (70-20)*0.01+1 = 1.5, which is 25 steps from 1.0.
-		while (pitch < (WorldMovement.Speed - 20)*0.01+1)
+		while (pitch < (WorldMovement.Speed - WorldMovement.StartSpeed)*0.01+1)
 		{
 			yield return new WaitForSeconds(0.001f);
 			pitch += 0.02f;

@@ -804,7 +804,7 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
         Camera.main.fieldOfView = newFieldOfView;
         // The camera distance shrinks by 0.1 for each degree above 60. At 60° the distance is 4.5,
         // and at 90° it is 1.5. The height never drops below 2.5, so at 90° it is 2.5.
-        float distance = 4.5f -((newFieldOfView - 60) * 0.1f);
+        float distance = 4.5f -((newFieldOfView - BedbugCamCtrl._FOVActiveDefault) * 0.1f);
         float height = distance < 2.5f ? 2.5f: distance;
 
         SmoothCameraAdvanced.Distance = new LimitedFloat(distance, 0f, 4);

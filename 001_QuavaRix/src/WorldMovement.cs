@@ -22,7 +22,7 @@ public class WorldMovement : MonoBehaviour {
 	private const float maxSpeed = 35;
 	private const float speedUpPerSecond = 0.1f;
 
-	private static float speed = 20;
+	private static float speed = StartSpeed;
 	private Vector3 startPosition;
 	private float metresNotCounted;
 

@@ -525,7 +525,7 @@ public class characterSelection : MonoBehaviour
 		hudControl.openGhostBonuses();
 		hudControl.setLevel(QuavaRix.StatsSystem.PlayerStatistics.getValue("User_Level")*2);
 		UnfreezeTime.Now();
-		if(WorldMovement.Speed<20) {
+		if(WorldMovement.Speed<WorldMovement.StartSpeed) {
 		} else { 
 			WorldMovement.Speed -= 5.0f;
 			WorldMovement.DoNotSpeedUp = true;
@@ -617,7 +617,7 @@ public class characterSelection : MonoBehaviour
 		activeHeadMaterial.color = tmpColor;
 		Rocket.material.color = tmpColor;
 		BikeBody.renderer.material.color = tmpColor;
-		GhostParticle.startColor = new Color32(220,220,220,255);
+		GhostParticle.startColor = tmpColor;
 		GhostParticle.Play();
 		Texture2D mainTexture = Resources.Load("textures/Objects_set1TextureNoGrudge", typeof(Texture2D)) as Texture2D;
 		worldMat.mainTexture = mainTexture;
