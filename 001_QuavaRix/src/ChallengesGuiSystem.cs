@@ -30,20 +30,20 @@ public class ChallengesGuiSystem : MonoBehaviour {
         QuavaRix.QuestSystem.OpenQuest.OnChallengeComplete -= HandleOnChallengeComplete;
     }
 
-    void HandleOnChallengeComplete(QuavaRix.QuestSystem.ChallengeItem obj)
+    void HandleOnChallengeComplete(QuavaRix.QuestSystem.ChallengeItem challenge)
     {
-        // obj.id is used as an index into the box array, so challenge ids must match their
+        // challenge.id is used as an index into the box array, so challenge ids must match their
         // position in the quest's challenge list.
-        NGUITools.SetActive(challengeboxes[obj.id], false);
+        NGUITools.SetActive(challengeboxes[challenge.id], false);
         // Repositioning closes the gap left by the hidden box.
         challengesGrid.Reposition();
     }
 
-    void HandleOnChallengeUpdated(QuavaRix.QuestSystem.ChallengeItem obj, double newStat, double toWin)
+    void HandleOnChallengeUpdated(QuavaRix.QuestSystem.ChallengeItem challenge, double newStat, double toWin)
     {
-        infos[obj.id].text = newStat + "/ " + toWin;
+        infos[challenge.id].text = newStat + "/ " + toWin;
         string progress = newStat + "/" + toWin;
-        fullInfos[obj.id].text = string.Format(Localization.Get(obj.info), obj.target) + "(" + progress + ")";
+        fullInfos[challenge.id].text = string.Format(Localization.Get(challenge.info), challenge.target) + "(" + progress + ")";
     }
 
     void OnStartGame()

@@ -36,16 +36,16 @@ public class EndPanelQuestSystem : MonoBehaviour
     }
 
 
-    void HandleOnChallengeComplete(QuavaRix.QuestSystem.ChallengeItem obj)
+    void HandleOnChallengeComplete(QuavaRix.QuestSystem.ChallengeItem challenge)
     {
     }
 
-    void HandleOnChallengeUpdated(QuavaRix.QuestSystem.ChallengeItem obj, double newStat, double toWin)
+    void HandleOnChallengeUpdated(QuavaRix.QuestSystem.ChallengeItem challenge, double newStat, double toWin)
     {
         string progress = newStat + "/" + toWin;
 
-        this.progress[obj.id].text = progress;
-        fullInfos[obj.id].text = string.Format(Localization.Get(obj.info), obj.target);
+        this.progress[challenge.id].text = progress;
+        fullInfos[challenge.id].text = string.Format(Localization.Get(challenge.info), challenge.target);
     }
     void Start()
     {
@@ -275,7 +275,7 @@ public class EndPanelQuestSystem : MonoBehaviour
         StartCoroutine(openNextQuest());
     }
 
-    void HandleOpenQuestOnQuestComplete(int obj)
+    void HandleOpenQuestOnQuestComplete(int questIndex)
     {
         int reward = QuavaRix.QuestSystem.QuestManager.quests[QuavaRix.QuestSystem.OpenQuest.questID].reward.rewardValue;
         string rewardType = QuavaRix.QuestSystem.QuestManager.quests[QuavaRix.QuestSystem.OpenQuest.questID].reward.prize;
@@ -291,12 +291,12 @@ public class EndPanelQuestSystem : MonoBehaviour
             case "Heart":
                 QuavaRix.StatsSystem.PlayerStatistics.updateValue("User_Hearts", false, reward, true);
                 // Message uses the one-based quest number.
-                NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), obj + 1), reward, "hearts", "loader");
+                NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), questIndex + 1), reward, "hearts", "loader");
                 break;
 
             case "level":
                 BedbugAchievements.reportProgressOn("User_Level", reward, true);
-                NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), obj + 1), reward, "level", "loader"); 
+                NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), questIndex + 1), reward, "level", "loader"); 
                 break;
         }
 

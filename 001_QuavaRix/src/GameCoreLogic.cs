@@ -156,7 +156,7 @@ public class GameCoreLogic : MonoBehaviour
 	{
         OpenQuest.OnChallengeComplete -= HandleOpenQuestOnChallengeComplete;
 	}
-	void HandleOpenQuestOnQuestComplete(int obj)
+	void HandleOpenQuestOnQuestComplete(int questIndex)
 	{
         int unit = QuestManager.quests[OpenQuest.questID].reward.rewardValue;
         string prize = QuestManager.quests[OpenQuest.questID].reward.prize;
@@ -168,7 +168,7 @@ public class GameCoreLogic : MonoBehaviour
             break;
         case "Heart":
             PlayerStatistics.updateValue("User_Hearts", false, unit, true);
-            NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), obj+1), unit, "hearts", "loader");
+            NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), questIndex+1), unit, "hearts", "loader");
             break;
         case "level":
             BedbugAchievements.reportProgressOn("User_Level", unit, true);
@@ -177,15 +177,15 @@ public class GameCoreLogic : MonoBehaviour
                 HUD = FindObjectOfType(typeof(HUDControl)) as HUDControl;
                 
             HUD.setLevel(userlvl);
-            NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), obj+1), unit, "level", "loader");
+            NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), questIndex+1), unit, "level", "loader");
 
             break;
         }
 	}
 
-    void HandleOpenQuestOnChallengeComplete(ChallengeItem obj)
+    void HandleOpenQuestOnChallengeComplete(ChallengeItem challenge)
     {
-        NotificationSystem.addSplash(Localization.Get(obj.type), 0, string.Empty, obj.type);
+        NotificationSystem.addSplash(Localization.Get(challenge.type), 0, string.Empty, challenge.type);
         
     }
     

@@ -12,11 +12,11 @@ public class GhostMainCamera : MonoBehaviour
 	private int cameraDrop;
 	void LateUpdate ()
 	{
-		Vector3 wantedPosition2 = Target.TransformPoint(0, Height, -Distance);
+		Vector3 wantedPosition = Target.TransformPoint(0, Height, -Distance);
 		
 		Vector3 currentPosition = transform.position;
 		
-		float vertDis = wantedPosition2.y - transform.position.y;
+		float vertDis = wantedPosition.y - transform.position.y;
 
 
 		// A drop of over 2 units uses faster damping and marks cameraDrop for the next landing.
@@ -33,12 +33,12 @@ public class GhostMainCamera : MonoBehaviour
 		Vector3 position;
 		float newY;
 
-		if(currentPosition != wantedPosition2)
+		if(currentPosition != wantedPosition)
 		{
 			// Eases a fraction of the gap each frame. Damping 2 at 60 fps closes about 3%.
-			newY = Mathf.Lerp (currentPosition.y, wantedPosition2.y, Time.deltaTime*heightDamping);
+			newY = Mathf.Lerp (currentPosition.y, wantedPosition.y, Time.deltaTime*heightDamping);
 
-			position = new Vector3 (Target.position.x, newY, wantedPosition2.z);
+			position = new Vector3 (Target.position.x, newY, wantedPosition.z);
 		
 			transform.position = position; 
 		}

@@ -118,7 +118,7 @@ public class HQSystem : MonoBehaviour {
     }
 
 
-	public void checkButtonStatesWithString(string obj) {
+	public void checkButtonStatesWithString(string sku) {
         // load store items and check current user levels
         if (storeItems.Count == 0) { setupStoreItemDetails(); }
 		updateUserData();
@@ -179,12 +179,12 @@ public class HQSystem : MonoBehaviour {
 		}
 
 		// upgrade ghosting
-		int level_ghos_time = (int)QuavaRix.StatsSystem.PlayerStatistics.getValue("Collectible_Ghosting_Level");
-		bar_ghosting.fillAmount = level_ghos_time * 0.1666f;
-		if(level_ghos_time==6){
+		int level_ghost_time = (int)QuavaRix.StatsSystem.PlayerStatistics.getValue("Collectible_Ghosting_Level");
+		bar_ghosting.fillAmount = level_ghost_time * 0.1666f;
+		if(level_ghost_time==6){
 			buy_upg_ghosting.text = "MAX";
 		}else{
-			buy_upg_ghosting.text=upgradesCosts[level_ghos_time].ToString("#,##0");
+			buy_upg_ghosting.text=upgradesCosts[level_ghost_time].ToString("#,##0");
 		}
 
 		// upgrade megnet

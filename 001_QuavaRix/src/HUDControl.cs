@@ -190,10 +190,10 @@ public class HUDControl : MonoBehaviour{
 	}
 
 
-	void HandleOnDialogClicked(string obj)
+	void HandleOnDialogClicked(string button)
 	{
 		// Only "Select1" quits. Any other answer lets go of the handler; the next Escape subscribes it again.
-		if(obj == "Select1")
+		if(button == "Select1")
 		{
 			Application.Quit();
 		}else{

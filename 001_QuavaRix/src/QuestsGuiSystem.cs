@@ -63,9 +63,9 @@ public class QuestsGuiSystem : MonoBehaviour {
         challengeboxes[2].SetActive(false);
 
         // disable done text
-        foreach(GameObject obj in hiders)
+        foreach(GameObject hider in hiders)
         {
-            NGUITools.SetActive(obj, false);
+            NGUITools.SetActive(hider, false);
         }
 
         // Update Challenges
@@ -179,7 +179,7 @@ public class QuestsGuiSystem : MonoBehaviour {
 
 	#region QuestsCompleteMethods
 
-	private void HandleOpenQuestOnQuestComplete (int obj)
+	private void HandleOpenQuestOnQuestComplete (int questIndex)
 	{
 		int reward = QuestManager.quests[OpenQuest.questID].reward.rewardValue;
 		string prize = QuestManager.quests[OpenQuest.questID].reward.prize;
@@ -191,11 +191,11 @@ public class QuestsGuiSystem : MonoBehaviour {
 	            break;
                 case "Heart":
                     PlayerStatistics.updateValue("User_Hearts", false, reward);
-                    NotificationSystem.addSplash(string.Format (Localization.Get("questcomplete"), obj + 1), reward, "hearts");
+                    NotificationSystem.addSplash(string.Format (Localization.Get("questcomplete"), questIndex + 1), reward, "hearts");
                     break;
 	        case "level":
                     BedbugAchievements.reportProgressOn("User_Level", reward);
-	            NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), obj + 1), reward, "level");
+	            NotificationSystem.addSplash(string.Format(Localization.Get("questcomplete"), questIndex + 1), reward, "level");
                 break;
 
 	    }

@@ -74,26 +74,26 @@ public class SerializedObjectsSpawner : MonoBehaviour
         int count = 0;
         for (int i = 0; i < objectsData.Count; i++)
         {
-            poolObjectData obj = objectsData[i];
+            poolObjectData objectData = objectsData[i];
             // Spawns one object per wait, spreading the work across frames instead of filling the
             // block at once.
             yield return new WaitForSeconds(0.01f);
-            GameObject newPool = PoolManager.Spawn(obj.name);
+            GameObject newPool = PoolManager.Spawn(objectData.name);
 
             if (newPool == null)
             {
-                Debug.LogWarning(obj.name + " is a flawed pool element");
+                Debug.LogWarning(objectData.name + " is a flawed pool element");
                 // A missing pool name stops the fill; the objects after it in the list are not
                 // spawned.
                 break;
             }
             Vector3 temprot;
-            // obj.parent must be a valid index into Parents.
-            newPool.transform.parent = Parents[obj.parent];
-            newPool.transform.localPosition = new Vector3(obj.x, obj.y, obj.z);
+            // objectData.parent must be a valid index into Parents.
+            newPool.transform.parent = Parents[objectData.parent];
+            newPool.transform.localPosition = new Vector3(objectData.x, objectData.y, objectData.z);
             newPool.transform.localScale = Vector3.one;
             temprot = newPool.transform.localEulerAngles;
-            temprot.y = obj.roty;
+            temprot.y = objectData.roty;
             if (HasRotatingObjects)//Apply the stored rotation if objects are rotated
             {
                 newPool.transform.localEulerAngles = temprot;

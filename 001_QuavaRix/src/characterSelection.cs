@@ -348,13 +348,13 @@ public class characterSelection : MonoBehaviour
 			// Every condition must pass. One stat below its value blocks the purchase before any
 			// coins are spent.
 			if(Characters[charId].conditions!=null){
-				int id = 0;
+				int conditionIndex = 0;
 				int pass = 1;
 				foreach (string cond in Characters[charId].conditions) {
-					if(QuavaRix.StatsSystem.PlayerStatistics.getValue(cond) < Characters[charId].conditionsValues[id]){
+					if(QuavaRix.StatsSystem.PlayerStatistics.getValue(cond) < Characters[charId].conditionsValues[conditionIndex]){
 						pass = 0;
 					}
-					id++;
+					conditionIndex++;
 				}
 				if(pass==0){
 					NotificationSystem.addNotificationToQueue(9, NotificationSystem.Notification.type.warning, Localization.Get("warning"), Localization.Get("norequire"));
@@ -470,13 +470,13 @@ public class characterSelection : MonoBehaviour
 		else if(ch_status == 0){
 
 			if(Bikes[bikeId].conditions!=null){
-				int id = 0;
+				int conditionIndex = 0;
 				int pass = 1;
 				foreach (string cond in Bikes[bikeId].conditions) {
-					if(QuavaRix.StatsSystem.PlayerStatistics.getValue(cond) < Bikes[bikeId].conditionsValues[id]){
+					if(QuavaRix.StatsSystem.PlayerStatistics.getValue(cond) < Bikes[bikeId].conditionsValues[conditionIndex]){
 						pass = 0;
 					}
-					id++;
+					conditionIndex++;
 				}
 				if(pass==0){
 					NotificationSystem.addNotificationToQueue(9, NotificationSystem.Notification.type.warning, Localization.Get("warning"), Localization.Get("norequire"));

@@ -518,21 +518,21 @@ public class endPanelLogic : MonoBehaviour {
 		Transactions.LivePurchase("com.obveno.quavarix.doublecoins");
 	}
 
-	void HandleonLiveTransactionfailed (string obj)
+	void HandleonLiveTransactionfailed (string sku)
 	{
 		print("EndPanel >> Trans failed");
 		Transactions.onLiveTransactionComplete -= HandleonLiveTransactionComplete;
 		Transactions.onLiveTransactionfailed -= HandleonLiveTransactionfailed;
 	}
 
-	void HandleonLiveTransactionComplete (string obj)
+	void HandleonLiveTransactionComplete (string sku)
 	{
-		print("EndPanel >> Trans Complete: "+obj);
+		print("EndPanel >> Trans Complete: "+sku);
 		Transactions.onLiveTransactionComplete -= HandleonLiveTransactionComplete;
 		Transactions.onLiveTransactionfailed -= HandleonLiveTransactionfailed;
 		// Only the doubler product id triggers the credit, in case completions for other products
 		// arrive through the same event.
-		if(obj == "com.obveno.quavarix.doublecoins"){
+		if(sku == "com.obveno.quavarix.doublecoins"){
 			NGUITools.SetActive(TweenDouble.transform.parent.gameObject, false);
 			switchDoubleCoinsLightsTo();
 			coinsLabel.text = (pointsToAddInDoubleCoinsPurchase*2) + string.Empty;
