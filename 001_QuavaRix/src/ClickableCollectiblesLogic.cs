@@ -254,10 +254,10 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
 		// starts.
 		specialBike = Player.specialBike;			
 		
-		float upp = PlayerStatistics.getValue("Collectible_Ghosting_Level");
+		float upgradeLevel = PlayerStatistics.getValue("Collectible_Ghosting_Level");
 		// The upgrade level sets the starting fill as 0.5 + level/12. Level 0 gives 0.5, and level
 		// 6 gives a full ring of 1.0.
-		GhostTimer.fillAmount = 0.5f + upp * 0.0833333333f;
+		GhostTimer.fillAmount = 0.5f + upgradeLevel * 0.0833333333f;
         GhostTimer.transform.parent.gameObject.SetActive(true);
         iTween.PunchScale(GhostTimer.transform.parent.gameObject,iTween.Hash("x",1,"y",1,"time",1));
         StartCoroutine("startTimedGhostTimer");
@@ -287,8 +287,8 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
                 }
                 else { StopCoroutine("startTimedx2"); }
 
-                float upp = PlayerStatistics.getValue("Collectible_Double_Score_Level");
-                x2Timer.fillAmount = 0.5f + upp * 0.0833333333f;
+                float upgradeLevel = PlayerStatistics.getValue("Collectible_Double_Score_Level");
+                x2Timer.fillAmount = 0.5f + upgradeLevel * 0.0833333333f;
                 x2Timer.transform.parent.gameObject.SetActive(true);
                 NGUITools.SetActive(x2Object, true);
                 iTween.PunchScale(x2Timer.transform.parent.gameObject, iTween.Hash("x", 1, "y", 1, "time", 1));
@@ -312,11 +312,11 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
                 }
                 else { StopCoroutine("startTimedMagnet"); }
 
-                upp = PlayerStatistics.getValue("Collectible_Magnet_Level");
+                upgradeLevel = PlayerStatistics.getValue("Collectible_Magnet_Level");
                 NGUITools.SetActive(magnetOnBike, true);
 
                 
-                MagnetTimer.fillAmount = 0.5f + upp * 0.0833333333f;
+                MagnetTimer.fillAmount = 0.5f + upgradeLevel * 0.0833333333f;
 
                 // This widens the coin-attraction range while the magnet lasts. startTimedMagnet
                 // sets it back to 1.5.
@@ -341,9 +341,9 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
                 }
                 else { StopCoroutine("startTimedArmor"); }
 
-                upp = PlayerStatistics.getValue("Collectible_Armor_Level");
+                upgradeLevel = PlayerStatistics.getValue("Collectible_Armor_Level");
 
-                ArmorTimer.fillAmount = 0.5f + upp * 0.0833333333f;
+                ArmorTimer.fillAmount = 0.5f + upgradeLevel * 0.0833333333f;
                 
                 ArmorTimer.transform.parent.gameObject.SetActive(true);
                 iTween.PunchScale(ArmorTimer.transform.parent.gameObject, iTween.Hash("x", 1, "y", 1, "time", 1));
@@ -406,9 +406,9 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
 				if(Player.is_nitroing == 0 && Player.is_Ghost == 0 && Player.is_Airplane == 0) Player.tempSpeed=WorldMovement.Speed;
 				WorldMovement.Speed=30;
 				
-				upp = PlayerStatistics.getValue("Collectible_Nitro_Level");
+				upgradeLevel = PlayerStatistics.getValue("Collectible_Nitro_Level");
 				
-				NitroTimer.fillAmount = 0.5f + upp * 0.0833333333f;
+				NitroTimer.fillAmount = 0.5f + upgradeLevel * 0.0833333333f;
 				NitroTimer.transform.parent.gameObject.SetActive(true);
 				iTween.PunchScale(NitroTimer.transform.parent.gameObject,iTween.Hash("x",1,"y",1,"time",1));
 	
@@ -443,9 +443,9 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
 				StartCoroutine(smokeEffect());
 				
 				
-				upp = PlayerStatistics.getValue("Collectible_Airplane_Level");
+				upgradeLevel = PlayerStatistics.getValue("Collectible_Airplane_Level");
 				
-				AirplaneTimer.fillAmount = 0.5f + upp * 0.0833333333f;
+				AirplaneTimer.fillAmount = 0.5f + upgradeLevel * 0.0833333333f;
 				AirplaneTimer.transform.parent.gameObject.SetActive(true);
 
 				iTween.PunchScale(AirplaneTimer.transform.parent.gameObject,iTween.Hash("x",1,"y",1,"time",1));
@@ -477,9 +477,9 @@ public class ClickableCollectiblesLogic : MonoBehaviour {
                 }
                 else { StopCoroutine("startTimedHeadstart"); }
 
-                float upp = PlayerStatistics.getValue("Collectible_HeadStart_Level");
+                float upgradeLevel = PlayerStatistics.getValue("Collectible_HeadStart_Level");
 
-                HeadstartTimer.fillAmount = 0.5f + upp * 0.0833333333f;
+                HeadstartTimer.fillAmount = 0.5f + upgradeLevel * 0.0833333333f;
                 HeadstartTimer.transform.parent.gameObject.SetActive(true);
 
                 iTween.PunchScale(HeadstartTimer.transform.parent.gameObject, iTween.Hash("x", 1, "y", 1, "time", 1));

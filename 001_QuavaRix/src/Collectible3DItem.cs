@@ -29,15 +29,15 @@ public class Collectible3DItem : MonoBehaviour {
 			LightAnim.SetActive(false);
 		}
 
-		// Random.Range with ints excludes the max, so RAND is 0..99; each item owns the band
+		// Random.Range with ints excludes the max, so roll is 0..99; each item owns the band
 		// [sumLast, sum), e.g. percents {30,70} gives 0..29 and 30..99.
-		int RAND = Random.Range(0, 100);
+		int roll = Random.Range(0, 100);
 		int sumLast = 0;
 		int sum = 0;
 		// If percents total under 100, a high roll matches no band and nothing is shown.
 		for (int loop = 0; loop < collectiblesList.Length; loop++) {
 			sum = sumLast + percents[loop];
-			if (RAND >= sumLast && RAND < sum) {
+			if (roll >= sumLast && roll < sum) {
 				ActiveCollectible = collectiblesList[loop];
 				ActiveCollectible.transform.GetChild(0).renderer.enabled = true;
 				ActiveCollectible.collider.enabled = true;

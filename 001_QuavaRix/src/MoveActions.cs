@@ -197,10 +197,10 @@ public class MoveActions : MonoBehaviour {
 			crashHit = 0;
 			rightHit = 0;
 			leftHit = 0;
-			float d = Vector3.Dot(cachedTransform.forward, hit.normal);
+			float front = Vector3.Dot(cachedTransform.forward, hit.normal);
 			// A normal nearly opposite the forward direction counts as a head-on crash; any other
 			// angle is treated as a side hit.
-			if (d < -0.9f) {
+			if (front < -0.9f) {
 				crashHit = 1;
 			} else {
 				float side = Vector3.Dot(cachedTransform.right, hit.normal);

@@ -31,7 +31,7 @@ public class StatsGUISystem : MonoBehaviour
 			reader.Close();
 		}
 		
-		int idd = 0;
+		int index = 0;
 		
 		foreach(var item in Items)
 		{
@@ -40,7 +40,7 @@ public class StatsGUISystem : MonoBehaviour
 				string name = item.Substring(1);
 				GameObject i = Instantiate(categPrefab) as GameObject;
 				// Rows are named by their running index.
-				i.name = idd.ToString();
+				i.name = index.ToString();
 				
 				Transform t = i.transform.GetChild(0);
 				t.name = name;
@@ -52,7 +52,7 @@ public class StatsGUISystem : MonoBehaviour
 				t.GetChild(0).GetComponent<UILabel>().text = Localization.Get(name);
 			}else{
 				GameObject i = Instantiate(statPrefab) as GameObject;
-				i.name = idd.ToString();
+				i.name = index.ToString();
 				
 				Transform t = i.transform.GetChild(0);
 				t.name = item;
@@ -66,7 +66,7 @@ public class StatsGUISystem : MonoBehaviour
 				// shows as "12,346". A missing key shows as -1.
 				t.GetChild(1).GetComponent<UILabel>().text = PlayerStatistics.getValue(item).ToString("#,##0");
 			}
-			idd++;
+			index++;
 		}
 		statsGrid.Reposition();
 		

@@ -223,7 +223,7 @@ public class TutorialLogic : MonoBehaviour
 	/// <summary>
 	/// A tap skips the rest of the countdown by jumping straight to 0.
 	/// </summary>
-	void HandleFingerGesturesOnTap(int nmu, Vector2 fingerPos, float tapCount)
+	void HandleFingerGesturesOnTap(int fingerIndex, Vector2 fingerPos, float tapCount)
 	{
 		if (_count>0) {
 			StopCoroutine("startTimer");

@@ -17,11 +17,11 @@ public class bestStatsTruck : MonoBehaviour
 	/// Refreshed on every enable so the values stay current.
 	/// </summary>
 	void updateInfo(){
-		double _bestDist = PlayerStatistics.getValue("Best_Score");
-		bestscore.text = _bestDist.ToString();	
+		double _bestScore = PlayerStatistics.getValue("Best_Score");
+		bestscore.text = _bestScore.ToString();	
 		friends.text = PlayerStatistics.getValue("Friends_Playing").ToString();
 		// Percentile is shown as a plain number with a percent sign appended.
-		worlddom.text = socialPlatform.Percentile(_bestDist)+"%";
+		worlddom.text = socialPlatform.Percentile(_bestScore)+"%";
 	}
 
 	#endregion UI CONTROL

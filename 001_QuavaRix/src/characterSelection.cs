@@ -531,17 +531,17 @@ public class characterSelection : MonoBehaviour
 			WorldMovement.DoNotSpeedUp = true;
 		}
 		AudioSystem.PlaySound("warpWhoosh2",1.0f,false,0);
-		Color myColor = new Color(0.2f,0.6f,1,1);
+		Color ghostColor = new Color(0.2f,0.6f,1,1);
 		CharacterBody.renderer.material.shader = GhostShader;
-		CharacterBody.renderer.material.color = myColor;
+		CharacterBody.renderer.material.color = ghostColor;
 		BikeBody.renderer.material.shader = GhostShader;
-		BikeBody.renderer.material.color = myColor;
+		BikeBody.renderer.material.color = ghostColor;
 		// activeHeadMaterial is set by updateCharacter, so this needs Start to have reached that
 		// step.
 		activeHeadMaterial.shader = GhostShader;
-		activeHeadMaterial.color = myColor;
+		activeHeadMaterial.color = ghostColor;
 		Rocket.material.shader = GhostShader;
-		Rocket.material.color = myColor;
+		Rocket.material.color = ghostColor;
 		
 		createObj = (GameObject) Instantiate(ParticleEffect);
 		NcEffectBehaviour.PreloadTexture(createObj);
@@ -573,15 +573,15 @@ public class characterSelection : MonoBehaviour
 	/// </summary>
 	public void GoGhostSimple(){
 		AudioSystem.PlaySound("warpWhoosh2",1.0f,false,0);
-		Color myColor = new Color(0.2f,0.6f,1,1);
+		Color ghostColor = new Color(0.2f,0.6f,1,1);
 		CharacterBody.renderer.material.shader = GhostShader;
-		CharacterBody.renderer.material.color = myColor;
+		CharacterBody.renderer.material.color = ghostColor;
 		BikeBody.renderer.material.shader = GhostShader;
-		BikeBody.renderer.material.color = myColor;
+		BikeBody.renderer.material.color = ghostColor;
 		activeHeadMaterial.shader = GhostShader;
-		activeHeadMaterial.color = myColor;
+		activeHeadMaterial.color = ghostColor;
 		Rocket.material.shader = GhostShader;
-		Rocket.material.color = myColor;
+		Rocket.material.color = ghostColor;
 		
 		// A ghost's effect still shown goes, so that unGhost has only this one to destroy.
 		Destroy(createObj);
@@ -607,17 +607,17 @@ public class characterSelection : MonoBehaviour
 		hudControl.closeGhostBonuses();
 		AudioSystem.PlaySound("warpWhoosh2",1.0f,false,0);
 		// Color32 220 converts to about 0.86 per channel.
-		Color tmpColor = new Color32(220,220,220,255);
+		Color normalColor = new Color32(220,220,220,255);
 		Destroy(createObj);
 		CharacterBody.renderer.material.shader = defaultShader;
 		Rocket.material.shader = defaultShader;
 		activeHeadMaterial.shader = defaultShader;
 		BikeBody.renderer.material.shader = defaultShader;
-		CharacterBody.renderer.material.color = tmpColor;
-		activeHeadMaterial.color = tmpColor;
-		Rocket.material.color = tmpColor;
-		BikeBody.renderer.material.color = tmpColor;
-		GhostParticle.startColor = tmpColor;
+		CharacterBody.renderer.material.color = normalColor;
+		activeHeadMaterial.color = normalColor;
+		Rocket.material.color = normalColor;
+		BikeBody.renderer.material.color = normalColor;
+		GhostParticle.startColor = normalColor;
 		GhostParticle.Play();
 		Texture2D mainTexture = Resources.Load("textures/Objects_set1TextureNoGrudge", typeof(Texture2D)) as Texture2D;
 		worldMat.mainTexture = mainTexture;

@@ -416,8 +416,8 @@ public class endPanelLogic : MonoBehaviour {
 	IEnumerator CountWorldDomination(){
 		//Load stuff from Leaderboard!
 		WorldTextLabel.text = string.Empty;
-		float bs = PlayerStatistics.getValue("Best_Score");
-		float percentile = socialPlatform.Percentile(bs);
+		float bestScore = PlayerStatistics.getValue("Best_Score");
+		float percentile = socialPlatform.Percentile(bestScore);
 		// A percentile of -1 means none is available. The not-active view is shown and no count
 		// runs.
 		if(percentile == -1f){

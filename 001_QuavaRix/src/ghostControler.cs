@@ -396,14 +396,14 @@ public class ghostControler : MonoBehaviour
 			
 		
 		
-		RaycastHit rightHitObj;
+		RaycastHit leftHitObj;
 		// The diagonal rays ahead-left and ahead-right set leftHit and rightHit. goLeft and
 		// goRight use them to turn a lane change into a bump. The drive-by sound plays once per
 		// continuous detection.
-		leftHit = Physics.Raycast( raycastCenter , new Vector3(-1, 0 , 1), out rightHitObj, 3.5f, mask );
+		leftHit = Physics.Raycast( raycastCenter , new Vector3(-1, 0 , 1), out leftHitObj, 3.5f, mask );
 		
-		RaycastHit leftHitObj;
-		rightHit = Physics.Raycast( raycastCenter , new Vector3(1, 0 , 1), out leftHitObj, 3.5f, mask );
+		RaycastHit rightHitObj;
+		rightHit = Physics.Raycast( raycastCenter , new Vector3(1, 0 , 1), out rightHitObj, 3.5f, mask );
 		
 		if(leftHit)
 		{
@@ -1221,10 +1221,10 @@ public class ghostControler : MonoBehaviour
 	public void Continue()
 	{
 		
-		int a = Mathf.RoundToInt(PlayerStatistics.getValue("User_Hearts"));
-		if(a - HUD.heartsNeeded >= 0)
+		int hearts = Mathf.RoundToInt(PlayerStatistics.getValue("User_Hearts"));
+		if(hearts - HUD.heartsNeeded >= 0)
 		{
-			PlayerStatistics.updateValue("User_Hearts", false, a - HUD.heartsNeeded, false);
+			PlayerStatistics.updateValue("User_Hearts", false, hearts - HUD.heartsNeeded, false);
 			NGUITools.SetActive(pauseBtn, true);
 			HUD.hidePanel_Continue();
 			HUD.stopContinueTimer();

@@ -63,7 +63,7 @@ namespace QuavaRix
         public static string Decrypt(string toDecrypt)
         {
             var key = Encoding.UTF8.GetBytes("12345678901234567890123456789012");
-            var toEncryptArray = Convert.FromBase64String(toDecrypt);
+            var toDecryptArray = Convert.FromBase64String(toDecrypt);
     		
     		
             var rDel = new RijndaelManaged();
@@ -72,7 +72,7 @@ namespace QuavaRix
             rDel.Padding = PaddingMode.PKCS7;
     
             ICryptoTransform cTransform = rDel.CreateDecryptor();
-            var resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+            var resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
     
             return Encoding.UTF8.GetString(resultArray);
         }

@@ -40,11 +40,11 @@ namespace QuavaRix.QuestSystem
         /// <summary>
         /// Constructor that fills the values
         /// </summary>
-        public ChallengeItem(int idInt, string statString, double targetInt, string informationString, string typeString)
+        public ChallengeItem(int idInt, string statString, double targetDouble, string informationString, string typeString)
         {
             id = idInt;
             statistic = statString;
-            target = targetInt;
+            target = targetDouble;
             info = informationString;
             type = typeString;
         }

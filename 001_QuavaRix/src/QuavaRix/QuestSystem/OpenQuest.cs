@@ -69,22 +69,22 @@ namespace QuavaRix.QuestSystem
 
             for (int i = 0; i < challenges.Count; i++)
             {
-                OpenChallenge temp = new OpenChallenge();
-                temp.id = (int)challenges[i]["id"];
-                temp.statName = challenges[i]["statName"].ToString();
+                OpenChallenge openChallenge = new OpenChallenge();
+                openChallenge.id = (int)challenges[i]["id"];
+                openChallenge.statName = challenges[i]["statName"].ToString();
                 // "Run_" stats count only the current run, so their baseline is always zero and
                 // the saved baseline is ignored.
-                if (temp.statName.StartsWith("Run_"))
+                if (openChallenge.statName.StartsWith("Run_"))
                 {
-                    temp.valueOnQuestOpen = 0;
+                    openChallenge.valueOnQuestOpen = 0;
                 }
                 else
                 {
-                    temp.valueOnQuestOpen = (double)challenges[i]["valueOnQuestOpen"];
+                    openChallenge.valueOnQuestOpen = (double)challenges[i]["valueOnQuestOpen"];
                 }
-                temp.completed = (bool)challenges[i]["completed"];
-                _challenges.Add(temp);
-                challengeStats.Add(temp.statName);
+                openChallenge.completed = (bool)challenges[i]["completed"];
+                _challenges.Add(openChallenge);
+                challengeStats.Add(openChallenge.statName);
             }
             // Only these stats are registered for checking, so only they can complete challenges.
             PlayerStatistics.registerChallengeStatsToCheck(challengeStats);
@@ -113,23 +113,23 @@ namespace QuavaRix.QuestSystem
             List<string> challengeStats = new List<string>();
             foreach (ChallengeItem challenge in currentQuest.challenges)
             {
-                OpenChallenge temp = new OpenChallenge();
-                temp.id = challenge.id;
-                temp.statName = challenge.statistic;
-                if (temp.statName.StartsWith("Run_"))
+                OpenChallenge openChallenge = new OpenChallenge();
+                openChallenge.id = challenge.id;
+                openChallenge.statName = challenge.statistic;
+                if (openChallenge.statName.StartsWith("Run_"))
                 {
-                    temp.valueOnQuestOpen = 0;
+                    openChallenge.valueOnQuestOpen = 0;
                 }
                 else
                 {
                     // Baseline taken now, so progress counts from the current value, e.g. 19 done
                     // with target 3 completes at 22.
-                    temp.valueOnQuestOpen = PlayerStatistics.getValue(temp.statName);
+                    openChallenge.valueOnQuestOpen = PlayerStatistics.getValue(openChallenge.statName);
                 }
                 // A freshly opened quest always starts with no challenge completed.
-                temp.completed = false;
-                _challenges.Add(temp);
-                challengeStats.Add(temp.statName);
+                openChallenge.completed = false;
+                _challenges.Add(openChallenge);
+                challengeStats.Add(openChallenge.statName);
             }
 
             PlayerStatistics.registerChallengeStatsToCheck(challengeStats);
@@ -209,22 +209,22 @@ namespace QuavaRix.QuestSystem
             int completedChallenges = 0;
             for (int i = 0; i < _challenges.Count; i++)
             {
-                OpenChallenge temp = _challenges[i];
+                OpenChallenge openChallenge = _challenges[i];
                 // Only unfinished challenges on the changed stat are evaluated; finished ones stay
                 // completed even if the stat later drops.
-                if (!temp.completed && temp.statName == statisticName)
+                if (!openChallenge.completed && openChallenge.statName == statisticName)
                 {
                     QuestItem existingQuest = QuestManager.getItem(questID);
-                    ChallengeItem existingChallenge = existingQuest.getChallenge(temp.id);
+                    ChallengeItem existingChallenge = existingQuest.getChallenge(openChallenge.id);
 
-                    double value = statisticValue - temp.valueOnQuestOpen;
+                    double value = statisticValue - openChallenge.valueOnQuestOpen;
                     // Completion is reached at or above the target, so target 3 completes on
                     // exactly 3.
                     if (value >= existingChallenge.target)
                     {
-                        temp.completed = true;
-                        // Stored back because temp is a struct copy.
-                        _challenges[i] = temp;
+                        openChallenge.completed = true;
+                        // Stored back because openChallenge is a struct copy.
+                        _challenges[i] = openChallenge;
                         if (OnChallengeComplete != null)
                         {
                             OnChallengeComplete(existingChallenge);
@@ -237,7 +237,7 @@ namespace QuavaRix.QuestSystem
                         OnChallengeUpdated(existingChallenge, value, existingChallenge.target);
                     }
                 }
-                if (temp.completed)
+                if (openChallenge.completed)
                     completedChallenges++;
             }
             if (completedChallenges == _challenges.Count && !isCompleted)
@@ -261,11 +261,11 @@ namespace QuavaRix.QuestSystem
             double challengeTarget = 0;
             for (int i = 0; i < _challenges.Count; i++)
             {
-                OpenChallenge temp = _challenges[i];
-                if (!temp.completed && temp.statName == statisticName)
+                OpenChallenge openChallenge = _challenges[i];
+                if (!openChallenge.completed && openChallenge.statName == statisticName)
                 {
                     QuestItem existingQuest = QuestManager.getItem(questID);
-                    ChallengeItem existingChallenge = existingQuest.getChallenge(temp.id);
+                    ChallengeItem existingChallenge = existingQuest.getChallenge(openChallenge.id);
                     challengeTarget = existingChallenge.target;
                 }
             }

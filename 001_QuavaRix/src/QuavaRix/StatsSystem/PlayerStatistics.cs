@@ -529,7 +529,7 @@ namespace QuavaRix.StatsSystem
 	public static bool registerChallengeStatsToCheck(List<string> statsToCheck)
     {
 		//back up the initial list, just to revert it back if needed
-		List<string> list =  new List<string>(_statsToCheck);
+		List<string> previousStats =  new List<string>(_statsToCheck);
 
 		//clear out old list
 		_statsToCheck.Clear();
@@ -545,13 +545,13 @@ namespace QuavaRix.StatsSystem
 			{
 				// An unknown stat name rolls the whole watch list back to its state before the
 				// call and reports failure.
-				_statsToCheck = list;
+				_statsToCheck = previousStats;
 				return false;
 			}
 		}
 		if(_statsToCheck.Count == 0)
 		{
-			_statsToCheck = list;
+			_statsToCheck = previousStats;
 		}
 		// An empty input list leaves the previous watch list in place, yet the call still reports
 		// success.
