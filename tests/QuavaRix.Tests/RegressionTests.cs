@@ -3,8 +3,8 @@ using QuavaRix.StatsSystem;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The lines of the first commit that gave a wrong result or that nothing started.</summary>
-public class MendTests
+/// <summary>Faults once found in the game's scripts, each checked where a player meets it.</summary>
+public class RegressionTests
 {
 	[Fact]
 	public void TheMenuDoesNotGhost_ASecondNitroKeepsTheSpeedBefore_SoundOffEndsTheRunSilently_NoGiftUnearned()
